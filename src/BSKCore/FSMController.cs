@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+
+namespace BSKCore
+{
+    /// <summary>
+    /// Event-driven state machine: states are keyed by Name, transitions by event within each
+    /// state.
+    /// </summary>
+    public class FSMController
+    {
+        private FSMState mCurState; //当前状态
+
+        private Dictionary<ushort, FSMState> stateDict = new Dictionary<ushort, FSMState> ();
+
+        public FSMState State { get { return mCurState; } }
+ 
+
+        public void AddState(FSMState state)
+        {
+            // Dictionary.Add throws on a second state with the same Name.
+            stateDict.Add (state.Name, state);
+        }
+
+        public void AddTranslation(FSMTranslation translation)
+        {
+            // Throws if the from-state was never added, or if that state already has a transition
+            // for this event.
+            stateDict[translation.FromState.Name].TranslationDict.Add(translation.EventName, translation);
+        }
+
+        public void AddTranslation(FSMState fromState,ushort eventName,FSMState toState)
+        {
+            stateDict[fromState.Name].TranslationDict.Add (eventName, new FSMTranslation(fromState,eventName,toState));
+        }
+
+        public void Start(FSMState startState)
+        {
+            // startState is not checked against the added states; HandleEvent later looks it up by
+            // Name and throws if it is missing.
+            mCurState = startState;
+            mCurState.OnEnter ();
+        }
+
+        public void HandleEvent(ushort eventName)
+        {
+            // Events with no transition from the current state are ignored; otherwise exit runs
+            // before the switch and enter after it.
+            if (mCurState != null && stateDict[mCurState.Name].TranslationDict.ContainsKey(eventName))
+            {
+                FSMTranslation translation = stateDict[mCurState.Name].TranslationDict[eventName];
+                translation.FromState.OnExit();
+                mCurState = translation.ToState;
+                translation.ToState.OnEnter();
+            }
+        }
+
+        public void Clear()
+        {
+            // The current state is kept, so a later HandleEvent fails on the lookup until states
+            // are added again.
+            stateDict.Clear ();
+        }
+    }
+}

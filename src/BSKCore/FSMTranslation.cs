@@ -1,0 +1,21 @@
+using System;
+
+namespace BSKCore
+{
+    /// <summary>
+    /// One edge: raising EventName while in FromState moves the machine to ToState.
+    /// </summary>
+    public class FSMTranslation
+    {
+        public FSMState FromState;
+        public UInt16 EventName;
+        public FSMState ToState;
+
+        public FSMTranslation(FSMState fromState, UInt16 eventName, FSMState toState)
+        {
+            FromState = fromState;
+            ToState = toState;
+            EventName = eventName;
+        }
+    }
+}

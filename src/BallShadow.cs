@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Keeps a shadow under the ball's x position and shrinks it as the ball rises.
+/// </summary>
+[RequireComponent(typeof(Image))]
+public class BallShadow : MonoBehaviour
+{
+    private Image shadowImg;
+    public Transform ball;
+    public float minScale;
+    // Use this for initialization
+    void Start()
+    {
+        shadowImg = GetComponent<Image>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        var shadofPos = shadowImg.transform.position;
+        var ballPos = ball.transform.position;
+        shadofPos.x = ballPos.x;
+        shadowImg.transform.position = shadofPos;
+        // The scale is 2.5 divided by the height above the shadow raised to 0.55, clamped between
+        // minScale and 1. For example, a height of 10 gives about 0.71. At zero or negative height
+        // the raw value is infinite or NaN.
+        float scale = Mathf.Min(1, Mathf.Max(minScale, 2.5f / Mathf.Pow(ballPos.y - shadofPos.y, 0.55f)));
+        shadowImg.transform.localScale = Vector3.one * scale;
+    }
+}

@@ -1,0 +1,493 @@
+using UnityEngine;
+using UnityEngine.UI;
+using RenveVel;
+using DorneTra;
+using BSKCore;
+using Controller;
+using System;
+using Jalsarix;
+using System.Collections.Generic;
+
+/// <summary>
+/// Drives one round of the timed event mode: each goal refills a countdown that gets shorter as
+/// more balls are scored, and the round ends when it runs out.
+/// </summary>
+public class EventView : MonoBehaviour
+{
+    private const float ANIM_FLASH_TIME = 1.6f;
+
+    public GoalSetting playerGoalSetting;
+    private EventUIHelper uiHelper;
+
+
+    private float startTime;
+    private bool isSecondTime;
+
+    private bool isCountingTime;
+
+    private DG.Tweening.Tweener normalcolorTween;
+    private DG.Tweening.Tweener specialcolorTween;
+
+    [SerializeField] private IntVariable collectStarNum;
+
+    private int ballCount;
+
+    private Dictionary<string, float> countDic = new Dictionary<string, float>();
+    /// <summary>
+    /// Refill amount for the current ball count. Under 16 it drops by 10 per ball (1 gives 290, 15
+    /// gives 150). From 16 to 66 it follows 330 - 68·ln(n) (16 gives about 141, 66 about 45). Above
+    /// 66 it stays at the 66 value.
+    /// </summary>
+    public float TimeSliderValue
+    {
+        get
+        {
+            float tempCountTime = 0;
+            if (countableBallCount < 16)
+            {
+                tempCountTime = 300 - 10 * countableBallCount;
+            }
+            else if (countableBallCount < 67)
+            {
+                tempCountTime = 330 - 68 * Mathf.Log(countableBallCount);
+            }
+            else
+            {
+                tempCountTime = 330 - 68 * Mathf.Log(66);
+            }
+
+            // Caches each count's value under its decimal string, up to 112, so
+            // ResetCountableBallCount can look back at earlier ones.
+            if (countableBallCount < 113 && !countDic.ContainsKey(countableBallCount.ToString()))
+            {
+                countDic.Add(countableBallCount.ToString(), tempCountTime);
+            }
+            return tempCountTime;
+        }
+    }
+
+    /// <summary>
+    /// After a continue, steps the count back to the first earlier count whose refill was under
+    /// twice the current one, then one more, but never below 1. This gives the player a longer
+    /// timer again.
+    /// </summary>
+    private void ResetCountableBallCount()
+    {
+        int tempCount = 0;
+        float tempTime = TimeSliderValue;
+        // Reads keys 1..count-1, which exist only if the getter ran for each of those counts;
+        // every goal calls ResetTime, which runs it.
+        for (int i = 1; i < countableBallCount; i++)
+        {
+            if (countDic[(i).ToString()] < tempTime * 2)
+            {
+                tempCount = i;
+                break;
+            }
+        }
+        // If no earlier count qualifies, tempCount stays 0 and the count falls back to 1.
+        countableBallCount = (short)Math.Max(1, tempCount - 1);
+    }
+    private short countableBallCount;
+    private int currentTime;
+
+    private float timeSliderValue = 270;
+    private float countTime;
+
+    private int timerSpeed = 30;
+
+    private Dictionary<string, GameObject> allObjects;
+    private GameObject _ShootView;
+
+    private Image bgImage;
+
+    private bool showBreakSplash;
+
+    private void Awake()
+    {
+        allObjects = DorneTra.GameUIUtils.CollectAllGameObjects(gameObject);
+
+    }
+
+    /// <summary>
+    /// Order matters: InitView and InitShootView read the uiHelper built in InitData, and ResetTime
+    /// needs both.
+    /// </summary>
+    private void Start()
+    {
+        InitData();
+        InitView();
+        RegisterListener();
+        ResetTime();
+    }
+
+    public void InitData()
+    {
+        uiHelper = new EventUIHelper(allObjects);
+        uiHelper.playerGoalSetting = playerGoalSetting;
+        countableBallCount = 1;
+        ballCount = 1;
+        playerGoalSetting.ReSetData();
+        if (EventManager.Instance.CurrentGameRecord == null)
+        {
+            EventManager.Instance.CurrentGameRecord = new EventGameRecord();
+        }
+        else
+        {
+            EventManager.Instance.CurrentGameRecord.Reset();
+        }
+        collectStarNum.Value = 0;
+
+        uiHelper.Init(EventManager.Instance.CurrentEvent.config.eventType);
+
+    }
+    private Text timeCountDown;
+
+    /// <summary>
+    /// The clock only advances after the first goal has set isCountingTime and while the game is in
+    /// play.
+    /// </summary>
+    private void Update()
+    {
+        if (MonoSingleton<GameController>.Instance.IsPlaying && isCountingTime)
+        {
+
+            UpdateTime();
+        }
+    }
+
+    private void OnSavemeDialogDistory(Notification notification)
+    {
+
+        Destroy(gameObject);
+
+    }
+
+    /// <summary>
+    /// Listeners are taken off here so the notification controller, which outlives this view, stops
+    /// calling a destroyed object.
+    /// </summary>
+    private void OnDestroy()
+    {
+        ballCount = 1;
+        countableBallCount = 1;
+        RemoveEventListener();
+    }
+
+    private void InitView()
+    {
+        timeCountDown = allObjects["TimeCountDown"].GetComponent<Text>();
+        GameObject buttonPause = allObjects["ButtonPause"];
+        UIEventListener.Get(buttonPause).onClick = OnClickPause;
+
+        bgImage = allObjects["StaticBg"].GetComponent<Image>();
+        bgImage.color = MonoSingleton<GameController>.Instance.EnvironmentConfig.BgNormalColor;
+
+        InitShootView();
+    }
+
+    private void InitShootView()
+    {
+        _ShootView = GameObject.Find("ShootView");
+        if (_ShootView == null)
+        {
+            _ShootView = WindowUtil.ShowThreeDWindow("ShootView", -1);
+            _ShootView.name = "ShootView";
+        }
+        EventShootController shootViewControl = null;
+        shootViewControl = _ShootView.AddComponent<EventShootController>();
+        shootViewControl.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
+        shootViewControl.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
+        shootViewControl.PlusTxt = allObjects["TextPlus"];
+        shootViewControl.InitView();
+        // Event type 2 scores collected stars, not goals, so the goal UI is hidden.
+        if (EventManager.Instance.CurrentEvent.config.eventType == 2)
+        {
+            shootViewControl.ShouldShowGoalUI = false;
+        }
+        else
+        {
+            shootViewControl.ShouldShowGoalUI = true;
+        }
+    }
+
+    /// <summary>
+    /// The pause window may lead away from this scene. SelfDestory is added to both views once, so
+    /// they can be torn down from there.
+    /// </summary>
+    private void OnClickPause(GameObject go)
+    {
+        SoundController.Instance.PlayButtonPress();
+        WindowUtil.ShowPopUpWindow("PauseView", -1, false);
+        if (!gameObject.HasComponent<SelfDestory>())
+        {
+            gameObject.AddComponent<SelfDestory>();
+        }
+        if (!_ShootView.HasComponent<SelfDestory>())
+        {
+            _ShootView.AddComponent<SelfDestory>();
+        }
+        TogglePause();
+    }
+
+    public void TogglePause()
+    {
+        if (MonoSingleton<GameController>.Instance.IsPlaying)
+        {
+            MonoSingleton<GameController>.Instance.ChangeStateToPause();
+        }
+    }
+
+    private void RegisterListener()
+    {
+
+        Singleton<NotificationController>.Instance.AddNotificationListener(46u, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(48u, UpdateScore);
+        Singleton<NotificationController>.Instance.AddNotificationListener(8u, TimeOut);
+        Singleton<NotificationController>.Instance.AddNotificationListener(12u, ContinueToPlay);
+        Singleton<NotificationController>.Instance.AddNotificationListener(27u, OnGoal);
+        EventManager.Instance.OnEventRankUpdate += OnEventRankUpdate;
+    }
+
+    private void RemoveEventListener()
+    {
+
+        Singleton<NotificationController>.Instance.RemoveEventListener(8u, TimeOut);
+        Singleton<NotificationController>.Instance.RemoveEventListener(12u, ContinueToPlay);
+        Singleton<NotificationController>.Instance.RemoveEventListener(27u, OnGoal);
+        Singleton<NotificationController>.Instance.RemoveEventListener(46u, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.RemoveEventListener(48u, UpdateScore);
+        EventManager.Instance.OnEventRankUpdate -= OnEventRankUpdate;
+    }
+
+    /// <summary>
+    /// Stays paused and stops the clock until the refill animation ends. OnTimeFilled then resumes
+    /// play, and counting restarts on the next goal.
+    /// </summary>
+    private void ContinueToPlay(Notification notification)
+    {
+        isCountingTime = false;
+        MonoSingleton<GameController>.Instance.ChangeStateToPause();
+        ResetCountableBallCount();
+        RefillTime();
+        Singleton<NotificationController>.Instance.SendNotification(30u);
+    }
+
+    private void OnTimeFilled(object sender, EventArgs args)
+    {
+        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        MonoSingleton<GameController>.Instance.ChangeStateToPlay();
+        Logger.I("OnTimeFilled " + MonoSingleton<GameController>.Instance.IsPlaying, "Logger");
+    }
+
+    /// <summary>
+    /// Counting starts on the first goal, so the timer does not run before the player has scored.
+    /// </summary>
+    private void OnGoal(Notification notific)
+    {
+        if (!isCountingTime)
+        {
+            isCountingTime = true;
+        }
+        UserDataManager.Instance.AddGoalsNum();
+        BackgroundColorSplash(playerGoalSetting);
+        ballCount++;
+        countableBallCount++;
+        ResetTime();
+    }
+
+    private void UpdateScore(Notification notificatio = null)
+    {
+        bool updated = UpdateGameRecord(EventManager.Instance.CurrentGameRecord);
+        Logger.I("event score: " + EventManager.Instance.CurrentGameRecord.PlayScore, "Logger");
+
+        if (updated)
+        {
+            EventManager.Instance.RefreshPLayScore(EventManager.Instance.CurrentGameRecord.PlayScore);
+        }
+    }
+
+
+    /// <summary>
+    /// Flashes only past the normal goal level. Bonus and ultimate ball effects get the special
+    /// colour.
+    /// </summary>
+    private void BackgroundColorSplash(GoalSetting goalSetting)
+    {
+        if (playerGoalSetting.isGoalBeyondNormal())
+        {
+            if (goalSetting.goalState.ballEffect == BallEffectState.Bonus ||
+                goalSetting.goalState.ballEffect == BallEffectState.Utilmate)
+            {
+                uiHelper.DOSpeacialBGColorTransition();
+            }
+            else
+            {
+                uiHelper.DONormalBGColorTransition();
+            }
+        }
+    }
+
+
+    private void TimeOut(Notification notific)
+    {
+        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        ShowScoreView();
+        Singleton<NotificationController>.Instance.SendNotification(31u);
+    }
+
+    private void ShowScoreView(bool hasRetryChance = true)
+    {
+        WindowUtil.ShowPopUpWindow("EventScoreView", -1, true);
+        
+        Destroy(gameObject);
+        Destroy(_ShootView);
+    }
+
+    /// <summary>
+    /// countTime is in seconds: the slider value drains at timerSpeed units per second, so 290
+    /// gives about 9.7 s. startTime 0 means the next UpdateTime will stamp the start.
+    /// </summary>
+    private void ResetTime()
+    {
+        uiHelper.ResetTime(TimeSliderValue);
+        countTime = TimeSliderValue / timerSpeed;
+        startTime = 0;
+        uiHelper.SetImgFillToNormal();
+    }
+    private void RefillTime()
+    {
+        uiHelper.RefillTime(TimeSliderValue, OnTimeFilled);
+        countTime = TimeSliderValue / timerSpeed;
+        startTime = 0;
+        uiHelper.SetImgFillToNormal();        
+        Singleton<SoundController>.Instance.playRefill();
+    }
+
+    /// <summary>
+    /// After half of countTime has passed the slider shakes and turns red. Completion fires when
+    /// less than one frame's time remains, so it does not overshoot by a frame.
+    /// </summary>
+    private void UpdateTime()
+    {
+        timeCountDown.text = Mathf.Abs(currentTime) + "s";
+        uiHelper.ReduceTime(Time.deltaTime * timerSpeed);
+        if (startTime == 0)
+        {
+            startTime = Time.time;
+        }
+        float countTimedTime = Time.time - startTime;
+        if (countTimedTime > countTime / 2)
+        {
+            uiHelper.DOTimeSliderShake();
+            uiHelper.SetImgFillToRed();
+        }
+        if (countTimedTime <= countTime)
+        {
+            // Truncated to whole seconds for display, and left unchanged once the elapsed time
+            // passes countTime.
+            currentTime = (int)(countTime - Time.time + startTime);
+        }
+
+        if (countTime - countTimedTime <= Time.deltaTime)
+        {
+            MonoSingleton<GameController>.Instance.ChangeStateToComplete();
+            Singleton<NotificationController>.Instance.SendNotification(11u);
+        }
+    }
+
+    private void OnEventRankUpdate(object sender, EventArgs args)
+    {
+        uiHelper.NotifyRankChange();
+    }
+
+    private int tempCombo = -1;
+    private int ShowComboText
+    {
+        get
+        {
+            switch (EventManager.Instance.CurrentEvent.config.eventType)
+            {
+                case 1:
+                    return 0;
+                case 0:
+                    return 0;
+                case 2:
+                    return -1;
+                case 3:
+                    return 1;
+                default:
+
+                    if (AppConfig.Debug)
+                    {
+                        throw new UnityException("未定义的EventType");
+                    }
+                    break;
+            }
+            return 0;
+        }
+    }
+    /// <summary>
+    /// Writes the score for the current event type into the record. Returns true only when
+    /// PlayScore changed, so rankings are refreshed only on a change.
+    /// </summary>
+    private bool UpdateGameRecord(EventGameRecord gameRecord)
+    {
+        bool updated = false;
+        switch (EventManager.Instance.CurrentEvent.config.eventType)
+        {
+            case 1:
+                if (gameRecord.PlayScore != playerGoalSetting.currentScore)
+                {
+                    gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
+                    gameRecord.PlayScore = playerGoalSetting.currentScore;
+                    uiHelper.RefreshClassicScore(gameRecord.PlayScore);
+                    updated = true;
+                }
+                break;
+            case 0:
+                if (gameRecord.PlayScore != playerGoalSetting.currentScore)
+                {
+                    gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
+                    gameRecord.PlayScore = playerGoalSetting.currentScore;
+                    uiHelper.RefreshCraryHoopsScore(gameRecord.PlayScore);
+                    updated = true;
+                }
+                break;
+            case 2:
+                if (gameRecord.PlayScore != collectStarNum.Value)
+                {
+                    gameRecord.GoalTimeSequence.AddRecord(1);
+
+                    gameRecord.PlayScore = collectStarNum.Value;
+                    uiHelper.RefreshStarScore(gameRecord.PlayScore);
+                    updated = true;
+                }
+                break;
+            case 3:
+                if (gameRecord.PlayScore != playerGoalSetting.MaxCleanCount)
+                {
+                    gameRecord.GoalTimeSequence.AddRecord(1);
+                    gameRecord.PlayScore = playerGoalSetting.MaxCleanCount;
+                    uiHelper.RefreshComboScore(gameRecord.PlayScore);
+                    updated = true;
+                }
+                // The combo display refreshes whenever the running clean count changes, even if
+                // the best count does not.
+                if (playerGoalSetting.CleanCount != tempCombo)
+                {
+                    tempCombo = playerGoalSetting.CleanCount;
+                    uiHelper.RefreshCombo();
+                }
+                break;
+            // An unknown type throws only in debug builds; in release nothing is recorded.
+            default:
+                if (AppConfig.Debug)
+                {
+                    throw new UnityException("未定义的EventType");
+                }
+                break;
+        }
+        return updated;
+    }
+}

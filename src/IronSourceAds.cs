@@ -1,0 +1,156 @@
+using System;
+using System.Collections;
+using Torvevio.Addtions;
+using Torvevio.Billing.Purchase;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Rewarded video through ironSource; availability comes from the SDK event and polling.
+/// </summary>
+public class IronSourceAds : AdBase
+{
+	public const string Name = "IRONSOURCE";
+    
+	private HandleResult mResult;
+	private OnAdStarted onAdStarted;
+    private int retrytime;
+    private bool isLoaded;
+    private bool isDebug;
+	private int maxRetryTime = 3;
+	private string appid = "";
+        
+    public override AdId GetId()
+	{
+		return AdId.IRONSOURCE;
+	}
+
+	public override String GetName()
+	{
+		return Name;
+	}
+
+	public override void Init()
+	{
+		// Config id must be "placement:appKey"; without a colon, sp[1] throws.
+		string[] sp = mPlacementConfig.PlacementId.Split(':');
+		PlayCount = mPlacementConfig.Count;
+		PlacementId = sp[0];
+		appid = sp[1];
+
+		if (isDebug)
+		{
+            PlacementId = "DefaultRewardedVideo";
+		}
+
+		IronSource.Agent.init(appid, IronSourceAdUnits.REWARDED_VIDEO);
+		IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += onRewardedVideoAvailabilityChangedEvent;
+		IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoAdStartedEvent;
+		IronSourceEvents.onRewardedVideoAdEndedEvent += RewardedVideoAdEndedEvent;
+		IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+		IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
+		IronSourceEvents.onRewardedVideoAdClickedEvent += RewardedVideoAdClickedEvent;
+		IronSourceEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdCloseEvent;
+	    Logger.I("IronSourceAds init  PlacementId " + PlacementId + " appid " + appid);
+    }
+
+    public override AdResultReason CanShow()
+	{
+		if (IronSource.Agent.isRewardedVideoAvailable())
+		{
+		    return AdResultReason.eReady;
+		}
+		return AdResultReason.eIsloading;
+	}
+
+	public override void ShowAds(HandleResult mResult, OnAdStarted onAdStarted = null)
+	{
+		this.mResult = mResult;
+	    this.onAdStarted = onAdStarted;
+		IronSource.Agent.showRewardedVideo(PlacementId);
+		ReducePlayCount();
+		Singleton<RewardAdsManager>.Instance.RemoveReadyAd();
+	}
+
+	/// <summary>
+	/// Polls once a second for up to 20 seconds, then marks the ad ready even if it is still
+	/// unavailable.
+	/// </summary>
+	private IEnumerator WhenAdsLoaded(float delaytime = 0)
+	{
+		yield return new WaitForSeconds(delaytime);
+		int maxTime = 20;
+		int tryTIme = 0;
+	
+		while (!IronSource.Agent.isRewardedVideoAvailable() && tryTIme < maxTime)
+		{
+			yield return new WaitForSeconds(1f);
+			tryTIme++;
+		}
+		
+		Logger.I("IronSource Ads was Loaded ");
+		Singleton<RewardAdsManager>.Instance.AddReadyAd(this);
+	}
+
+	void RewardedVideoAdRewardedEvent(IronSourcePlacement ssp)
+	{
+		Logger.I("unity-script: I got RewardedVideoAdRewardedEvent, amount = " + ssp.getRewardAmount() + " name = " +
+		          ssp.getRewardName());
+		HandleAdResult(AdResult.AD_VIDEO_SUCCESS);
+	}
+	void onRewardedVideoAvailabilityChangedEvent(bool available)
+	{
+		Logger.I("onRewardedVideoAvailabilityChangedEvent"  + available);
+		if (available)
+		{
+            Singleton<RewardAdsManager>.Instance.AddReadyAd(this);
+        }
+	}
+
+	/// <summary>
+	/// Close, end and reward each report success; only the first one reaches mResult.
+	/// </summary>
+	void RewardedVideoAdCloseEvent()
+	{
+		HandleAdResult(AdResult.AD_VIDEO_SUCCESS);
+		Logger.I("unity-script: I got RewardedVideoAdCloseEvent");
+	}
+
+	void RewardedVideoAdStartedEvent()
+	{
+		Logger.I("unity-script: I got RewardedVideoAdStartedEvent");
+	}
+
+	void RewardedVideoAdEndedEvent()
+	{
+		Logger.I("unity-script: I got RewardedVideoAdEndedEvent");
+		HandleAdResult(AdResult.AD_VIDEO_SUCCESS);
+	}
+
+	void RewardedVideoAdShowFailedEvent(IronSourceError error)
+	{
+		Logger.I("unity-script: I got RewardedVideoAdShowFailedEvent, code :  " + error.getCode() + ", description : " +
+		          error.getDescription());
+		HandleAdResult(AdResult.AD_VIDEO_FAILED);
+	}
+
+	void RewardedVideoAdClickedEvent(IronSourcePlacement ssp)
+	{
+		Logger.I("unity-script: I got RewardedVideoAdClickedEvent, name = " + ssp.getRewardName());
+	}
+
+	
+	/// <summary>
+	/// No reload is started here; new ads arrive through the availability event.
+	/// </summary>
+	private void HandleAdResult(AdResult result)
+	{
+		if (mResult != null)
+		{
+			mResult(result, GetName(), PlacementId);
+			mResult = null;
+		}
+		
+        Logger.I("reload ad count: " + PlayCount);
+	}
+}

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+using Jalsarix.Logger;
+using Jalsarix.Network;
+
+public sealed class NetworkParser
+{
+    public NetworkParser()
+    {        
+        
+    }
+    
+    /// <summary>
+    /// Returns 0 when the JSON is malformed or score_info.score is missing, so a 0 cannot tell "no
+    /// score" apart from a failure.
+    /// </summary>
+    public static int ParseClassicLeaderboard(string json)
+    {
+        var result = 0;
+        try
+        {
+            JsonData jsonData = JsonMapper.ToObject(json);
+            if (jsonData.ContainsKey("score_info") && jsonData["score_info"].ContainsKey("score"))
+            {
+                // A cast to int throws when the server sends a non-int JSON number. The catch then
+                // leaves the result at 0.
+                result = (int)jsonData["score_info"]["score"];
+            }
+        }
+        catch (Exception e)
+        {
+            Logger.E("leaderBoardError ",e);
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Returns null only when current_event is missing. A parse error partway through still returns
+    /// the partly filled model.
+    /// </summary>
+    public static EventInfoModel ParseEventInfo(string json)
+    {
+        EventInfoModel eventInfo = new EventInfoModel();
+        try
+        {
+            JsonData jsonData = JsonMapper.ToObject(json);
+
+            if (jsonData.ContainsKey("current_event"))
+            {
+                JsonData j_event_detail = jsonData["current_event"];
+                if (j_event_detail.ContainsKey("event_id"))
+                {
+                    string event_id = (string)j_event_detail["event_id"];
+                    eventInfo.event_id = event_id;
+                }
+
+                if (j_event_detail.ContainsKey("title"))
+                {
+                    string title = (string)j_event_detail["title"];
+                    eventInfo.title = title;
+                }
+
+                if (j_event_detail.ContainsKey("desc"))
+                {
+                    string desc = (string)j_event_detail["desc"];
+                    eventInfo.desc = desc;
+                }
+
+                if (j_event_detail.ContainsKey("status"))
+                {
+                    string status = (string)j_event_detail["status"];
+                    eventInfo.status = status;
+                }
+
+                // config is only created when config.rule exists. Otherwise eventInfo.config keeps
+                // its default value.
+                if (j_event_detail.ContainsKey("config"))
+                {
+                    JsonData j_config = j_event_detail["config"];
+                    if (j_config.ContainsKey("rule"))
+                    {
+                        JsonData j_rank = j_event_detail["config"]["rule"];
+                        eventInfo.config = new EventConfigModel();
+                        if (j_rank.ContainsKey("type"))
+                        {
+                            int type = (int)j_rank["type"];
+                            eventInfo.config.eventType = type;
+                        }
+
+                        if (j_rank.ContainsKey("message"))
+                        {
+                            string msg = (string)j_rank["message"];
+                            eventInfo.config.eventMsg = msg;
+                        }
+                    }
+                }
+                
+                if (j_event_detail.ContainsKey("start_timestamp"))
+                {
+                    // The explicit cast needs the JSON value to be held as a long. A value small
+                    // enough to be held as an int throws here.
+                    long startTime = (long)j_event_detail["start_timestamp"];
+                    eventInfo.start_timestamp = startTime;
+                }
+                
+                if (j_event_detail.ContainsKey("deadline_timestamp"))
+                {
+                    long deadline = (long)j_event_detail["deadline_timestamp"];
+                    eventInfo.deadline_timestamp = deadline;
+                }
+            }
+            else
+            {
+                return null;
+            }
+            
+        }
+        catch (Exception exception)
+        {
+            Logger.E("EventInfoModel",exception);
+        }
+
+        return eventInfo;
+    }
+    
+    /// <summary>
+    /// Any missing key leaves its field at the default value. An exception keeps the fields that
+    /// were already parsed.
+    /// </summary>
+    public static EventLeaderboard ParseLeaderboardData(string json)
+    {
+        EventLeaderboard leaderboard = new EventLeaderboard();
+        
+        try
+        {
+            JsonData jsonData = JsonMapper.ToObject(json);
+            if (jsonData.ContainsKey("top_list"))
+            {
+                var j_topList = jsonData["top_list"];
+                leaderboard.top_list = ParseEventLeaderboardList(j_topList);
+            }
+
+            if (jsonData.ContainsKey("nearby_list"))
+            {
+                var j_nearbyList = jsonData["nearby_list"];
+                leaderboard.nearby_list = ParseEventLeaderboardList(j_nearbyList);
+            }
+
+            if (jsonData.ContainsKey("total_player_count"))
+            {
+                // Going through ToString accepts both int and long JSON numbers, unlike a direct
+                // cast.
+                long totalPlayerCount = long.Parse(jsonData["total_player_count"].ToString());
+                leaderboard.totalPlayCount = totalPlayerCount;
+            }
+
+            if (jsonData.ContainsKey("last_update_timestamp"))
+            {
+                long lastUpdateTimestamp = long.Parse(jsonData["last_update_timestamp"].ToString());
+                leaderboard.lastUpdateTime = lastUpdateTimestamp;
+            }
+        }
+        catch (Exception exception)
+        {
+            Logger.E("EventInfoModel",exception);
+        }
+
+        return leaderboard;
+    }
+
+    /// <summary>
+    /// A value that is not an array gives an empty list, not null.
+    /// </summary>
+    private static List<EventLeaderboardItem> ParseEventLeaderboardList(JsonData jsonData)
+    {
+        List<EventLeaderboardItem> result = new List<EventLeaderboardItem>(10);
+        if (jsonData.IsArray)
+        {
+            int num = jsonData.Count;
+            for (int i = 0; i < num; i++)
+            {
+                var j_leaderboardItem = jsonData[i];
+                result.Add(ParseLeaderboardItem(j_leaderboardItem));
+            }
+        }
+
+        return result;
+    }
+
+    private static EventLeaderboardItem ParseLeaderboardItem(JsonData json)
+    {
+        var item = new EventLeaderboardItem();
+        if (json.ContainsKey("user_id"))
+        {
+            string userId = (string) json["user_id"];
+            item.user_id = userId;
+        }
+
+        string name = string.Empty;
+        if (json.ContainsKey("user_name"))
+        {
+            name = (string)json["user_name"];
+        }
+        else
+        {
+            // Fallback name: an id longer than 9 characters becomes "User_" plus its last 9
+            // characters. For example, "abcdefghijkl" becomes "User_defghijkl". With no user_id,
+            // name is null here and Length throws.
+            name = item.user_id;
+            if (name.Length > 9)
+            {
+                name = "User_" + name.Substring(Math.Max(0, name.Length - 9), 9);
+            }
+        }        
+        item.user_name = name;
+        
+        if (json.ContainsKey("rank"))
+        {
+            int rank = (int)json["rank"];
+            item.rank = rank;
+        }
+
+        // The score comes as a string and may contain a fraction. It is parsed as a double and cut
+        // off toward zero, so "12.9" becomes 12.
+        if (json.ContainsKey("score_number_part"))
+        {
+            string score = (string)json["score_number_part"];
+            double scoreInt = double.Parse(score);
+            item.score = (int)scoreInt;
+        }
+
+        return item;
+    }
+}
