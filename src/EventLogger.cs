@@ -67,6 +67,21 @@ public class EventLogger : Singleton<EventLogger>, BaseEventLogger {
         }
     }
     /// <summary>
+    /// log a event whose name and value come as a list: the first item is the event name, the
+    /// rest joined with "-" is the value.
+    /// </summary>
+    /// <param name="eventKey">event key.</param>
+    /// <param name="Objs">event name, then value parts.</param>
+    public void LogEvent(string eventKey, params object[] Objs)
+    {
+        string[] parts = Array.ConvertAll(Objs, o => Convert.ToString(o));
+        string eventName = parts.Length > 0 ? parts[0] : string.Empty;
+        string value = parts.Length > 1 ? string.Join("-", parts, 1, parts.Length - 1) : string.Empty;
+        foreach (BaseEventLogger item in this.EventLoggers) {
+            item.LogEvent(eventKey, eventName, value);
+        }
+    }
+    /// <summary>
     /// log a event,probably like button click.
     /// </summary>
     /// <param name="eventKey">event key.</param>

@@ -4,7 +4,6 @@ using UnityEngine;
 using RenveVel;
 using Jalsarix;
 using U2;
-using Logger = Jalsarix.Logger;
 
 /// <summary>
 /// Startup configuration; Setup runs the boot steps one frame apart.

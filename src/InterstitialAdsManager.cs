@@ -199,7 +199,7 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
         Singleton<EventLogger>.Instance.LogEvent(name1, _index.ToString(), sb.ToString());
     }
 
-    public void ShowAd(string places, SendResult sender, WillStart willStartCallback = null)
+    public void ShowAd(string places, SendResult sender = null, WillStart willStartCallback = null)
     {
         IsPlayed(places, sender, willStartCallback);
     }

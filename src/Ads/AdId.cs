@@ -1,0 +1,19 @@
+/// <summary>
+/// The network behind an ad. INVAILD_ID means no ad.
+/// </summary>
+public enum AdId
+{
+    INVAILD_ID,
+    UNITY_VIDEO,
+    VUNGLE,
+    FACEBOOK_ADS,
+    FACEBOOK_INTERSTITAL,
+    FACE_BOOK_NATIVE,
+    APPLOVING,
+    ADMOB,
+    ADMOB_INTERSTITIAL,
+    IRONSOURCE,
+    IRONSOURCE_INTERSTITIAL,
+    CHARTBOOST_VIDEO,
+    CHARTBOOST_INTERSTITIAL
+}

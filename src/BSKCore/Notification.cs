@@ -1,0 +1,6 @@
+namespace BSKCore
+{
+	public class Notification : global::Notification
+	{
+	}
+}

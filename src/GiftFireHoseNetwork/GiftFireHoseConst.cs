@@ -1,0 +1,5 @@
+namespace GiftFireHoseNetwork {
+    public static class GiftFireHoseConst {
+        public const string POST = "POST";
+    }
+}

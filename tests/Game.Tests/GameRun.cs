@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine.Headless;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Boots the game as the host does, on a fresh data folder. The engine and the game keep their
+/// state in statics, so each test runs in a fresh load of the game's assemblies, as a new process
+/// of the game would: a test begins with `if (GameRun.Isolate(this)) return;`.
+/// </summary>
+public static class GameRun
+{
+	public static readonly string ResourcesRoot = FindResources();
+
+	/// <summary>
+	/// From the test runner: runs the calling test again in a fresh load of the assemblies and
+	/// returns true. Inside that load: returns false, so the test goes on.
+	/// </summary>
+	public static bool Isolate(object test, [CallerMemberName] string method = null)
+	{
+		if (AssemblyLoadContext.GetLoadContext(typeof(GameRun).Assembly) != AssemblyLoadContext.Default)
+		{
+			return false;
+		}
+		Launch(test, method);
+		return true;
+	}
+
+	/// <summary> Runs a method of the test in a fresh load of the assemblies: a new start of the game's process. </summary>
+	public static void Launch(object test, string method, params object[] args)
+	{
+		FreshGame context = new FreshGame();
+		try
+		{
+			Type type = context.LoadFromAssemblyPath(typeof(GameRun).Assembly.Location).GetType(test.GetType().FullName);
+			type.GetMethod(method).Invoke(Activator.CreateInstance(type), args);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+		finally
+		{
+			context.Unload();
+		}
+	}
+
+	public static string NewDataDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "bsk-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	public static string Start(string dataDir = null)
+	{
+		dataDir = dataDir ?? NewDataDir();
+		Boot.Start(dataDir, ResourcesRoot);
+		return dataDir;
+	}
+
+	static string FindResources()
+	{
+		for (string dir = AppContext.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
+		{
+			string resources = Path.Combine(dir, "Assets", "Resources");
+			if (Directory.Exists(resources))
+			{
+				return resources;
+			}
+		}
+		throw new DirectoryNotFoundException("Assets/Resources");
+	}
+
+	/// <summary> Loads the game, the engine stand-in and the tests anew; xunit stays shared. </summary>
+	class FreshGame : AssemblyLoadContext
+	{
+		public FreshGame() : base(true)
+		{
+		}
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+			return name.Name.StartsWith("xunit") || !File.Exists(path) ? null : LoadFromAssemblyPath(path);
+		}
+	}
+}

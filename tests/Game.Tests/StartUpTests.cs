@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using LitJson;
+using RenveVel;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartUpTests
+{
+	[Fact]
+	public void FirstStartPlaysTheGuideAndALaterStartKeepsWhatWasSaved()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Launch(this, nameof(FirstStart), data);
+		GameRun.Launch(this, nameof(SecondStart), data);
+	}
+
+	public void FirstStart(string data)
+	{
+		GameRun.Start(data);
+		Player.Run(3);
+
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Equal(BSKGameModel.Guide, UserDataManager.Instance.CurrentPattern);
+		Assert.False(string.IsNullOrEmpty(CommonDataManager.Instance.UserId));
+		Assert.Equal("Player", CommonDataManager.Instance.UserName);
+		Assert.Equal(200, CoinManager.Instance.CoinCount);
+
+		// A player who has played keeps the coins; one who has not starts again with 200.
+		CommonDataManager.Instance.TotalPlayCount = 1;
+		CoinManager.Instance.CoinCount = 150;
+		CommonDataManager.Instance.HadShowGuide = true;
+		CommonDataManager.Instance.FirstEnterTime = 1700000000123L;
+		CommonDataManager.Instance.PVPTime = 45.5f;
+		Player.Quit();
+	}
+
+	public void SecondStart(string data)
+	{
+		GameRun.Start(data);
+		Player.Run(3);
+
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		Assert.Equal(150, CoinManager.Instance.CoinCount);
+		Assert.Equal(1700000000123L, CommonDataManager.Instance.FirstEnterTime);
+		Assert.Equal(45.5f, CommonDataManager.Instance.PVPTime);
+	}
+
+	[Fact]
+	public void LoginStreakGrowsOnlyTheDayAfterTheLastLogin()
+	{
+		if (GameRun.Isolate(this)) return;
+		GameRun.Start();
+		Player.Run(3);
+
+		Assert.Equal(4, StreakAfterFocus(DateTime.Now.AddDays(-1), 3));
+		Assert.Equal(1, StreakAfterFocus(DateTime.Now.AddDays(-2), 3));
+		Assert.Equal(1, StreakAfterFocus(DateTime.Now, 3));
+	}
+
+	static int StreakAfterFocus(DateTime lastLogin, int days)
+	{
+		LoginTimeModel last = new LoginTimeModel { Year = lastLogin.Year, Month = lastLogin.Month, Day = lastLogin.DayOfYear, ContinuousDay = days };
+		CommonDataManager.Instance.ContinuousGameDays = JsonMapper.ToJson(last);
+		Player.Focus(true);
+		return JsonMapper.ToObject<LoginTimeModel>(CommonDataManager.Instance.ContinuousGameDays).ContinuousDay;
+	}
+
+	[Fact]
+	public void CsvTablesMatchCellsToTheirHeaders()
+	{
+		if (GameRun.Isolate(this)) return;
+		GameRun.Start();
+		string root = GameRun.NewDataDir();
+		Directory.CreateDirectory(Path.Combine(root, "CSVTable"));
+		File.WriteAllText(Path.Combine(root, "CSVTable", "Sample.csv"), "\uFEFFID,name,description\r\n1,love,\"Score 50, twice\"\r\n2,\"say \"\"hi\"\"\"\r\n\r\n");
+		Player.ResourcesRoot = root;
+
+		CSVTable table = new CSVLoader().LoadCSV("CSVTable/Sample");
+
+		Assert.Equal(new[] { "ID", "name", "description" }, table.Headers);
+		Assert.Equal(2, table.Records.Count);
+		Assert.Equal("Score 50, twice", table.Records[0].GetField("description"));
+		Assert.Equal("say \"hi\"", table.Records[1].GetField("name"));
+		Assert.Equal("", table.Records[1].GetField("description"));
+	}
+}
