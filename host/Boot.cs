@@ -24,6 +24,7 @@ public static class Boot
 		Window(uiRoot, "ThreeDWindow");
 		GameObject normal = Window(uiRoot, "NomalWindow");
 		normal.AddComponent<CanvasGroup>();
+		normal.AddComponent<EscapeCtrl>();
 		Window(uiRoot, "PopUpWindow");
 
 		foreach (string name in new[] { "EnvrionmentAudio", "PlayerAudio", "AIAudio" })

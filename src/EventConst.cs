@@ -183,4 +183,11 @@ public class EventConst
     public const string BANNER_CLICK = "banner_click";
 
 
+    /// <summary>
+    /// Notification ids (uint), the same as NotificationConst's: back key, next queued skin
+    /// unlock (= NotificationId.UnlockSkinDialogClosed), skin grid / current skin update.
+    /// </summary>
+    public const uint EVEVT_ESCAPE = NotificationConst.ESCAPE;
+    public const uint EVENT_NEXT_UNLOCK_BALL = NotificationConst.UNLOCK_NEXT;
+    public const uint EVENT_UPDATE_GRIDVIEW = NotificationConst.UPDATESKIN;
 }

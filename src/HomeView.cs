@@ -156,8 +156,9 @@ public class HomeView : MonoBehaviour {
     private void UnLockNext(Notification notific) {
         if (skinDialogQueue.Count > 0) {
             BallSkinModel skin = skinDialogQueue.Dequeue();
-            // One dialog is created and reused for every queued skin.
-            if (_UnlockDialog == null) {
+            // One dialog is created and reused for every queued skin. A closed one is replaced:
+            // this runs from its OnDestroy, where it still exists but is inactive.
+            if (_UnlockDialog == null || !_UnlockDialog.activeSelf) {
                 _UnlockDialog = WindowUtil.ShowPopUpWindow("SkinUnlockView");
                 _UnlockDialogScript = _UnlockDialog.GetComponent<SkinUnlockView>();
                 _UnlockDialogScript.InitView();

@@ -30,6 +30,15 @@ public class SkinUnlockView : BaseDialog {
     private bool needNotify;
 
     /// <summary>
+    /// Called once on a newly opened dialog, before its first Show. Show sets the content to
+    /// scale zero; from there it grows to full size.
+    /// </summary>
+    public void InitView()
+    {
+        _ContentView.transform.DOScale(Vector3.one, 0.3f);
+    }
+
+    /// <summary>
     /// A null model closes the dialog at once. When needNotify is false, the grid-update and
     /// next-unlock notifications are not sent.
     /// </summary>

@@ -24,6 +24,7 @@ namespace DorneTra
             GameObject prefabAsset = Resources.Load<GameObject>(DEFAULT_PREFAB_ROOT_PATH + name);
             if (prefabAsset == null)
             {
+                Debug.LogError("No prefab view " + DEFAULT_PREFAB_ROOT_PATH + name);
             }
             return prefabAsset;
         }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's 2D physics: Rigidbody2D moved by velocity, gravity, drag and forces on each fixed
 // step; circle, box and polygon colliders that send OnTriggerEnter2D / OnTriggerExit2D and OnCollisionEnter2D
-// when they begin or stop to overlap. No collision response.
+// when they begin or stop to overlap. The only response: a dynamic circle is stopped by a box or polygon without a
+// body (a floor), pushed out of it with its velocity into the surface removed.
 using System;
 using System.Collections.Generic;
 
@@ -19,8 +20,18 @@ namespace UnityEngine
         Static = 2,
     }
 
+    public enum RigidbodySleepMode2D
+    {
+        NeverSleep = 0,
+        StartAwake = 1,
+        StartAsleep = 2,
+    }
+
     public sealed class Rigidbody2D : Component
     {
+        // A body that starts asleep stays where it is until a force or a velocity other than zero wakes it.
+        public RigidbodySleepMode2D sleepMode = RigidbodySleepMode2D.StartAwake;
+        [NonSerialized] internal bool m_Awake;
         internal Vector2 m_Velocity;
         internal float m_AngularVelocity;
         internal float m_GravityScale = 1;
@@ -34,7 +45,11 @@ namespace UnityEngine
         public Vector2 velocity
         {
             get { return m_Velocity; }
-            set { m_Velocity = value; }
+            set
+            {
+                m_Velocity = value;
+                if (value.x != 0 || value.y != 0) m_Awake = true;
+            }
         }
 
         // Degrees per second about z.
@@ -86,6 +101,7 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (m_BodyType != RigidbodyType2D.Dynamic) return;
+            m_Awake = true;
             if (mode == ForceMode2D.Impulse) m_Velocity = new Vector2(m_Velocity.x + force.x / m_Mass, m_Velocity.y + force.y / m_Mass);
             else m_Force = new Vector2(m_Force.x + force.x, m_Force.y + force.y);
         }
@@ -101,6 +117,7 @@ namespace UnityEngine
         internal void Step(float dt)
         {
             if (m_BodyType == RigidbodyType2D.Static) return;
+            if (!m_Awake && sleepMode == RigidbodySleepMode2D.StartAsleep) return;
             if (m_BodyType == RigidbodyType2D.Dynamic)
             {
                 float vx = m_Velocity.x + m_Force.x / m_Mass * dt;
@@ -264,6 +281,8 @@ namespace UnityEngine
                     // Without a trigger, Unity reports contacts only when a dynamic body is involved.
                     if (!trigger && !IsDynamic(ba) && !IsDynamic(bb)) continue;
                     if (!Overlap(shapes[i], shapes[j])) continue;
+                    if (!trigger && staticB) Stop(colliders[i], ba, shapes[j]);
+                    if (!trigger && staticA) Stop(colliders[j], bb, shapes[i]);
                     now[(colliders[i], colliders[j])] = new Pair { a = colliders[i], b = colliders[j], trigger = trigger };
                 }
             }
@@ -296,6 +315,32 @@ namespace UnityEngine
                 Notify(p.a, "OnTriggerExit2D", p.b);
                 Notify(p.b, "OnTriggerExit2D", p.a);
             }
+        }
+
+        // Leaves the circle just inside the surface, so the contact goes on and does not begin again each step.
+        const float Slop = 0.001f;
+
+        static void Stop(Collider2D circle, Rigidbody2D body, Shape solid)
+        {
+            if (!IsDynamic(body) || !(circle is CircleCollider2D) || solid.points == null || solid.points.Length == 0) return;
+            Shape ball = ShapeOf(circle);
+            Vector2 c = ball.center, closest = c;
+            float best = float.MaxValue;
+            for (int i = 0; i < solid.points.Length; i++)
+            {
+                Vector2 q = ClosestOnSegment(c, solid.points[i], solid.points[(i + 1) % solid.points.Length]);
+                float d2 = Distance2(c, q);
+                if (d2 < best) { best = d2; closest = q; }
+            }
+            float dist = (float)Math.Sqrt(best);
+            if (dist == 0) return;
+            bool inside = Inside(c, solid.points);
+            Vector2 n = new Vector2((c.x - closest.x) / dist, (c.y - closest.y) / dist);
+            if (inside) n = new Vector2(-n.x, -n.y);
+            float depth = (inside ? ball.radius + dist : ball.radius - dist) - Slop;
+            if (depth > 0) body.transform.position = body.transform.position + new Vector3(n.x * depth, n.y * depth, 0);
+            float into = body.m_Velocity.x * n.x + body.m_Velocity.y * n.y;
+            if (into < 0) body.m_Velocity = new Vector2(body.m_Velocity.x - into * n.x, body.m_Velocity.y - into * n.y);
         }
 
         static bool IsDynamic(Rigidbody2D rb)
@@ -393,10 +438,15 @@ namespace UnityEngine
 
         static float SegmentDistance2(Vector2 p, Vector2 a, Vector2 b)
         {
+            return Distance2(p, ClosestOnSegment(p, a, b));
+        }
+
+        static Vector2 ClosestOnSegment(Vector2 p, Vector2 a, Vector2 b)
+        {
             float dx = b.x - a.x, dy = b.y - a.y;
             float len = dx * dx + dy * dy;
             float t = len == 0 ? 0 : Mathf.Clamp(((p.x - a.x) * dx + (p.y - a.y) * dy) / len, 0, 1);
-            return Distance2(p, new Vector2(a.x + t * dx, a.y + t * dy));
+            return new Vector2(a.x + t * dx, a.y + t * dy);
         }
 
         static float Cross(Vector2 o, Vector2 a, Vector2 b)
