@@ -68,6 +68,8 @@ public class GameController : MonoSingleton<GameController>
 		this.GameSetting = Resources.Load ("Configs/GameSetting") as GameSetting;
 		// Setup must finish before StartPlay loads a scene that reads these settings.
 		yield return this.GameSetting.Setup (this.gameObject);
+		// The remote config (mode unlocks, AI level, products) is in before the first screen opens.
+		yield return WaitForRemoteCallback ();
 		StartPlay ();
 		Logger.I("Apllication version " + Application.version, "Logger");
 	}
