@@ -39,7 +39,7 @@ public static class GameRun
 		try
 		{
 			Type type = context.LoadFromAssemblyPath(typeof(GameRun).Assembly.Location).GetType(test.GetType().FullName);
-			type.GetMethod(method).Invoke(Activator.CreateInstance(type), args);
+			type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(Activator.CreateInstance(type), args);
 		}
 		catch (TargetInvocationException e)
 		{

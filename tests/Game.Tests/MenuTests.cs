@@ -15,7 +15,7 @@ public class MenuTests
 		GameRun.Launch(this, nameof(Menu), data);
 	}
 
-	public void GuideDone(string data)
+	void GuideDone(string data)
 	{
 		GameRun.Start(data);
 		Player.Run(0.5f);
@@ -25,7 +25,7 @@ public class MenuTests
 		Player.Quit();
 	}
 
-	public void Menu(string data)
+	void Menu(string data)
 	{
 		GameRun.Start(data);
 		Player.Run(2);

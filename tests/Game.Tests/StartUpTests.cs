@@ -17,7 +17,7 @@ public class StartUpTests
 		GameRun.Launch(this, nameof(SecondStart), data);
 	}
 
-	public void FirstStart(string data)
+	void FirstStart(string data)
 	{
 		GameRun.Start(data);
 		Player.Run(3);
@@ -37,7 +37,7 @@ public class StartUpTests
 		Player.Quit();
 	}
 
-	public void SecondStart(string data)
+	void SecondStart(string data)
 	{
 		GameRun.Start(data);
 		Player.Run(3);
