@@ -4,7 +4,8 @@ namespace RenveVel
 {
     /// <summary>
     /// The game's persistent data. Every value lives in PlayerPrefs through LocalPlayPrefs as
-    /// common data (not per scene), one key per member named after it, so nothing is kept here.
+    /// common data (not per scene), one key per member named after it, so nothing is kept here
+    /// but the run's sign-up state.
     /// </summary>
     public class CommonDataManager : Singleton<CommonDataManager>
     {
@@ -22,8 +23,11 @@ namespace RenveVel
         public string campaignId { get { return Prefs.GetValue("campaignId", string.Empty); } set { Prefs.Save("campaignId", value); } }
         public string AfSiteId { get { return Prefs.GetValue("AfSiteId", string.Empty); } set { Prefs.Save("AfSiteId", value); } }
 
-        /// <summary> 0 while the sign-up is pending, 1 when it answered, -1 when it failed. </summary>
-        public int RemoteCallbackState { get { return Prefs.GetValue("RemoteCallbackState", 0); } set { Prefs.Save("RemoteCallbackState", value); } }
+        /// <summary>
+        /// 0 while the sign-up is pending, 1 when it answered, -1 when it failed. It belongs to the
+        /// run (PlatfromHelper.init sets it on every start), so it is kept here, not in PlayerPrefs.
+        /// </summary>
+        public int RemoteCallbackState { get; set; }
 
         /// <summary> JSON of the remote native ad config; empty turns native ads off. </summary>
         public string NativeAdConfig { get { return Prefs.GetValue("NativeAdConfig", string.Empty); } set { Prefs.Save("NativeAdConfig", value); } }

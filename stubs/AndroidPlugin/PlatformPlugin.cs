@@ -13,8 +13,8 @@ namespace com.localplatform.plugin
         // Copied beside the stubs assembly, under its own folder name, by Stubs.csproj.
         private const string CONFIG_FILE = "AndroidPlugin/signup_config.json";
         private const string USER_ID_FILE = "platform_user_id";
-        // The sign-up is a round trip to the platform's server: it answers half a second later.
-        private const int SIGN_UP_FRAMES = 30;
+        /// <summary> The sign-up is a round trip to the platform's server: it answers half a second later. A test may set it. </summary>
+        public static int SignUpFrames = 30;
 
         /// <summary> Off: every purchase answers unpaid. Only a test sets it, to make purchases pay. </summary>
         public static bool PurchasesPay;
@@ -30,7 +30,7 @@ namespace com.localplatform.plugin
             string folder = Path.GetDirectoryName(typeof(PlatformPlugin).Assembly.Location);
             JsonData config = JsonMapper.ToObject(File.ReadAllText(Path.Combine(folder, CONFIG_FILE)));
             config["user"]["user_id"] = getDeviceId();
-            Answer("signUpCallback", config.ToJson(), SIGN_UP_FRAMES);
+            Answer("signUpCallback", config.ToJson(), SignUpFrames);
         }
 
         public static void purchaseItem(string productKey, string productId, string price)

@@ -47,6 +47,9 @@ public class GuideTests
 		Assert.True(CommonDataManager.Instance.HadShowGuide);
 		Assert.True(Player.Find("GuideView(Clone)") == null);
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		Transform court = Player.Find("ThreeDWindow").transform;
+		Assert.Equal(1, court.childCount);
+		Assert.Equal("ShootView", court.GetChild(0).name);
 	}
 
 	[Fact]

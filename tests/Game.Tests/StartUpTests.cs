@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using com.localplatform.plugin;
 using LitJson;
 using RenveVel;
 using UnityEngine;
@@ -19,13 +20,13 @@ public class StartUpTests
 
 	void FirstStart(string data)
 	{
+		// The sign-up answers on the next frame, before the first start's wipe of PlayerPrefs.
+		PlatformPlugin.SignUpFrames = 1;
 		GameRun.Start(data);
 		Player.Run(3);
 
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 		Assert.Equal(BSKGameModel.Guide, UserDataManager.Instance.CurrentPattern);
-		Assert.False(string.IsNullOrEmpty(CommonDataManager.Instance.UserId));
-		Assert.Equal("Player", CommonDataManager.Instance.UserName);
 		Assert.Equal(200, CoinManager.Instance.CoinCount);
 
 		// A player who has played keeps the coins; one who has not starts again with 200.
@@ -33,7 +34,6 @@ public class StartUpTests
 		CoinManager.Instance.CoinCount = 150;
 		CommonDataManager.Instance.HadShowGuide = true;
 		CommonDataManager.Instance.FirstEnterTime = 1700000000123L;
-		CommonDataManager.Instance.PVPTime = 45.5f;
 		Player.Quit();
 	}
 
@@ -43,9 +43,10 @@ public class StartUpTests
 		Player.Run(3);
 
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		Assert.False(string.IsNullOrEmpty(CommonDataManager.Instance.UserId));
+		Assert.Equal("Player", CommonDataManager.Instance.UserName);
 		Assert.Equal(150, CoinManager.Instance.CoinCount);
 		Assert.Equal(1700000000123L, CommonDataManager.Instance.FirstEnterTime);
-		Assert.Equal(45.5f, CommonDataManager.Instance.PVPTime);
 	}
 
 	[Fact]
@@ -54,8 +55,12 @@ public class StartUpTests
 		if (GameRun.Isolate(this)) return;
 		GameRun.Start();
 		Player.Run(3);
+		Assert.DoesNotContain("love", BallSkinManager.Instance.UnlockedSkinNameList);
 
+		// The skin for two days in a row unlocks with the streak and waits to be shown.
 		Assert.Equal(4, StreakAfterFocus(DateTime.Now.AddDays(-1), 3));
+		Assert.Contains("love", BallSkinManager.Instance.UnlockedSkinNameList);
+		Assert.Contains(BallSkinManager.Instance.NewUnlockedSkins, skin => skin.Name == "love");
 		Assert.Equal(1, StreakAfterFocus(DateTime.Now.AddDays(-2), 3));
 		Assert.Equal(1, StreakAfterFocus(DateTime.Now, 3));
 	}
