@@ -32,6 +32,8 @@ public static class Boot
 			Keep(new GameObject(name)).AddComponent<AudioSource>();
 		}
 		Keep(new GameObject("Platform_oc")).AddComponent<PlatfromHelper>();
+		// The rewarded video's mediation starts its SDK with the game, so a video is ready when asked for.
+		Keep(new GameObject("MopubMediation")).AddComponent<MopubMediation>();
 		Keep(new GameObject("GameController")).AddComponent<GameController>();
 
 		Player.Step();

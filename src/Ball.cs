@@ -384,14 +384,16 @@ public class Ball : MonoBehaviour
                         // Entering the net without passedRing neither adds drag nor scores.
                         if (passedRing && passedNet)
                         {
-                            // If the round had already been marked complete, a late basket puts
-                            // the game back into play before the goal is recorded.
-                            if (MonoSingleton<GameController>.Instance.IsCompelete())
+                            // A basket after the round was marked complete is recorded as such
+                            // (a buzzer beater), then puts the game back into play.
+                            bool buzzer = MonoSingleton<GameController>.Instance.IsCompelete();
+
+                            SetGoaled();
+
+                            if (buzzer)
                             {
                                 MonoSingleton<GameController>.Instance.ChangeStateToPlay();
                             }
-
-                            SetGoaled();
                         }
                     }
                     break;

@@ -44,7 +44,7 @@ public class ClassicTimeOutView : MonoBehaviour
 
     void InitData()
     {
-        updateTime = Time.time;
+        updateTime = Time.unscaledTime;
         isScoreViewShow = false;
         leftTime = TOTAL_TIME;
     }
@@ -164,6 +164,12 @@ public class ClassicTimeOutView : MonoBehaviour
         UpdateTimeSlider();
     }
 
+    void OnDestroy()
+    {
+        // The ball opens this dialog once until it closes.
+        Ball.isSaveMeDialogShow = false;
+    }
+
     void UpdateTimeSlider()
     {
         // Only a fully drained bar with no ad running auto-continues; after a failed ad the flag
@@ -173,10 +179,10 @@ public class ClassicTimeOutView : MonoBehaviour
             ClickContinue(null);
             return;
         }
-        // Time.time is read in FixedUpdate, so the bar advances in fixed steps; five seconds gives
-        // a fill of 0.5 after 2.5 s.
-        leftTime = leftTime - (Time.time - updateTime);
-        updateTime = Time.time;
+        // Real time is read, as the game is slowed down while this dialog is open; the bar advances
+        // in fixed steps, and five seconds gives a fill of 0.5 after 2.5 s.
+        leftTime = leftTime - (Time.unscaledTime - updateTime);
+        updateTime = Time.unscaledTime;
         _ImgSlider.fillAmount = leftTime / TOTAL_TIME;
     }
 }

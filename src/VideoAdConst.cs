@@ -26,4 +26,6 @@ public class VideoAdConst {
     public static readonly string AD_Location_Timeout = "saveme";
     public static readonly string AD_Location_SCORE = "scoreview";
     public static readonly string AD_Location_URGE = "addcoins";
+    /// <summary> The save-me dialog's placement: the same value as its location. </summary>
+    public static readonly string AdNameSoloTimeoutView = AD_Location_Timeout;
 }

@@ -26,6 +26,9 @@ namespace UnityEngine.Headless
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
 
+        // Off: Application.internetReachability says the network is reachable. Only a test sets it.
+        public static bool Offline { get; set; }
+
         // Scene objects in hierarchy order.
         public static IEnumerable<GameObject> AllObjects { get { return Engine.HierarchyOrder(); } }
 
@@ -40,6 +43,7 @@ namespace UnityEngine.Headless
             SceneManager.Reset();
             Random.s_Random = new System.Random(0);
             QuitRequested = false;
+            Offline = false;
             Application.s_PersistentDataPath = Path.GetFullPath(persistentDataPath);
             Directory.CreateDirectory(Application.s_PersistentDataPath);
             PlayerPrefs.Load();

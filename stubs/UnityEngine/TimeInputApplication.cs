@@ -122,7 +122,10 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; }
 
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static NetworkReachability internetReachability
+        {
+            get { return UnityEngine.Headless.Player.Offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
+        }
 
         // The host sees Player.QuitRequested and ends the run.
         public static void Quit()

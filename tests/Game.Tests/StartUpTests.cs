@@ -29,10 +29,13 @@ public class StartUpTests
 		Assert.Equal(BSKGameModel.Guide, UserDataManager.Instance.CurrentPattern);
 		Assert.Equal(200, CoinManager.Instance.CoinCount);
 
-		// A player who has played keeps the coins; one who has not starts again with 200.
-		CommonDataManager.Instance.TotalPlayCount = 1;
+		// A player who has played a game keeps the coins; one who has not starts again with 200.
 		CoinManager.Instance.CoinCount = 150;
 		CommonDataManager.Instance.HadShowGuide = true;
+		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
+		BSKSceneManager.LoadMainScene();
+		Player.Run(1);
+		Assert.Equal(1, CommonDataManager.Instance.TotalPlayCount);
 		CommonDataManager.Instance.FirstEnterTime = 1700000000123L;
 		Player.Quit();
 	}

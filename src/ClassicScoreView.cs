@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using RenveVel;
+using DorneTra;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Result screen of a classic game: shows the score and the best, saves the game's record, then
+/// runs the common chain and returns to the menu; the close button returns at once.
+/// </summary>
+public class ClassicScoreView : BaseScoreView
+{
+    private const float ANIMTION_DURATION = 2f;
+
+    public bool Destoried = false;
+
+    protected override void BeforeCommonAction()
+    {
+        AddAction(WaitForShowAd);
+    }
+
+    protected override void AfterCommonAction()
+    {
+        AddAction(ReturnToMenu);
+    }
+
+    protected override void InitView()
+    {
+        int score = Singleton<ScoreController>.Instance.CurrentScore;
+        AllObjects["TxtScore"].GetComponent<Text>().text = score.ToString();
+        AllObjects["TxtBest"].GetComponent<Text>().text = Singleton<CommonDataManager>.Instance.BestScore.ToString();
+        UIEventListener.Get(AllObjects["BtnClose"]).onClick = NoAdClick;
+
+        Singleton<GameRecordManager>.Instance.SaveClassicGameRecord(new ClassicGameRecord() { PlayScore = score, PlayTime = DateTime.Now });
+    }
+
+    protected override void LogEvent()
+    {
+        Singleton<EventLogger>.Instance.LogEvent(EventConst.CLASSIC_SCORE, "action", "show");
+        base.LogEvent();
+        EventLogger.ReportAdStatus(EventConst.CLASSIC_SCORE);
+    }
+
+    private IEnumerator WaitAnimationEnd()
+    {
+        yield return new WaitForSeconds(ANIMTION_DURATION);
+        PerformNextAction();
+    }
+
+    private void WaitForShowAd()
+    {
+        StartCoroutine(WaitAnimationEnd());
+    }
+
+    public void NoAdClick(GameObject go)
+    {
+        Singleton<SoundController>.Instance.PlayButtonPress();
+        Singleton<EventLogger>.Instance.LogEvent(EventConst.CLASSIC_SCORE, "action", "ClickNoAd");
+        ReturnToMenu();
+    }
+
+    private void ReturnToMenu()
+    {
+        // Both the chain's last step and the close button reach here; the menu loads once.
+        if (Destoried) return;
+        Destoried = true;
+        BSKSceneManager.LoadMenuScene();
+        WindowUtil.CloseWindow(gameObject);
+    }
+}
