@@ -89,4 +89,14 @@ public class NotificationConst
     public const uint SKIN_PREVIEW = 50u;
     /// <summary> Destroys the objects that carry SelfDestory: the same id as DESTORY. </summary>
     public const uint ENEMY_DESTORY_NOTIFIC = DESTORY;
+    /// <summary> The save-me dialogs' names: revive continues the game, the score view ends it. </summary>
+    public const uint REVIVE = CONTINUE_TO_PLAY;
+    public const uint ENTER_SCORE_VIEW_NOTIFIC = (uint)TIME_OUT;
+    /// <summary> SelfHide's: hidden when the clock runs out, shown again on a revive. </summary>
+    public const uint BEFORE_DIED_NOTIFIC = CHECK_TIME_OUT;
+    public const uint REVIVE_NOTIFIC = CONTINUE_TO_PLAY;
+    /// <summary> The stars': a new one after each goal (REFRESH_STAR); the two others are their own. </summary>
+    public const uint GenerateStar = REFRESH_STAR;
+    public const uint CollectStar = 54u;
+    public const uint GameOverSuccess = 55u;
 }

@@ -45,3 +45,45 @@ public enum MsgType
 	AddLifeSuccess = (int)NotificationConst.CONTINUE_TO_PLAY,
 	ShowResultView = NotificationConst.TIME_OUT
 }
+
+/// <summary> The PvP views' names; START_GAME is only sent, and nothing listens to it. </summary>
+public static class BSKNotification
+{
+	public const uint NOTIFICATION_GOAL = NotificationConst.GOAL;
+	public const uint NOTIFICATION_TIME_OUT = NotificationConst.TIME_OUT;
+	public const uint NOTIFICATION_COMPLETE_SHOOTING = NotificationConst.CHECK_TIME_OUT;
+	public const uint NOTIFICATION_CONTINUE_TO_PLAY = NotificationConst.CONTINUE_TO_PLAY;
+	public const uint NOTIFICATION_BALL_UNLOCK = NotificationConst.UNLOCK_NEW_BALL;
+	public const uint NOTIFICATION_FREE_CHEST_WINDOW_CLOSE = NotificationConst.FREE_CHEST_FINISHED;
+	public const uint NOTIFICATION_SAVE_ME_DIALOG_DESTROY = NotificationConst.Background_Destroy;
+	public const uint NOTIFICATION_START_GAME = 58u;
+}
+
+/// <summary> The adventure and event views' names; the two last are only sent, and nothing listens to them. </summary>
+public static class NotificationDefine
+{
+	public const uint AddScore = NotificationConst.BG_UPDATE;
+	public const uint OnFailed = NotificationConst.TIME_OUT;
+	public const uint OnContinueToPlay = NotificationConst.CONTINUE_TO_PLAY;
+	public const uint UnlockSkin = NotificationConst.UNLOCK_NEW_BALL;
+	public const uint EVENT_UPDATE_NAME = NotificationConst.REFREASH_LEADERBOARD;
+	public const uint EVENT_UPDATE_DATA = NotificationConst.REFREASH_EVENTBOARD;
+	public const uint LevelCompleted = 56u;
+	public const uint OnAttemptsRunOut = 57u;
+}
+
+/// <summary> The adventure mode's names: a goal on the hoop and on the backboard, the explosion, the back key. </summary>
+public enum KEY
+{
+	WITH_HOOP = (int)NotificationConst.BG_UPDATE,
+	WITH_BACKBOARD = (int)NotificationConst.REFRESH_STAR,
+	DESTROY_ALL_BALLS = (int)NotificationConst.DELAY_DESTORY,
+	WITH_EXPLODE = (int)NotificationConst.EXPLODE,
+	ESCAPE = (int)NotificationConst.ESCAPE
+}
+
+/// <summary> The event guide's name: its end. </summary>
+public enum GameNotifyEvent
+{
+	GameTutorialFinish = (int)NotificationConst.EVENT_GUIDE_FINISH
+}

@@ -88,8 +88,7 @@ namespace Controller
         {
             playerGoalSetting = MonoSingleton<GameController>.Instance.playerGoalSetting;
             PlayerBallFigureIndex = Resources.Load("Configs/PlayerBallFigureIndex") as IntVariable;
-            // Index 2 is the "figure" image, the third one of the ball figures.
-            PlayerBallFigureIndex.Value = 2;
+            PlayerBallFigureIndex.Value = (int)GlobalConst.BallIndex.Normal;
         }
 
         /// <summary> Finds the court's objects and sets up the boards and the player's ball. </summary>
@@ -206,7 +205,7 @@ namespace Controller
         {
             yield return new WaitForSeconds(Enter_Delay);
             inView.Enter(true);
-            OnBallIndexChanged(2);
+            OnBallIndexChanged((int)GlobalConst.BallIndex.Normal);
 
             yield return new WaitForSeconds(Stay_Duration);
             currentSide = (currentSide == RingBoardSide.Left) ? RingBoardSide.Right : RingBoardSide.Left;
