@@ -61,6 +61,13 @@ public class RingboardView
 		SetColor("UpperNet", goalSetting.isOnFire ? config.netSpeacialColor : config.netNormalColor);
 	}
 
+	/// <summary> The net stretches and springs back without end, for the modes whose nets move. </summary>
+	public void AddNetTransitionAnimation()
+	{
+		Transform net = ringboard.transform.Find("ring/UpperNet");
+		net.DOScale(new Vector3(1, 0.6f, 1), 0.5f).SetLoops(-1, LoopType.Yoyo);
+	}
+
 	/// <summary> Hides the board and plays the explosion effects placed at it. </summary>
 	public void BeginExplode(GameObject ringEffect, GameObject ringboardEffect)
 	{
