@@ -75,6 +75,8 @@ public class ClassicTests
 		// Off the rim three times: no clean, the combo ends, the fire goes out after this goal.
 		Assert.Equal(("+ 5", "GOOD", "21"), DropIntoRing(collisions: 3));
 		Assert.Null(Player.Find("ClassicView(Clone)/SelfCombo"));
+		// 20 points in one game unlock a skin, announced in play.
+		Assert.Equal(BallSkinManager.Instance.BallSkinSpriteDic["meteor"], Player.Find("UnlockIconBg/UnlockIcon").GetComponent<Image>().sprite);
 
 		// A basket after the clock ran out is a buzzer beater, and the game goes on.
 		GameController.Instance.ChangeStateToComplete();
