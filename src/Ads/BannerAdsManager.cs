@@ -1,27 +1,38 @@
 using System;
+using GoogleMobileAds.Api;
 using UnityEngine;
 
 /// <summary>
-/// The banner shown under a dialog. No banner network is wired in, so the banner is ready as soon
-/// as Init runs; BannerAdReady tells a view that waited for it.
+/// The banner shown under a dialog, an AdMob banner: Init requests it, hidden until a view shows
+/// it; BannerAdReady tells a view that waited for it.
 /// </summary>
 public class BannerAdsManager : Singleton<BannerAdsManager>
 {
+    private const string BANNER_AD_UNIT_ID = "ADMOB_BANNER_AD_UNIT_ID";
+
     public event EventHandler BannerAdReady;
 
+    private BannerView bannerView;
     private bool isReady;
     private bool isShowing;
     private string mPlace = string.Empty;
 
     public void Init(GameObject go)
     {
-        if (isReady)
+        if (bannerView != null)
         {
             return;
         }
 
+        bannerView = new BannerView(BANNER_AD_UNIT_ID, AdSize.Banner, 0, 0);
+        bannerView.OnAdLoaded += HandleBannerLoaded;
+        bannerView.LoadAd(new AdRequest.Builder().Build());
+    }
+
+    private void HandleBannerLoaded(object sender, EventArgs args)
+    {
         isReady = true;
-        Logger.I("BannerAdsManager ready");
+        bannerView.Hide();
         if (BannerAdReady != null)
         {
             BannerAdReady(this, EventArgs.Empty);
@@ -45,7 +56,8 @@ public class BannerAdsManager : Singleton<BannerAdsManager>
 
         isShowing = true;
         mPlace = place;
-        Logger.I(string.Format("BannerAdsManager show banner at {0} ({1}, {2})", place, x, y));
+        bannerView.SetPosition(x, y);
+        bannerView.Show();
         Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_BANNER_PLATFORM, "platform", place);
     }
 
@@ -57,6 +69,7 @@ public class BannerAdsManager : Singleton<BannerAdsManager>
         }
 
         isShowing = false;
-        Logger.I("BannerAdsManager hide banner at " + mPlace);
+        bannerView.Hide();
+        Logger.I("BannerAdsManager hid the banner of " + mPlace);
     }
 }

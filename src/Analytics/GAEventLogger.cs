@@ -1,34 +1,36 @@
-using UnityEngine;
 using Jalsarix.Network;
 
 /// <summary>
-/// Google Analytics tracker. There is no Google Analytics SDK in this build, so each event is a
-/// log line.
+/// Sends the game's events to Google Analytics: an event's key is its category, its name the
+/// action and its value the label; the channel given to Init starts the session.
 /// </summary>
 public class GAEventLogger : BaseEventLogger
 {
+    private string channel;
+
     public void Init(string key)
     {
-        Debug.Log("GA init channel " + key);
+        channel = key;
+        GoogleAnalyticsV4.instance.StartSession();
     }
 
     public void LogEvent(string eventKey, string eventName, string value)
     {
-        Debug.Log("GA event " + eventKey + " " + eventName + " " + value);
+        GoogleAnalyticsV4.instance.LogEvent(eventKey, eventName, value, 0);
     }
 
     public void LogEventValue(string eventKey, string eventName, string value, int number)
     {
-        Debug.Log("GA event " + eventKey + " " + eventName + " " + value + " " + number);
+        GoogleAnalyticsV4.instance.LogEvent(eventKey, eventName, value, number);
     }
 
     public void SignOut()
     {
-        Debug.Log("GA sign out");
+        GoogleAnalyticsV4.instance.StopSession();
     }
 
     public void IAP(string iapName, double price)
     {
-        Debug.Log("GA iap " + iapName + " " + price);
+        GoogleAnalyticsV4.instance.LogTransaction(iapName, channel, price, 0, 0, "USD");
     }
 }
