@@ -108,9 +108,18 @@ namespace UnityEngine
 
         public bool isPlaying { get { return m_Playing; } }
 
-        public void Play() { m_Playing = true; }
+        // No sound here: a play or a stop is one log line.
+        public void Play()
+        {
+            m_Playing = true;
+            Debug.Log("AudioSource " + name + " plays " + (m_Clip != null ? m_Clip.name : "nothing") + (m_Loop ? " (loop)" : ""));
+        }
 
-        public void Stop() { m_Playing = false; }
+        public void Stop()
+        {
+            if (m_Playing) Debug.Log("AudioSource " + name + " stops");
+            m_Playing = false;
+        }
     }
 
     public sealed class ParticleSystem : Component
