@@ -190,4 +190,10 @@ public class EventConst
     public const uint EVEVT_ESCAPE = NotificationConst.ESCAPE;
     public const uint EVENT_NEXT_UNLOCK_BALL = NotificationConst.UNLOCK_NEXT;
     public const uint EVENT_UPDATE_GRIDVIEW = NotificationConst.UPDATESKIN;
+    /// <summary>
+    /// A skin unlocked (= UNLOCK_NEW_BALL), and the all-skins purchase, which also buys no-ads
+    /// (= NO_ADS_BOUGHT).
+    /// </summary>
+    public const uint EVENT_UNLOCK_BALL = NotificationConst.UNLOCK_NEW_BALL;
+    public const uint EVENT_BUY_ALL_SKIN = NotificationConst.NO_ADS_BOUGHT;
 }

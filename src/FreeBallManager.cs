@@ -49,8 +49,9 @@ public class FreeBallManager : Singleton<FreeBallManager>
     }
 
     /// <summary>
-    /// Opens the offer as a queued pop-up and returns its window, or returns null when it is not
-    /// due.
+    /// Opens the offer and returns its window, or returns null when it is not due. The score view's
+    /// chain waits for its dismissal, so it opens at once over the score view (the current pop-up),
+    /// as the reconnect dialog of that chain does, instead of waiting in the pop-up queue behind it.
     /// </summary>
     public GameObject TryShowFreeBallView()
     {
@@ -65,6 +66,6 @@ public class FreeBallManager : Singleton<FreeBallManager>
         {
             return null;
         }
-        return WindowUtil.ShowPopUpWindow(DIALOG_NAME, -1, false);
+        return WindowUtil.ShowPopUpWindow(DIALOG_NAME, -1, true);
     }
 }
