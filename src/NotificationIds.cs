@@ -59,7 +59,11 @@ public static class BSKNotification
 	public const uint NOTIFICATION_START_GAME = 58u;
 }
 
-/// <summary> The adventure and event views' names; the two last are only sent, and nothing listens to them. </summary>
+/// <summary>
+/// The adventure and event views' names. A level's clock running out is the check time-out
+/// (CHECK_TIME_OUT, which hides the star), and a level won makes the boards and the ball explode
+/// (EXPLODE), as the guide's end does.
+/// </summary>
 public static class NotificationDefine
 {
 	public const uint AddScore = NotificationConst.BG_UPDATE;
@@ -68,8 +72,8 @@ public static class NotificationDefine
 	public const uint UnlockSkin = NotificationConst.UNLOCK_NEW_BALL;
 	public const uint EVENT_UPDATE_NAME = NotificationConst.REFREASH_LEADERBOARD;
 	public const uint EVENT_UPDATE_DATA = NotificationConst.REFREASH_EVENTBOARD;
-	public const uint LevelCompleted = 56u;
-	public const uint OnAttemptsRunOut = 57u;
+	public const uint LevelCompleted = NotificationConst.EXPLODE;
+	public const uint OnAttemptsRunOut = NotificationConst.CHECK_TIME_OUT;
 }
 
 /// <summary> The adventure mode's names: a goal on the hoop and on the backboard, the explosion, the back key. </summary>

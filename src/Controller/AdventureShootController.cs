@@ -61,7 +61,7 @@ namespace Controller
         {
             // Both effects spawn at the current side's ringboard, but both ringboard views receive
             // the same effect instances.
-            RingboardView ringboardView = currentSide == Side.LEFT ? leftRingboardView : rightRingboardView;
+            RingboardView ringboardView = currentSide == RingBoardSide.Left ? leftRingboardView : rightRingboardView;
             GameObject ringEffect = Instantiate(RingExplodeEffect, ringboardView.ringboard.transform.position, Quaternion.identity);
             GameObject ringboardEffect = Instantiate(RingboardExplodeEffect, ringboardView.ringboard.transform.position, Quaternion.identity);
             leftRingboardView.BeginExplode(ringEffect, ringboardEffect);
