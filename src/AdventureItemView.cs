@@ -41,7 +41,6 @@ public class AdventureItemView : MonoBehaviour
     public void LoadView(AdventureLevel level)
     {
         this.level = level;
-        EnterGame.onClick.AddListener(ShowAdventureDialog);
         var levelNode = level.AdventureSetting;
         Color idle = ColorUtils.GetColorFromString(levelNode.IdleColor);
         Color active = ColorUtils.GetColorFromString(levelNode.ActiveColor);

@@ -424,7 +424,8 @@ namespace UnityEngine
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;
             if (typeof(Object).IsAssignableFrom(t)) return true;
-            if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return false;
+            // An event is copied with its persistent calls; the listeners code added are not.
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return !t.IsAbstract;
             if (t.IsArray) return t.GetArrayRank() == 1 && IsElement(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsElement(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsPointer) return false;

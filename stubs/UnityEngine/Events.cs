@@ -10,13 +10,34 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    // A call set up in the editor (a prefab's `Button.onClick = ./Path:Component.Method`): kept through
+    // RemoveAllListeners, as Unity keeps it, and invoked before the listeners added by code.
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object m_Target;
+        public string m_MethodName;
+    }
+
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners()
         {
             m_Listeners.Clear();
+        }
+
+        internal void InvokePersistent(object[] args)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.m_Target == null) continue;
+                System.Reflection.MethodInfo m = call.m_Target.GetType().GetMethod(call.m_MethodName,
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                m.Invoke(call.m_Target, m.GetParameters().Length == args.Length ? args : null);
+            }
         }
     }
 
@@ -30,6 +51,7 @@ namespace UnityEngine.Events
         // Listeners added or removed meanwhile count from the next Invoke.
         public void Invoke()
         {
+            InvokePersistent(new object[0]);
             foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction)d)();
         }
     }
@@ -43,6 +65,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(new object[] { arg0 });
             foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
         }
     }

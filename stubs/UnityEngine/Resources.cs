@@ -219,12 +219,28 @@ namespace UnityEngine
             throw new FormatException(where + ": " + value + " given for a " + type.Name);
         }
 
-        // A field (public or not, inherited too), else a property with a setter.
+        // A field (public or not, inherited too), else a property with a setter. An event (Button.onClick)
+        // gets the calls `./Path:Component.Method`, separated by `;`.
         static void SetMember(object target, string member, string value, Func<string, Type, object> local, string where)
         {
             for (Type k = target.GetType(); k != null; k = k.BaseType)
             {
                 FieldInfo f = k.GetField(member, Declared);
+                PropertyInfo e = k.GetProperty(member, Declared);
+                if (f == null && e != null && typeof(Events.UnityEventBase).IsAssignableFrom(e.PropertyType))
+                {
+                    Events.UnityEventBase unityEvent = (Events.UnityEventBase)e.GetValue(target);
+                    foreach (string call in value.Split(';'))
+                    {
+                        int at = call.Trim().LastIndexOf(':');
+                        GameObject go = (GameObject)local(call.Trim().Substring(0, at), typeof(GameObject));
+                        string[] method = call.Trim().Substring(at + 1).Split('.');
+                        Component c = FindComponent(go, method[0]);
+                        if (c == null) throw new FormatException(where + ": " + go.m_Name + " has no " + method[0]);
+                        unityEvent.m_PersistentCalls.Add(new Events.PersistentCall { m_Target = c, m_MethodName = method[1] });
+                    }
+                    return;
+                }
                 if (f != null)
                 {
                     f.SetValue(target, Parse(value, f.FieldType, local, where));
