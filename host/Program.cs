@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Headless;
 
 /// <summary>
-/// Starts the game headless and reads commands, one a line, from standard input:
+/// Starts the game headless, with the game's server stand-in, and reads commands, one a line, from standard input:
 /// wait SECONDS, tap [X Y], click PATH, type PATH TEXT, key NAME, pause, resume, show, quit.
 /// At the end of input it quits as Unity does.
 /// </summary>
@@ -21,6 +21,7 @@ public static class Program
 			}
 		}
 		Boot.Start(dataDir, "Assets/Resources");
+		GameServer server = StartServer();
 
 		string line;
 		while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
@@ -37,7 +38,26 @@ public static class Program
 			}
 		}
 		Player.Quit();
+		if (server != null)
+		{
+			server.Dispose();
+		}
 		return 0;
+	}
+
+	/// <summary> The game's server stand-in, where the game's setting (Configs/app_config) points it. </summary>
+	static GameServer StartServer()
+	{
+		string address = Jalsarix.Network.NetworkConst.Offcial_ServerAddress;
+		try
+		{
+			return GameServer.Start(address);
+		}
+		catch (System.Net.HttpListenerException e)
+		{
+			Console.WriteLine("game server: cannot listen at " + address + ": " + e.Message);
+			return null;
+		}
 	}
 
 	static bool Run(string[] words)

@@ -119,6 +119,7 @@ public class GameSetting : ScriptableObject
     public IEnumerator Setup(GameObject gameObject)
     {
         SetupNetworkManager();
+        EventManager.Instance.Init();
         yield return null;
         SetupAudioSetting();
         yield return null;

@@ -31,11 +31,13 @@ public class UriBuilder
     }
 
     /// <summary>
-    /// The body goes out as it is in the request itself; nothing is added to the URI for it.
+    /// Signs the body: its SHA-256 digest (lower-case hex of the UTF-8 bytes) goes into the query
+    /// as "sign", and the server refuses a body that does not match it.
     /// </summary>
     public UriBuilder Encrpt(string body)
     {
-        return this;
+        byte[] digest = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(body));
+        return Query("sign", System.Convert.ToHexString(digest).ToLowerInvariant());
     }
 
     public System.Uri Uri

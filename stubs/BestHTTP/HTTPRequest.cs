@@ -1,4 +1,4 @@
-// Stand-in for BestHTTP's HTTPManager, HTTPMethods, HTTPRequest, HTTPRequestStates, HTTPResponse and OnRequestFinishedDelegate: each request goes to System.Net.Http.HttpClient and its callback runs back on the main thread.
+// Stand-in for BestHTTP's HTTPManager, HTTPMethods, HTTPRequest, HTTPRequestStates, HTTPResponse and OnRequestFinishedDelegate: each request goes to System.Net.Http.HttpClient and its callback runs back on the main thread, at the start of the next frame.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -95,10 +95,13 @@ namespace BestHTTP
             headers.Add(new KeyValuePair<string, string>(name, value));
         }
 
+        /// The answer is handed over at the start of the next frame, which waits for it: a request to
+        /// this machine answers within a frame, and the game always sees it at the same frame.
         public HTTPRequest Send()
         {
             State = HTTPRequestStates.Processing;
-            Task.Run(Run);
+            Task<Action> run = Task.Run(Run);
+            UnityEngine.Headless.Player.Later(() => run.Result());
             return this;
         }
 
@@ -111,7 +114,8 @@ namespace BestHTTP
             UnityEngine.Headless.Player.Later(() => callback(this, null));
         }
 
-        async Task Run()
+        // Returns what the main thread does with the outcome.
+        async Task<Action> Run()
         {
             HTTPRequestStates state;
             HTTPResponse response = null;
@@ -138,7 +142,7 @@ namespace BestHTTP
                 catch (OperationCanceledException e)
                 {
                     // The handler's connect timeout also ends in a cancellation, one not asked for here.
-                    if (abort.IsCancellationRequested) return;
+                    if (abort.IsCancellationRequested) return () => { };
                     state = timeout.IsCancellationRequested ? HTTPRequestStates.TimedOut : HTTPRequestStates.ConnectionTimedOut;
                     exception = e;
                 }
@@ -148,13 +152,13 @@ namespace BestHTTP
                     exception = e;
                 }
             }
-            UnityEngine.Headless.Player.Later(() =>
+            return () =>
             {
                 if (State == HTTPRequestStates.Aborted) return;
                 State = state;
                 Exception = exception;
                 callback(this, response);
-            });
+            };
         }
     }
 }

@@ -4,6 +4,12 @@ using UnityEngine;
 
 public class INIParser
 {
+    /// <summary>
+    /// Values that stand in place of the text's, by "section/key": set by a test that starts the
+    /// game's server stand-in on a port of its own (app_config/server_address). Empty otherwise.
+    /// </summary>
+    public static readonly Dictionary<string, string> Overrides = new Dictionary<string, string>();
+
     readonly Dictionary<string, Dictionary<string, string>> sections = new Dictionary<string, Dictionary<string, string>>();
 
     public void Open(TextAsset name)
@@ -45,6 +51,7 @@ public class INIParser
     {
         Dictionary<string, string> section;
         string value;
+        if (Overrides.TryGetValue(SectionName + "/" + Key, out value)) return value;
         if (sections.TryGetValue(SectionName, out section) && section.TryGetValue(Key, out value)) return value;
         return DefaultValue;
     }

@@ -207,6 +207,8 @@ namespace UnityEngine
 
     public struct Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static float Abs(float f) { return Math.Abs(f); }
 
         public static int Abs(int value) { return Math.Abs(value); }
@@ -226,6 +228,8 @@ namespace UnityEngine
         public static float Min(float a, float b) { return a < b ? a : b; }
 
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+
+        public static float Sin(float f) { return (float)Math.Sin(f); }
     }
 
     // Seeded again by Player.Reset, so runs repeat.
