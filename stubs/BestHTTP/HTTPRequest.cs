@@ -10,7 +10,7 @@ namespace BestHTTP
 {
     public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
 
-    public enum HTTPMethods { Get, Put }
+    public enum HTTPMethods { Get, Post, Put }
 
     public enum HTTPRequestStates { Initial, Processing, Finished, Error, Aborted, ConnectionTimedOut, TimedOut }
 
@@ -125,7 +125,7 @@ namespace BestHTTP
                 timeout.CancelAfter(HTTPManager.RequestTimeout);
                 try
                 {
-                    HttpRequestMessage message = new HttpRequestMessage(method == HTTPMethods.Put ? HttpMethod.Put : HttpMethod.Get, CurrentUri);
+                    HttpRequestMessage message = new HttpRequestMessage(method == HTTPMethods.Put ? HttpMethod.Put : method == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, CurrentUri);
                     if (RawData != null) message.Content = new ByteArrayContent(RawData);
                     foreach (KeyValuePair<string, string> header in headers)
                     {

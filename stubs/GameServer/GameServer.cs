@@ -1,4 +1,4 @@
-// Stand-in for the game's server, the backend NetworkManager calls at the server_address of Configs/app_config: a plain HTTP server on 127.0.0.1 serving the event feed, the event leaderboard, the score update and the user update from what it keeps, one current event from current_event.json beside it and the scores and names it was sent. A body sent with PUT must come with its SHA-256 digest in the query ("sign").
+// Stand-in for the game's server, the backend NetworkManager calls at the server_address of Configs/app_config: a plain HTTP server on 127.0.0.1 serving the event feed, the event leaderboard, the score update, the user update and the ad event stream from what it keeps, one current event from current_event.json beside it and the scores and names it was sent. A body sent with PUT must come with its SHA-256 digest in the query ("sign").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +32,7 @@ public sealed class GameServer : IDisposable
     private readonly Dictionary<string, List<Entry>> boards = new Dictionary<string, List<Entry>>();
     private readonly Dictionary<string, long> boardUpdates = new Dictionary<string, long>();
     private readonly Dictionary<string, string> names = new Dictionary<string, string>();
+    private readonly List<string> adEvents = new List<string>();
 
     public string Address { get; private set; }
 
@@ -139,6 +140,15 @@ public sealed class GameServer : IDisposable
                 case "PUT update_score":
                     return UpdateScore(userId, body, out answer);
             }
+        }
+        // /firehose/ad_event: the game's ad event stream; the records are kept.
+        if (method == "POST" && path.Length == 2 && path[0] == "firehose" && path[1] == "ad_event")
+        {
+            adEvents.Add(body);
+            answer = new JsonData();
+            answer["status"] = 0;
+            answer["msg"] = "ok";
+            return 200;
         }
         // /user/{user id}
         if (path.Length == 2 && path[0] == "user" && method == "PUT")
