@@ -118,6 +118,7 @@ public class PVPScoreView : BaseScoreView
             Singleton<CommonDataManager>.Instance.IsFirstPVP = false;
         }
 
+        AILevelRecord.Instance.UpdateAILevelRecord(iAModel.AIChallengeLevel, aICurrentScore > playerCurrentScore ? AI_WIN : AI_FAIL);
         Singleton<GameRecordManager>.Instance.SavePvPGameRecord(new PvPGameRecord() { PlayScore = playerCurrentScore, PlayTime = DateTime.Now, AILevel = iAModel.AIChallengeLevel, AIScore = aICurrentScore });
         // Assigning onClick replaces any earlier handler, so repeated calls never stack clicks.
         UIEventListener.Get(_OkBtn.gameObject).onClick = NoAdClick;

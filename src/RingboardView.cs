@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,6 +67,15 @@ public class RingboardView
 	{
 		Transform net = ringboard.transform.Find("ring/UpperNet");
 		net.DOScale(new Vector3(1, 0.6f, 1), 0.5f).SetLoops(-1, LoopType.Yoyo);
+	}
+
+	/// <summary> The net's cloth also reacts to this ball, beside those it already reacts to. </summary>
+	public void AddClothCollider(SphereCollider collider)
+	{
+		Cloth net = ringboard.transform.Find("ring/UpperNet").GetComponent<Cloth>();
+		List<ClothSphereColliderPair> pairs = new List<ClothSphereColliderPair>(net.sphereColliders);
+		pairs.Add(new ClothSphereColliderPair { first = collider });
+		net.sphereColliders = pairs.ToArray();
 	}
 
 	/// <summary> Hides the board and plays the explosion effects placed at it. </summary>

@@ -44,6 +44,7 @@ namespace UnityEngine.Headless
             Random.s_Random = new System.Random(0);
             QuitRequested = false;
             Offline = false;
+            Paused = false;
             Application.s_PersistentDataPath = Path.GetFullPath(persistentDataPath);
             Directory.CreateDirectory(Application.s_PersistentDataPath);
             PlayerPrefs.Load();
@@ -55,8 +56,14 @@ namespace UnityEngine.Headless
             Engine.Step();
         }
 
+        // While the application is paused no frame is played, as on a device; only the wall time runs on.
         public static void Run(float seconds)
         {
+            if (Paused)
+            {
+                Time.s_PausedTime += seconds;
+                return;
+            }
             int frames = (int)Math.Round(seconds * 60);
             for (int i = 0; i < frames && !QuitRequested; i++) Engine.Step();
         }
@@ -72,8 +79,12 @@ namespace UnityEngine.Headless
             Engine.BroadcastArg("OnApplicationFocus", focus);
         }
 
+        // Set by Pause: the application is in the background.
+        public static bool Paused { get; private set; }
+
         public static void Pause(bool pause)
         {
+            Paused = pause;
             Engine.BroadcastArg("OnApplicationPause", pause);
         }
 

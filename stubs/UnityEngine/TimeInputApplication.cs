@@ -21,7 +21,10 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 
-        public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
+        // Wall time: it also runs on while the application is paused and no frames are played.
+        public static float realtimeSinceStartup { get { return (float)(s_UnscaledTime + s_PausedTime); } }
+
+        internal static double s_PausedTime;
 
         public static float timeSinceLevelLoad { get { return (float)s_TimeSinceLevelLoad; } }
 
@@ -54,7 +57,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_TimeSinceLevelLoad = s_FixedAccumulator = 0;
+            s_Time = s_UnscaledTime = s_TimeSinceLevelLoad = s_FixedAccumulator = s_PausedTime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0;
             s_TimeScale = 1;
             s_FixedDeltaTime = 0.02f;
