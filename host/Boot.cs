@@ -25,7 +25,8 @@ public static class Boot
 		GameObject normal = Window(uiRoot, "NomalWindow");
 		normal.AddComponent<CanvasGroup>();
 		normal.AddComponent<EscapeCtrl>();
-		Window(uiRoot, "PopUpWindow");
+		// Each window root hands the back key to the views in it, the pop-ups' as well.
+		Window(uiRoot, "PopUpWindow").AddComponent<EscapeCtrl>();
 
 		foreach (string name in new[] { "EnvrionmentAudio", "PlayerAudio", "AIAudio" })
 		{

@@ -40,6 +40,8 @@ public class BSKSceneManager
     {
 
         WindowUtil.CloseAllWindow();
+        // The menu runs in play time, as after a start, though a paused game left it stopped.
+        Time.timeScale = 1;
         WindowUtil.ShowNormalWindow("StartView");
         var shoot = WindowUtil.ShowThreeDWindow("ShootView");
         shoot.name = "ShootView";
