@@ -81,6 +81,15 @@ public class AIMode : ScriptableObject {
     }
 
     /// <summary>
+    /// Takes the AI odds of a challenge level's AI row.
+    /// </summary>
+    public void setAIChallengeLevel(RenveVel.ChallengeLevel level) {
+        AIShootDetectProb = level.AILevelModel.aiShootDetectProb;
+        AIBarrierDetectProb = level.AILevelModel.aiBarrierDetectProb;
+        AISmartProb = level.AILevelModel.aiSmartProb;
+    }
+
+    /// <summary>
     /// 重置投篮计时、障碍和待机高度
     /// </summary>
     public void ResetState() {

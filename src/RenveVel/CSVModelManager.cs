@@ -89,6 +89,61 @@ namespace RenveVel
 
         /**
          *  ====================================================
+         *  CHALLENGE SETTING
+         *  ====================================================
+         * */
+        public List<TChallengeSetting> GetTChallengeSetting()
+        {
+            // build the list
+            List<TChallengeSetting> _returnList = new List<TChallengeSetting>();
+
+            // load the csv
+            CSVLoader _loader = new CSVLoader();
+            CSVTable _table = _loader.LoadCSV("CSVTable/ChallengeSetting");
+
+            // parse it
+            foreach (CSVRecord _record in _table.Records)
+            {
+                TChallengeSetting _newModel = new TChallengeSetting();
+                foreach (string _header in _table.Headers)
+                {
+                    if (_header.Equals("index"))
+                    {
+                        _newModel.index = Convert.ToInt32(_record.GetField(_header));
+                    }
+                    else if (_header.Equals("level"))
+                    {
+                        _newModel.level = Convert.ToInt32(_record.GetField(_header));
+                    }
+                    else if (_header.Equals("goal1"))
+                    {
+                        _newModel.goal1 = Convert.ToInt32(_record.GetField(_header));
+                    }
+                    else if (_header.Equals("goal2"))
+                    {
+                        _newModel.goal2 = Convert.ToInt32(_record.GetField(_header));
+                    }
+                    else if (_header.Equals("goal3"))
+                    {
+                        _newModel.goal3 = Convert.ToInt32(_record.GetField(_header));
+                    }
+                    else if (_header.Equals("name"))
+                    {
+                        _newModel.name = _record.GetField(_header);
+                    }
+                    else if (_header.Equals("desc"))
+                    {
+                        _newModel.desc = _record.GetField(_header);
+                    }
+                }
+                _returnList.Add(_newModel);
+            }
+
+            return _returnList;
+        }
+
+        /**
+         *  ====================================================
          *  AI Level
          *  ====================================================
          * */
