@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds on the three scene sources: the environment source (music, clock and
-/// result sounds), the player's source (player ball and interface sounds) and the AI's source (AI
-/// ball sounds). Clips are loaded from Resources under Audio/.
+/// Plays the game's sounds on the three scene sources: the environment source (clock and result
+/// sounds), the player's source (player ball and interface sounds) and the AI's source (AI ball
+/// sounds); the music plays on GameController's source. Clips are loaded from Resources under Audio/.
 /// </summary>
 public class SoundController : Singleton<SoundController>
 {
@@ -25,9 +25,15 @@ public class SoundController : Singleton<SoundController>
         BSKCore.NotificationController.Instance.AddNotificationListener((uint)EventEnum.Play_Bgm_PVP, OnPlayBgmPvP);
     }
 
+    /// <summary> The music plays on GameController's own source, so the other sounds' stops leave it on. </summary>
+    private AudioSource MusicAudio
+    {
+        get { return MonoSingleton<GameController>.Instance.GetComponent<AudioSource>(); }
+    }
+
     private void OnPlayBgmPvP(Notification notific)
     {
-        PlayLoop(envrionmentAudio, "bgm_pvp");
+        PlayLoop(MusicAudio, "bgm_pvp");
     }
 
     #region interface
@@ -101,6 +107,7 @@ public class SoundController : Singleton<SoundController>
 
     public void Stop()
     {
+        MusicAudio.Stop();
         envrionmentAudio.Stop();
         playerAudio.Stop();
         aiAudio.Stop();

@@ -6,7 +6,7 @@ using Xunit;
 public class PauseTests
 {
 	[Fact]
-	public void PvPAndAdventurePauseAndTheBackKeyClosesThePauseView()
+	public void PvPAndAdventurePauseAndTheBackKeyClosesThePauseView_AndPvPPlaysItsMusic()
 	{
 		GameRun.Launch(this, nameof(PvP));
 		GameRun.Launch(this, nameof(Adventure));
@@ -23,6 +23,10 @@ public class PauseTests
 		Player.Click("StartView(Clone)/PvPBtn");
 		Player.Run(10);
 		Assert.True(GameController.Instance.IsPlaying);
+		// The match starts its music.
+		AudioSource music = GameObject.Find("GameController").GetComponent<AudioSource>();
+		Assert.Equal("bgm_pvp", music.clip.name);
+		Assert.True(music.isPlaying);
 
 		Player.Click("PvPView(Clone)/ButtonPause");
 		Player.Run(1);
