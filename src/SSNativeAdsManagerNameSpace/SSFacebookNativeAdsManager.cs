@@ -61,7 +61,7 @@ namespace SSNativeAdsManagerNameSpace
                 string inner = "Facebook-";
                 string key = inner + placementId;
                 key += Singleton<RenveVel.CommonDataManager>.Instance.IsGoodUser ? "-good" : "-money";
-                Singleton<EventLogger>.Instance.LogEvent("native_ad_impression", "idinfo", key);
+                global::Singleton<EventLogger>.Instance.LogEvent("native_ad_impression", "idinfo", key);
                 AppsFlyerLogger.trackEvent("native_ad_impression", "idinfo", key);
                 AdReportUtil.ReportNativeGift("NATIVE_AD_IMPRESSION", placementId);
 			};

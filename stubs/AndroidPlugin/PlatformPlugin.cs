@@ -1,4 +1,4 @@
-// Stand-in for the Android platform plugin (Java class com.localplatform.plugin.PlatformPlugin) that AndroidHelper reaches through AndroidJavaClass: it answers through SendMessage to "Platform_oc" on the next frame (the sign-up half a second later), as UnitySendMessage would.
+// Stand-in for the Android platform plugin (Java class com.localplatform.plugin.PlatformPlugin) that AndroidHelper reaches through AndroidJavaClass: it answers through SendMessage to "Platform_oc" on the next frame (the sign-up half a second later; without the network, signErrorCallback), as UnitySendMessage would.
 using System;
 using System.IO;
 using LitJson;
@@ -24,13 +24,13 @@ namespace com.localplatform.plugin
             Debug.Log("PlatformPlugin: init");
         }
 
-        /// <summary> Answers signUpCallback with the shipped config, its user id set to this data folder's id. </summary>
+        /// <summary> Answers signUpCallback with the shipped config, its user id set to this data folder's id; offline, signErrorCallback. </summary>
         public static void signUp()
         {
             string folder = Path.GetDirectoryName(typeof(PlatformPlugin).Assembly.Location);
             JsonData config = JsonMapper.ToObject(File.ReadAllText(Path.Combine(folder, CONFIG_FILE)));
             config["user"]["user_id"] = getDeviceId();
-            Answer("signUpCallback", config.ToJson(), SignUpFrames);
+            Answer("signUpCallback", config.ToJson(), SignUpFrames, "signErrorCallback");
         }
 
         public static void purchaseItem(string productKey, string productId, string price)
@@ -71,14 +71,20 @@ namespace com.localplatform.plugin
             return File.ReadAllText(path).Trim();
         }
 
-        private static void Answer(string method, string message, int frames = 1)
+        /// <summary> A round trip to the platform's server (offlineMethod given) fails without the network: offlineMethod is answered. </summary>
+        private static void Answer(string method, string message, int frames = 1, string offlineMethod = null)
         {
             Player.Later(() =>
             {
                 if (frames > 1)
                 {
-                    Answer(method, message, frames - 1);
+                    Answer(method, message, frames - 1, offlineMethod);
                     return;
+                }
+                if (offlineMethod != null && Application.internetReachability == NetworkReachability.NotReachable)
+                {
+                    method = offlineMethod;
+                    message = "network unreachable";
                 }
                 GameObject receiver = GameObject.Find(RECEIVER);
                 if (receiver != null)

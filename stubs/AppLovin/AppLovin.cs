@@ -9,6 +9,9 @@ public static class AppLovin
     private static string listenerName;
     private static bool rewardedReady;
 
+    /// <summary> Off: every request fills. A test sets it: requests answer that no ad was found. </summary>
+    public static bool NoFill;
+
     public static void SetSdkKey(string sdkKey)
     {
         Debug.Log("AppLovin SetSdkKey " + sdkKey);
@@ -30,6 +33,11 @@ public static class AppLovin
         Debug.Log("AppLovin LoadRewardedInterstitial");
         Player.Later(() =>
         {
+            if (NoFill)
+            {
+                Send("LOADREWARDEDFAILED");
+                return;
+            }
             rewardedReady = true;
             Send("LOADEDREWARDED");
         });

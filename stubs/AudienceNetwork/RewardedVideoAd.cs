@@ -19,6 +19,9 @@ namespace AudienceNetwork
         private bool loaded;
         private bool disposed;
 
+        /// <summary> Off: every request fills. A test sets it: requests answer that no ad was found. </summary>
+        public static bool NoFill;
+
         public RewardedVideoAd(string placementId)
         {
             this.placementId = placementId;
@@ -36,6 +39,11 @@ namespace AudienceNetwork
             Player.Later(() =>
             {
                 if (disposed) return;
+                if (NoFill)
+                {
+                    if (RewardedVideoAdDidFailWithError != null) RewardedVideoAdDidFailWithError("No fill");
+                    return;
+                }
                 loaded = true;
                 if (RewardedVideoAdDidLoad != null) RewardedVideoAdDidLoad();
             });

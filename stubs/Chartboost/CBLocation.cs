@@ -19,8 +19,9 @@ namespace ChartboostSDK
         }
     }
 
-    // Stand-in for the Chartboost SDK's CBImpressionError: the stand-in never fails a load, so no value is given.
+    // Stand-in for the Chartboost SDK's CBImpressionError: why a load failed.
     public enum CBImpressionError
     {
+        NoAdFound
     }
 }

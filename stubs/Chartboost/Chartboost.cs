@@ -25,6 +25,9 @@ namespace ChartboostSDK
         public static event Func<CBLocation, bool> shouldDisplayInterstitial;
         public static event Action<CBLocation> didDisplayInterstitial;
 
+        /// <summary> Off: every rewarded video request fills. A test sets it: they answer that no ad was found. </summary>
+        public static bool NoFill;
+
         private static Chartboost _instance;
         private static bool initialized;
         private static bool initializing;
@@ -73,6 +76,11 @@ namespace ChartboostSDK
             Debug.Log("Chartboost cacheRewardedVideo " + location);
             Player.Later(() =>
             {
+                if (NoFill)
+                {
+                    if (didFailToLoadRewardedVideo != null) didFailToLoadRewardedVideo(location, CBImpressionError.NoAdFound);
+                    return;
+                }
                 cachedRewardedVideos.Add(location);
                 if (didCacheRewardedVideo != null) didCacheRewardedVideo(location);
             });

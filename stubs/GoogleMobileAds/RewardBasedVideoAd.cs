@@ -20,6 +20,9 @@ namespace GoogleMobileAds.Api
 
         private bool loaded;
 
+        /// <summary> Off: every request fills. A test sets it: requests answer that no ad was found. </summary>
+        public static bool NoFill;
+
         private RewardBasedVideoAd()
         {
         }
@@ -34,6 +37,11 @@ namespace GoogleMobileAds.Api
             Debug.Log("GoogleMobileAds RewardBasedVideoAd LoadAd " + adUnitId);
             Player.Later(() =>
             {
+                if (NoFill)
+                {
+                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    return;
+                }
                 loaded = true;
                 if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
             });

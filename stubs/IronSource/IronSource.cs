@@ -11,6 +11,9 @@ public class IronSource
     private bool rewardedVideoAvailable;
     private bool interstitialReady;
 
+    /// <summary> Off: every rewarded video request fills. A test sets it: no rewarded video becomes available. </summary>
+    public static bool NoFill;
+
     private IronSource()
     {
     }
@@ -36,6 +39,10 @@ public class IronSource
     {
         Player.Later(() =>
         {
+            if (NoFill)
+            {
+                return;
+            }
             rewardedVideoAvailable = true;
             IronSourceEvents.RaiseRewardedVideoAvailabilityChanged(true);
         });

@@ -8,6 +8,9 @@ public class MoPubAndroid : MoPubBase
 {
     private static readonly HashSet<string> loadedAdUnits = new HashSet<string>();
 
+    /// <summary> Off: a shown video plays to its end. A test sets it: a shown video fails to play. </summary>
+    public static bool VideoFails;
+
     public static void InitializeSdk(string anyAdUnitId)
     {
         Debug.Log("MoPub InitializeSdk " + anyAdUnitId);
@@ -36,6 +39,11 @@ public class MoPubAndroid : MoPubBase
         if (!loadedAdUnits.Remove(adUnitId))
         {
             Player.Later(() => MoPubManager.RaiseRewardedVideoFailedToPlay(adUnitId, "no ad loaded"));
+            return;
+        }
+        if (VideoFails)
+        {
+            Player.Later(() => MoPubManager.RaiseRewardedVideoFailedToPlay(adUnitId, "video playback error"));
             return;
         }
         Player.Later(() =>

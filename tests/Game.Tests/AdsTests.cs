@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using ChartboostSDK;
+using GoogleMobileAds.Api;
+using RenveVel;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+
+public class AdsTests
+{
+	const string MoPubUnit = "YOUR_MOPUB_REWARDED_AD_UNIT_ID";
+
+	[Fact]
+	public void TheSaveMeVideoLogsItsRequestItsResultAndTheEventsOfTheGamePlayed()
+	{
+		if (GameRun.Isolate(this)) return;
+		List<string> log = Log();
+		StartOnMenu();
+		Player.Click("StartView(Clone)/BtnTap");
+		Player.Run(2);
+		Player.Tap(360, 640);
+		Player.Run(12);
+		Player.Click("SaveMeDialog(Clone)/BtnWatchAds");
+		Player.Run(1.5f);
+		Assert.Null(Player.Find("SaveMeDialog(Clone)"));
+		Assert.True(GameController.Instance.IsPlaying);
+
+		// Each event once, in the order played: the start, the game, the dialog, the ad's request and its result.
+		string[] played =
+		{
+			"GA event open_game action open",
+			"GA event play_game_mode action solo",
+			"GA event save_me solo display",
+			"GA event save_me solo ClickWatch",
+			"GA event play_video_platform platform saveme_MopubMediation_" + MoPubUnit,
+			"MoPub ShowRewardedVideo " + MoPubUnit,
+			"GA event play_video_platform_result PLATFORM Show_MopubMediation_" + MoPubUnit,
+			"GA event watch_video action time_out-MopubMediation",
+		};
+		int last = -1;
+		foreach (string line in played)
+		{
+			Assert.Single(log, line);
+			Assert.True(log.IndexOf(line) > last, line);
+			last = log.IndexOf(line);
+		}
+		Assert.Single(log, "Umeng event watch_video action=time_out-MopubMediation");
+	}
+
+	[Fact]
+	public void AFailedSaveMeVideoGivesNoLifeAndTheEmptyBarEndsTheGame()
+	{
+		if (GameRun.Isolate(this)) return;
+		MoPubAndroid.VideoFails = true;
+		List<string> log = Log();
+		StartOnMenu();
+		StartClassic();
+		GameController.Instance.ChangeStateToComplete();
+		Player.Run(1);
+
+		Player.Click("SaveMeDialog(Clone)/BtnWatchAds");
+		Player.Run(1);
+		Assert.NotNull(Player.Find("SaveMeDialog(Clone)"));
+		Assert.False(GameController.Instance.IsPlaying);
+		Assert.DoesNotContain(log, line => line.StartsWith("GA event watch_video action"));
+		Player.Run(4);
+		Assert.Null(Player.Find("SaveMeDialog(Clone)"));
+		Assert.Equal("0", Text("ClassicScoreView(Clone)/TxtScore"));
+	}
+
+	[Fact]
+	public void TheResultPlaysTheFirstReadyVideoOfRewardAdsManagerAndGoesOnWhenNoneIsReady()
+	{
+		GameRun.Launch(this, nameof(ResultVideo), false);
+		GameRun.Launch(this, nameof(ResultVideo), true);
+	}
+
+	void ResultVideo(bool noneFills)
+	{
+		// AdMob, the first network, finds no ad; the others find one unless none does.
+		RewardBasedVideoAd.NoFill = true;
+		AppLovin.NoFill = Chartboost.NoFill = AudienceNetwork.RewardedVideoAd.NoFill = IronSource.NoFill = noneFills;
+		List<string> log = Log();
+		// Offline the sign-up fails, and that is where the game starts its rewarded video networks.
+		StartOnMenu(offline: true);
+		StartClassic();
+		GameController.Instance.ChangeStateToComplete();
+		Player.Run(1);
+		Player.Click("SaveMeDialog(Clone)/BtnContinue");
+		Player.Run(3);
+
+		if (noneFills)
+		{
+			Assert.DoesNotContain(log, line => line.StartsWith("GA event watch_video action solo_end"));
+		}
+		else
+		{
+			Assert.Single(log, "GA event play_video_platform platform scoreview_APPLOVIN_YOUR_APPLOVIN_SDK_KEY");
+			Assert.Single(log, "GA event watch_video action solo_end-APPLOVIN");
+		}
+		// The result goes on either way: offline, it asks for the network.
+		Assert.NotNull(Player.Find("ReconnectView(Clone)"));
+	}
+
+	[Fact]
+	public void WithItsPlacementConfiguredTheInGameNativeAdShowsAtTheStartAndOnContinue()
+	{
+		if (GameRun.Isolate(this)) return;
+		List<string> log = Log();
+		StartOnMenu();
+		// The remote native ad config, which nothing in this build loads: an Audience Network id for the in-game ad.
+		CommonDataManager.Instance.NativeAdConfig = "{\"fb\":{\"enable\":true,\"placement\":{\"so_in_game\":\"IN_GAME_ID\"}}}";
+		new SSNativeAdsInitializer();
+		Player.Run(1);
+		StartClassic();
+		Assert.NotNull(Player.Find("ClassicView(Clone)/NativeSoAds/Icon").GetComponent<Image>().sprite);
+		Assert.Single(log, "GA event native_ad_register adinfo Facebook-IN_GAME_ID-so_in_game");
+		Assert.Single(log, "GA event native_ad_impression idinfo Facebook-IN_GAME_ID-good");
+
+		// A video watched: the panel shows the next ad, loaded meanwhile.
+		GameController.Instance.ChangeStateToComplete();
+		Player.Run(1);
+		Player.Click("SaveMeDialog(Clone)/BtnWatchAds");
+		Player.Run(1);
+		Assert.Equal(2, log.FindAll(line => line == "GA event native_ad_register adinfo Facebook-IN_GAME_ID-so_in_game").Count);
+		Assert.Equal(2, log.FindAll(line => line == "GA event native_ad_impression idinfo Facebook-IN_GAME_ID-good").Count);
+	}
+
+	[Fact]
+	public void PlayCountsAreLoggedUpToFiftyThenByTensUpToAHundredAndDailyUpToFifty()
+	{
+		if (GameRun.Isolate(this)) return;
+		List<string> log = Log();
+		StartOnMenu();
+		// This game makes them 60, 110, 51 and 50.
+		CommonDataManager.Instance.SoloPlayCount = 59;
+		CommonDataManager.Instance.TotalPlayCount = 109;
+		CommonDataManager.Instance.DailySoloPlayCount = 50;
+		CommonDataManager.Instance.DailyTotalPlayCount = 49;
+		StartClassic();
+
+		Assert.Single(log, "GA event lifetime_play_solo action 60");
+		Assert.DoesNotContain(log, line => line.StartsWith("GA event lifetime_play_games"));
+		Assert.DoesNotContain(log, line => line.StartsWith("GA event daily_play_solo"));
+		Assert.Single(log, "GA event daily_play_games action 50");
+	}
+
+	static List<string> Log()
+	{
+		List<string> log = new List<string>();
+		Application.logMessageReceived += (text, stackTrace, type) => log.Add(text);
+		return log;
+	}
+
+	static void StartOnMenu(bool offline = false)
+	{
+		GameRun.Start();
+		Player.Offline = offline;
+		Player.Run(0.1f);
+		CommonDataManager.Instance.HadShowGuide = true;
+		Player.Run(2);
+	}
+
+	static void StartClassic()
+	{
+		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
+		BSKSceneManager.LoadMainScene();
+		Player.Run(2);
+	}
+
+	static string Text(string path)
+	{
+		return Player.Find(path).GetComponent<Text>().text;
+	}
+}
