@@ -36,6 +36,12 @@ public sealed class GameServer : IDisposable
 
     public string Address { get; private set; }
 
+    /// <summary> The ad event stream's records received so far, as sent. </summary>
+    public List<string> AdEvents
+    {
+        get { lock (gate) { return new List<string>(adEvents); } }
+    }
+
     private GameServer(string address)
     {
         Address = address.TrimEnd('/');

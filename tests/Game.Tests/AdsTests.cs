@@ -173,4 +173,31 @@ public class AdsTests
 	{
 		return Player.Find(path).GetComponent<Text>().text;
 	}
+
+	[Fact]
+	public void TheFirstStartSendsItsLaunchToTheAdEventStreamOnce()
+	{
+		string data = GameRun.NewDataDir();
+		Assert.Single(AdEventsOfAStart(data), record => record.Contains("first_launch"));
+		Assert.Empty(AdEventsOfAStart(data));
+	}
+
+	List<string> AdEventsOfAStart(string data)
+	{
+		List<string> events = null;
+		GameRun.Launch(this, nameof(StartWithServer), data, new System.Action<List<string>>(received => events = received));
+		return events;
+	}
+
+	void StartWithServer(string data, System.Action<List<string>> received)
+	{
+		using (GameServer server = GameServer.Start("http://127.0.0.1:" + GameServer.FreePort()))
+		{
+			INIParser.Overrides["app_config/server_address"] = server.Address;
+			GameRun.Start(data);
+			Player.Run(2);
+			Player.Quit();
+			received(server.AdEvents);
+		}
+	}
 }
