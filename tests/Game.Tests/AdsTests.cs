@@ -133,17 +133,21 @@ public class AdsTests
 		if (GameRun.Isolate(this)) return;
 		List<string> log = Log();
 		StartOnMenu();
-		// This game makes them 60, 110, 51 and 50.
+		// This game makes the solo counts 60 (lifetime) and 51 (today), and today's games 50.
 		CommonDataManager.Instance.SoloPlayCount = 59;
-		CommonDataManager.Instance.TotalPlayCount = 109;
 		CommonDataManager.Instance.DailySoloPlayCount = 50;
 		CommonDataManager.Instance.DailyTotalPlayCount = 49;
 		StartClassic();
 
 		Assert.Single(log, "GA event lifetime_play_solo action 60");
-		Assert.DoesNotContain(log, line => line.StartsWith("GA event lifetime_play_games"));
 		Assert.DoesNotContain(log, line => line.StartsWith("GA event daily_play_solo"));
 		Assert.Single(log, "GA event daily_play_games action 50");
+
+		// Past a hundred, no lifetime count is logged.
+		CommonDataManager.Instance.SoloPlayCount = 109;
+		StartClassic();
+		Assert.DoesNotContain(log, line => line.StartsWith("GA event lifetime_play_solo action 110"));
+		Assert.Single(log, "GA event lifetime_play_solo action 60");
 	}
 
 	static List<string> Log()
