@@ -12,12 +12,11 @@ namespace Controller
     /// <summary>
     /// The shooting every mode shares, on the court ("ShootView"): a tap throws the player's ball
     /// toward the board in play, a goal is scored on that board and the boards swap, the ball's
-    /// figures and shadow follow it, and the "+ n" texts show what the goal gave. Each mode's
-    /// controller adds its own rules through the virtual members.
+    /// figures follow it (the shadow is the court's BallShadow), and the "+ n" texts show what the
+    /// goal gave. Each mode's controller adds its own rules through the virtual members.
     /// </summary>
     public class BaseShootController : MonoBehaviour
     {
-        private const float MIN_SHADOW_SCALE = 0.568f;
         private const float Enter_Delay = 0.2f;
         private const float Stay_Duration = 0.2f;
         private const float PLUS_TEXT_RISE = 90f;
@@ -52,7 +51,6 @@ namespace Controller
         protected List<Image> ballImages = new List<Image>();
 
         private List<GameObject> figures = new List<GameObject>();
-        private Image ballShadow;
         private float scorePlusY;
         private float ballPlusY;
         private bool plusPlaced;
@@ -79,7 +77,6 @@ namespace Controller
                 ThrowBall();
             }
             UpdateBall();
-            UpdateShadow();
         }
 
         #region setup
@@ -102,7 +99,6 @@ namespace Controller
             playerBallScript = ball.GetComponent<Ball>();
             playerBallRigidBody = ball.GetComponent<Rigidbody2D>();
             playerBallScript.Init();
-            ballShadow = allObjects["BallShadow"].GetComponent<Image>();
 
             GameObject boardLeft = allObjects["backboard_left"];
             GameObject boardRight = allObjects["backboard_right"];
@@ -229,16 +225,6 @@ namespace Controller
                 figure.transform.position = playerBallScript.transform.position;
                 figure.transform.rotation = playerBallScript.transform.rotation;
             }
-        }
-
-        private void UpdateShadow()
-        {
-            Vector3 shadowPos = ballShadow.transform.position;
-            Vector3 ballPos = playerBallScript.transform.position;
-            shadowPos.x = ballPos.x;
-            ballShadow.transform.position = shadowPos;
-            float targetScale = Mathf.Min(1, Mathf.Max(MIN_SHADOW_SCALE, 2.5f / Mathf.Pow(ballPos.y - shadowPos.y, 0.55f)));
-            ballShadow.transform.localScale = Vector3.one * targetScale;
         }
 
         /// <summary> Puts the "+ n" texts beside the board in play. </summary>
