@@ -25,21 +25,33 @@ public class ClassicScoreView : BaseScoreView
         AddAction(ReturnToMenu);
     }
 
+    /// <summary> The name the screen's events are logged under. </summary>
+    protected virtual string Tag
+    {
+        get { return EventConst.CLASSIC_SCORE; }
+    }
+
     protected override void InitView()
+    {
+        ShowScores();
+        UIEventListener.Get(AllObjects["BtnClose"]).onClick = NoAdClick;
+    }
+
+    /// <summary> The game's score and the best; a classic game's record is saved. </summary>
+    protected virtual void ShowScores()
     {
         int score = Singleton<ScoreController>.Instance.CurrentScore;
         AllObjects["TxtScore"].GetComponent<Text>().text = score.ToString();
         AllObjects["TxtBest"].GetComponent<Text>().text = Singleton<CommonDataManager>.Instance.BestScore.ToString();
-        UIEventListener.Get(AllObjects["BtnClose"]).onClick = NoAdClick;
 
         Singleton<GameRecordManager>.Instance.SaveClassicGameRecord(new ClassicGameRecord() { PlayScore = score, PlayTime = DateTime.Now });
     }
 
     protected override void LogEvent()
     {
-        Singleton<EventLogger>.Instance.LogEvent(EventConst.CLASSIC_SCORE, "action", "show");
+        Singleton<EventLogger>.Instance.LogEvent(Tag, "action", "show");
         base.LogEvent();
-        EventLogger.ReportAdStatus(EventConst.CLASSIC_SCORE);
+        EventLogger.ReportAdStatus(Tag);
     }
 
     private IEnumerator WaitAnimationEnd()
@@ -56,7 +68,7 @@ public class ClassicScoreView : BaseScoreView
     public void NoAdClick(GameObject go)
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
-        Singleton<EventLogger>.Instance.LogEvent(EventConst.CLASSIC_SCORE, "action", "ClickNoAd");
+        Singleton<EventLogger>.Instance.LogEvent(Tag, "action", "ClickNoAd");
         ReturnToMenu();
     }
 
