@@ -16,7 +16,7 @@ public class AdsTests
 	{
 		if (GameRun.Isolate(this)) return;
 		List<string> log = Log();
-		StartOnMenu();
+		GameRun.StartOnMenu();
 		Player.Click("StartView(Clone)/BtnTap");
 		Player.Run(2);
 		Player.Tap(360, 640);
@@ -54,8 +54,8 @@ public class AdsTests
 		if (GameRun.Isolate(this)) return;
 		MoPubAndroid.VideoFails = true;
 		List<string> log = Log();
-		StartOnMenu();
-		StartClassic();
+		GameRun.StartOnMenu();
+		GameRun.PlayClassic();
 		GameController.Instance.ChangeStateToComplete();
 		Player.Run(1);
 
@@ -83,8 +83,8 @@ public class AdsTests
 		AppLovin.NoFill = Chartboost.NoFill = AudienceNetwork.RewardedVideoAd.NoFill = IronSource.NoFill = noneFills;
 		List<string> log = Log();
 		// Offline the sign-up fails, and that is where the game starts its rewarded video networks.
-		StartOnMenu(offline: true);
-		StartClassic();
+		GameRun.StartOnMenu(offline: true);
+		GameRun.PlayClassic();
 		GameController.Instance.ChangeStateToComplete();
 		Player.Run(1);
 		Player.Click("SaveMeDialog(Clone)/BtnContinue");
@@ -108,12 +108,12 @@ public class AdsTests
 	{
 		if (GameRun.Isolate(this)) return;
 		List<string> log = Log();
-		StartOnMenu();
+		GameRun.StartOnMenu();
 		// The remote native ad config, which nothing in this build loads: an Audience Network id for the in-game ad.
 		CommonDataManager.Instance.NativeAdConfig = "{\"fb\":{\"enable\":true,\"placement\":{\"so_in_game\":\"IN_GAME_ID\"}}}";
 		new SSNativeAdsInitializer();
 		Player.Run(1);
-		StartClassic();
+		GameRun.PlayClassic();
 		Assert.NotNull(Player.Find("ClassicView(Clone)/NativeSoAds/Icon").GetComponent<Image>().sprite);
 		Assert.Single(log, "GA event native_ad_register adinfo Facebook-IN_GAME_ID-so_in_game");
 		Assert.Single(log, "GA event native_ad_impression idinfo Facebook-IN_GAME_ID-good");
@@ -132,12 +132,12 @@ public class AdsTests
 	{
 		if (GameRun.Isolate(this)) return;
 		List<string> log = Log();
-		StartOnMenu();
+		GameRun.StartOnMenu();
 		// This game makes the solo counts 60 (lifetime) and 51 (today), and today's games 50.
 		CommonDataManager.Instance.SoloPlayCount = 59;
 		CommonDataManager.Instance.DailySoloPlayCount = 50;
 		CommonDataManager.Instance.DailyTotalPlayCount = 49;
-		StartClassic();
+		GameRun.PlayClassic();
 
 		Assert.Single(log, "GA event lifetime_play_solo action 60");
 		Assert.DoesNotContain(log, line => line.StartsWith("GA event daily_play_solo"));
@@ -145,7 +145,7 @@ public class AdsTests
 
 		// Past a hundred, no lifetime count is logged.
 		CommonDataManager.Instance.SoloPlayCount = 109;
-		StartClassic();
+		GameRun.PlayClassic();
 		Assert.DoesNotContain(log, line => line.StartsWith("GA event lifetime_play_solo action 110"));
 		Assert.Single(log, "GA event lifetime_play_solo action 60");
 	}
@@ -155,22 +155,6 @@ public class AdsTests
 		List<string> log = new List<string>();
 		Application.logMessageReceived += (text, stackTrace, type) => log.Add(text);
 		return log;
-	}
-
-	static void StartOnMenu(bool offline = false)
-	{
-		GameRun.Start();
-		Player.Offline = offline;
-		Player.Run(0.1f);
-		CommonDataManager.Instance.HadShowGuide = true;
-		Player.Run(2);
-	}
-
-	static void StartClassic()
-	{
-		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
-		BSKSceneManager.LoadMainScene();
-		Player.Run(2);
 	}
 
 	static string Text(string path)

@@ -16,7 +16,7 @@ public class ClassicTests
 
 	void PlayClassic(string data)
 	{
-		StartOnMenu(data);
+		GameRun.StartOnMenu(data);
 		Player.Click("StartView(Clone)/BtnTap");
 		Player.Run(2);
 
@@ -140,20 +140,10 @@ public class ClassicTests
 		Assert.NotNull(Player.Find("StartView(Clone)/BtnTap"));
 	}
 
-	static void StartOnMenu(string data = null)
-	{
-		GameRun.Start(data);
-		Player.Run(0.1f);
-		CommonDataManager.Instance.HadShowGuide = true;
-		Player.Run(2);
-	}
-
 	static void StartClassic()
 	{
-		StartOnMenu();
-		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
-		BSKSceneManager.LoadMainScene();
-		Player.Run(2);
+		GameRun.StartOnMenu();
+		GameRun.PlayClassic();
 	}
 
 	static float BarDrainedIn(float seconds)

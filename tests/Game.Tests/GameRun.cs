@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using RenveVel;
 using UnityEngine.Headless;
 using Xunit;
 
@@ -63,6 +64,24 @@ public static class GameRun
 		dataDir = dataDir ?? NewDataDir();
 		Boot.Start(dataDir, ResourcesRoot);
 		return dataDir;
+	}
+
+	/// <summary> A start of a player who has seen the guide: it opens on the menu. </summary>
+	public static void StartOnMenu(string dataDir = null, bool offline = false)
+	{
+		Start(dataDir);
+		Player.Offline = offline;
+		Player.Run(0.1f);
+		CommonDataManager.Instance.HadShowGuide = true;
+		Player.Run(2);
+	}
+
+	/// <summary> A classic game, started as the menu's button starts it. </summary>
+	public static void PlayClassic()
+	{
+		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
+		BSKSceneManager.LoadMainScene();
+		Player.Run(2);
 	}
 
 	static string FindResources()

@@ -41,10 +41,7 @@ public class PauseTests
 
 	void Adventure()
 	{
-		GameRun.Start();
-		Player.Run(0.5f);
-		CommonDataManager.Instance.HadShowGuide = true;
-		Player.Run(2);
+		GameRun.StartOnMenu();
 		Player.Click("StartView(Clone)/ChallengeBtn");
 		Player.Run(1);
 		Player.Click("AdventureItemView(Clone)");

@@ -26,9 +26,7 @@ public class SkinTests
 		Player.Run(0.5f);
 		CommonDataManager.Instance.HadShowGuide = true;
 		// A game played: the coins are kept from now on.
-		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
-		BSKSceneManager.LoadMainScene();
-		Player.Run(1);
+		GameRun.PlayClassic();
 		Player.Quit();
 	}
 

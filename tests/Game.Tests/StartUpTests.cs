@@ -32,9 +32,7 @@ public class StartUpTests
 		// A player who has played a game keeps the coins; one who has not starts again with 200.
 		CoinManager.Instance.CoinCount = 150;
 		CommonDataManager.Instance.HadShowGuide = true;
-		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
-		BSKSceneManager.LoadMainScene();
-		Player.Run(1);
+		GameRun.PlayClassic();
 		Assert.Equal(1, CommonDataManager.Instance.TotalPlayCount);
 		CommonDataManager.Instance.FirstEnterTime = 1700000000123L;
 		Player.Quit();
