@@ -230,11 +230,12 @@ namespace UnityEngine
                 if (f == null && e != null && typeof(Events.UnityEventBase).IsAssignableFrom(e.PropertyType))
                 {
                     Events.UnityEventBase unityEvent = (Events.UnityEventBase)e.GetValue(target);
-                    foreach (string call in value.Split(';'))
+                    foreach (string part in value.Split(';'))
                     {
-                        int at = call.Trim().LastIndexOf(':');
-                        GameObject go = (GameObject)local(call.Trim().Substring(0, at), typeof(GameObject));
-                        string[] method = call.Trim().Substring(at + 1).Split('.');
+                        string call = part.Trim();
+                        int at = call.LastIndexOf(':');
+                        GameObject go = (GameObject)local(call.Substring(0, at), typeof(GameObject));
+                        string[] method = call.Substring(at + 1).Split('.');
                         Component c = FindComponent(go, method[0]);
                         if (c == null) throw new FormatException(where + ": " + go.m_Name + " has no " + method[0]);
                         unityEvent.m_PersistentCalls.Add(new Events.PersistentCall { m_Target = c, m_MethodName = method[1] });
