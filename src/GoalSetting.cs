@@ -84,9 +84,8 @@ public class GoalSetting : ScriptableObject
     public void OnGoal(Ball ball)
     {
         goalState.collideCount = ball.collideCount;
-        // Keeps the highest height seen in this goal state, so a lower later reading never lowers
-        // it.
-        goalState.maxHeight = Math.Max(goalState.maxHeight, RealBallHeight(ball.maxHeight));
+        // This goal's height: Ball measures maxHeight anew for each throw.
+        goalState.maxHeight = RealBallHeight(ball.maxHeight);
         goalState.CleanCount = Singleton<ScoreController>.Instance.CleanCount;
         // Must run before the switch, because it updates StateCleanCount, which the effect
         // transitions read.

@@ -84,7 +84,9 @@ public class ClassicTests
 		Assert.True(GameController.Instance.IsPlaying);
 
 		Assert.Equal(("+ 4", "FROM DOWNTOWN", "32"), DropIntoRing(height: 4));
-		Assert.Equal(32, CommonDataManager.Instance.BestScore);
+		// The next goal, from under the ring, is scored by its own height.
+		Assert.Equal(("+ 4", "COMBO", "36"), DropIntoRing());
+		Assert.Equal(36, CommonDataManager.Instance.BestScore);
 	}
 
 	[Fact]

@@ -174,7 +174,6 @@ public class EventTests
 
 	void NoServerNoEvent(string data)
 	{
-		INIParser.Overrides["app_config/server_address"] = "http://127.0.0.1:" + GameServer.FreePort();
 		GameRun.Start(data);
 		Player.Run(0.2f);
 		CommonDataManager.Instance.HadShowGuide = true;

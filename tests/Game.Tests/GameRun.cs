@@ -59,9 +59,14 @@ public static class GameRun
 		return dir;
 	}
 
+	/// <summary> Boots the game; a test that started no server points it at a free port with nothing behind it. </summary>
 	public static string Start(string dataDir = null)
 	{
 		dataDir = dataDir ?? NewDataDir();
+		if (!INIParser.Overrides.ContainsKey("app_config/server_address"))
+		{
+			INIParser.Overrides["app_config/server_address"] = "http://127.0.0.1:" + GameServer.FreePort();
+		}
 		Boot.Start(dataDir, ResourcesRoot);
 		return dataDir;
 	}
