@@ -14,6 +14,31 @@ public class ClassicDataHelper {
         }
     }
 
+    /// <summary>
+    /// A best the server does not have yet is sent with the game's goal times; once it is taken,
+    /// the world best is read again.
+    /// </summary>
+    public void SyncBestScore()
+    {
+        CommonDataManager data = Singleton<CommonDataManager>.Instance;
+        if (!data.NeedSyncLocalScore) return;
+        NetworkManager.Instance.PostClassicScore(data.UserId, data.BestScore, MonoSingleton<GameController>.Instance.playerGoalSetting.GoalTimeSequence, response =>
+        {
+            data.NeedSyncLocalScore = false;
+            FetchWorldHighestScore();
+        });
+    }
+
+    /// <summary> The highest classic score on the server, which the score bar runs to after the own best. </summary>
+    public void FetchWorldHighestScore()
+    {
+        NetworkManager.Instance.ClassicLeaderboard(Singleton<CommonDataManager>.Instance.UserId, response =>
+        {
+            int score = NetworkParser.ParseClassicLeaderboard(response);
+            if (score > 0) Singleton<CommonDataManager>.Instance.WorldHighestScore = score;
+        });
+    }
+
     public void CheckScoreUnlockBall()
     {
        

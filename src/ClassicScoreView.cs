@@ -37,7 +37,7 @@ public class ClassicScoreView : BaseScoreView
         UIEventListener.Get(AllObjects["BtnClose"]).onClick = NoAdClick;
     }
 
-    /// <summary> The game's score and the best; a classic game's record is saved. </summary>
+    /// <summary> The game's score and the best; a classic game's record is saved and a new best sent. </summary>
     protected virtual void ShowScores()
     {
         int score = Singleton<ScoreController>.Instance.CurrentScore;
@@ -45,6 +45,7 @@ public class ClassicScoreView : BaseScoreView
         AllObjects["TxtBest"].GetComponent<Text>().text = Singleton<CommonDataManager>.Instance.BestScore.ToString();
 
         Singleton<GameRecordManager>.Instance.SaveClassicGameRecord(new ClassicGameRecord() { PlayScore = score, PlayTime = DateTime.Now });
+        new ClassicDataHelper().SyncBestScore();
     }
 
     protected override void LogEvent()

@@ -120,6 +120,8 @@ namespace RenveVel
         private void OnInitFinish(Notification notific)
         {
             FetchEventInfo();
+            // The classic world best comes from the same server, once the user id is known.
+            new ClassicDataHelper().FetchWorldHighestScore();
         }
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode)

@@ -1,4 +1,4 @@
-// Stand-in for the game's server, the backend NetworkManager calls at the server_address of Configs/app_config: a plain HTTP server on 127.0.0.1 serving the event feed, the event leaderboard, the score update, the user update and the ad event stream from what it keeps, one current event from current_event.json beside it and the scores and names it was sent. A body sent with PUT must come with its SHA-256 digest in the query ("sign").
+// Stand-in for the game's server, the backend NetworkManager calls at the server_address of Configs/app_config: a plain HTTP server on 127.0.0.1 serving the event feed, the event leaderboard, the score update, the classic highest score and its update, the user update and the ad event stream from what it keeps, one current event from current_event.json beside it and the scores and names it was sent. A body sent with PUT must come with its SHA-256 digest in the query ("sign").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +32,7 @@ public sealed class GameServer : IDisposable
     private readonly Dictionary<string, List<Entry>> boards = new Dictionary<string, List<Entry>>();
     private readonly Dictionary<string, long> boardUpdates = new Dictionary<string, long>();
     private readonly Dictionary<string, string> names = new Dictionary<string, string>();
+    private readonly Dictionary<string, int> classicBests = new Dictionary<string, int>();
     private readonly List<string> adEvents = new List<string>();
 
     public string Address { get; private set; }
@@ -145,6 +146,20 @@ public sealed class GameServer : IDisposable
                     return 200;
                 case "PUT update_score":
                     return UpdateScore(userId, body, out answer);
+            }
+        }
+        // /tbc/leader_board/{call}/{user id}: the classic best of each player, the highest of all.
+        if (path.Length == 4 && path[0] == "tbc" && path[1] == "leader_board")
+        {
+            switch (method + " " + path[2])
+            {
+                case "GET highest_score":
+                    answer = new JsonData();
+                    answer["score_info"] = new JsonData();
+                    answer["score_info"]["score"] = classicBests.Count == 0 ? 0 : System.Linq.Enumerable.Max(classicBests.Values);
+                    return 200;
+                case "PUT update_highest_score":
+                    return UpdateClassicScore(path[3], body, out answer);
             }
         }
         // /firehose/ad_event: the game's ad event stream; the records are kept.
@@ -267,6 +282,23 @@ public sealed class GameServer : IDisposable
         answer = new JsonData();
         answer["event_id"] = eventId;
         answer["score"] = entry.Score;
+        return 200;
+    }
+
+    /// <summary> Keeps the player's best classic score. </summary>
+    private int UpdateClassicScore(string userId, string body, out JsonData answer)
+    {
+        answer = null;
+        JsonData score = Parse(body);
+        if (score == null || !score.ContainsKey("score") || !score["score"].IsInt)
+        {
+            return PARAM_ERROR;
+        }
+        int best;
+        classicBests.TryGetValue(userId, out best);
+        classicBests[userId] = Math.Max(best, (int)score["score"]);
+        answer = new JsonData();
+        answer["score"] = classicBests[userId];
         return 200;
     }
 

@@ -142,6 +142,34 @@ public class ClassicTests
 		Assert.NotNull(Player.Find("StartView(Clone)/BtnTap"));
 	}
 
+	[Fact]
+	public void ANewBestIsSentAndTheServersHighestIsTheWorldBest()
+	{
+		if (GameRun.Isolate(this)) return;
+		using (GameRun.StartServer())
+		{
+			StartClassic();
+			for (int i = 0; i < 4; i++)
+			{
+				DropIntoRing();
+			}
+			Player.Run(11);
+			Player.Click("SaveMeDialog(Clone)/BtnContinue");
+			Player.Run(1);
+			Player.Click("ClassicScoreView(Clone)/BtnClose");
+			Player.Run(1.5f);
+
+			// Past the own best and 90, the bar runs to the highest score the server has: the one sent.
+			GameRun.PlayClassic();
+			string score = "0";
+			while (int.Parse(score) <= 90)
+			{
+				score = DropIntoRing().Item3;
+			}
+			Assert.Equal(score + "/16", Text("ClassicView(Clone)/ScoreProcess/Rate_World"));
+		}
+	}
+
 	static void StartClassic()
 	{
 		GameRun.StartOnMenu();

@@ -13,14 +13,6 @@ public class EventTests
 {
 	const string Activity = "EventActivityView(Clone)";
 
-	/// <summary> The game's server stand-in on a free port of 127.0.0.1, where the game's setting points. </summary>
-	static GameServer StartServer()
-	{
-		GameServer server = GameServer.Start("http://127.0.0.1:" + GameServer.FreePort());
-		INIParser.Overrides["app_config/server_address"] = server.Address;
-		return server;
-	}
-
 	/// <summary> A start whose guide was done: it opens on the menu. </summary>
 	static void StartOnMenu()
 	{
@@ -76,7 +68,7 @@ public class EventTests
 	public void TheGuideLeadsToTheEventWhoseGameSendsItsScoreToTheLeaderboard()
 	{
 		if (GameRun.Isolate(this)) return;
-		using (StartServer())
+		using (GameRun.StartServer())
 		{
 			StartOnMenu();
 			Assert.False(CommonDataManager.Instance.FirstShowEvent);
@@ -132,7 +124,7 @@ public class EventTests
 	public void ANameOfOneToTwentyCharactersIsSavedAndSentToTheLeaderboard()
 	{
 		if (GameRun.Isolate(this)) return;
-		using (StartServer())
+		using (GameRun.StartServer())
 		{
 			StartOnMenu();
 			PostScore(CommonDataManager.Instance.UserId, 7);
@@ -187,7 +179,7 @@ public class EventTests
 
 	void ServerStopsOnTheEventScreen(string data)
 	{
-		GameServer server = StartServer();
+		GameServer server = GameRun.StartServer();
 		GameRun.Start(data);
 		Player.Run(1.5f);
 		OpenGuideAndEventScreen();
@@ -249,7 +241,7 @@ public class EventTests
 	public void AFailedRequestTellsWhyToItsCaller()
 	{
 		if (GameRun.Isolate(this)) return;
-		GameServer server = StartServer();
+		GameServer server = GameRun.StartServer();
 		GameRun.Start();
 		Player.Run(1);
 		List<string> fails = new List<string>();

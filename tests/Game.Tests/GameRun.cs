@@ -59,6 +59,14 @@ public static class GameRun
 		return dir;
 	}
 
+	/// <summary> The game's server stand-in on a free port of 127.0.0.1, where the game's setting points. </summary>
+	public static GameServer StartServer()
+	{
+		GameServer server = GameServer.Start("http://127.0.0.1:" + GameServer.FreePort());
+		INIParser.Overrides["app_config/server_address"] = server.Address;
+		return server;
+	}
+
 	/// <summary> Boots the game; a test that started no server points it at a free port with nothing behind it. </summary>
 	public static string Start(string dataDir = null)
 	{
