@@ -120,6 +120,8 @@ public class GameSetting : ScriptableObject
     {
         SetupNetworkManager();
         EventManager.Instance.Init();
+        // The native ad placements come with the remote config.
+        Singleton<BSKCore.NotificationController>.Instance.AddNotificationListener((uint)EventId.InitFinish, notific => new SSNativeAdsInitializer());
         yield return null;
         SetupAudioSetting();
         yield return null;

@@ -91,6 +91,7 @@ public class PlatfromHelper : MonoBehaviour
             Singleton<CommonDataManager>.Instance.UserName = remoteConfig.user.user_name;
 
             Singleton<CommonDataManager>.Instance.UserCountry = remoteConfig.user.country_code;
+            Singleton<CommonDataManager>.Instance.NativeAdConfig = remoteConfig.NativeAdConfig;
             Debug.Log("ymym UserCountry : " + Singleton<CommonDataManager>.Instance.UserCountry);
 
             Singleton<EventLogger>.Instance.SignIn(Singleton<CommonDataManager>.Instance.UserId);

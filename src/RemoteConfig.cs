@@ -2,7 +2,7 @@ using LitJson;
 
 /// <summary>
 /// The player's config that the platform's sign-up answers with: user, store products, mode
-/// unlock rules and the PvP AI setting. JSON keys are snake_case, as the nested field names are.
+/// unlock rules, the PvP AI setting and the native ad placements. JSON keys are snake_case, as the nested field names are.
 /// </summary>
 public class RemoteConfig
 {
@@ -49,6 +49,8 @@ public class RemoteConfig
     public bool IsLadyUser;
     public UnlockCondition[] ModeUnlocks;
     public AISettings AISetting;
+    /// <summary> The native ad config as JSON text, {"fb":{"enable":true,"placement":{key:"id1,id2"}}}; empty if the answer has none. </summary>
+    public string NativeAdConfig;
 
     public static RemoteConfig fromJson(string json)
     {
@@ -61,6 +63,7 @@ public class RemoteConfig
         config.IsLadyUser = data.ContainsKey("is_lady_user") && (bool)data["is_lady_user"];
         config.ModeUnlocks = Read<UnlockCondition[]>(data, "mode_unlocks");
         config.AISetting = Read<AISettings>(data, "ai_setting");
+        config.NativeAdConfig = data.ContainsKey("native_ad_config") && data["native_ad_config"] != null ? data["native_ad_config"].ToJson() : string.Empty;
         return config;
     }
 

@@ -48,8 +48,8 @@ namespace SSNativeAdsManagerNameSpace {
 			if (platform == SSNativeAdsPlatform.Facebook) {
 
 				MonoSingleton<SSFacebookNativeAdsManager>.Instance.LoadFBAds (placementId);
-				// These handlers replace any set by an earlier call and capture this call's
-				// placementId and platform.
+				// These handlers replace any set by an earlier call; a loaded ad carries its own id,
+				// as loads of several ids overlap, and a failure is told for this call's id.
 				MonoSingleton<SSFacebookNativeAdsManager>.Instance.nativeAdDidLoadCallBack = delegate(SSReformedNativeAd reformedAd) {
 					//埋点
 					
@@ -57,7 +57,7 @@ namespace SSNativeAdsManagerNameSpace {
 					//统计广告缓存成功
 					string logName = MonoSingleton<SSNativeAdsManager>.Instance.platformNameList[(int)platform];
 
-					string logValue = logName + placementId + "success";
+					string logValue = logName + reformedAd.placementId + "success";
 					// The suffix marks the user group: "-good" when IsGoodUser, otherwise
 					// "-money".
 					logValue += global::Singleton<RenveVel.CommonDataManager>.Instance.IsGoodUser ? "-good" : "-money";
@@ -74,10 +74,10 @@ namespace SSNativeAdsManagerNameSpace {
 
 					//记录结束状态
 					Dictionary<string, int> requestStateDic = requestSessionStateDic.SafeGetValue (platform);
-					if (requestStateDic != null && requestStateDic.ContainsKey (placementId)) {
+					if (requestStateDic != null && requestStateDic.ContainsKey (reformedAd.placementId)) {
 						// Going back to Idle lets the next LoadNativeAds call for this id send a
 						// request again.
-						requestStateDic [placementId] = AD_S_DownloadState.AD_S_Idle;
+						requestStateDic [reformedAd.placementId] = AD_S_DownloadState.AD_S_Idle;
 					}
 
 					//加载完成

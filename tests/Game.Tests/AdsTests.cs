@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using com.localplatform.plugin;
+using LitJson;
 using ChartboostSDK;
 using GoogleMobileAds.Api;
 using RenveVel;
@@ -104,15 +108,12 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void WithItsPlacementConfiguredTheInGameNativeAdShowsAtTheStartAndOnContinue()
+	public void TheSignUpsNativeAdConfigShowsTheInGameNativeAdAtTheStartAndOnContinue()
 	{
 		if (GameRun.Isolate(this)) return;
 		List<string> log = Log();
+		// The sign-up's remote config gives an Audience Network id for each placement.
 		GameRun.StartOnMenu();
-		// The remote native ad config, which nothing in this build loads: an Audience Network id for the in-game ad.
-		CommonDataManager.Instance.NativeAdConfig = "{\"fb\":{\"enable\":true,\"placement\":{\"so_in_game\":\"IN_GAME_ID\"}}}";
-		new SSNativeAdsInitializer();
-		Player.Run(1);
 		GameRun.PlayClassic();
 		Assert.NotNull(Player.Find("ClassicView(Clone)/NativeSoAds/Icon").GetComponent<Image>().sprite);
 		Assert.Single(log, "GA event native_ad_register adinfo Facebook-IN_GAME_ID-so_in_game");
@@ -125,6 +126,26 @@ public class AdsTests
 		Player.Run(1);
 		Assert.Equal(2, log.FindAll(line => line == "GA event native_ad_register adinfo Facebook-IN_GAME_ID-so_in_game").Count);
 		Assert.Equal(2, log.FindAll(line => line == "GA event native_ad_impression idinfo Facebook-IN_GAME_ID-good").Count);
+	}
+
+	[Fact]
+	public void ADisabledNativeAdConfigLeavesTheInGamePanelEmpty()
+	{
+		if (GameRun.Isolate(this)) return;
+		List<string> log = Log();
+		// The platform answers the sign-up here, with the shipped answer's native ads disabled.
+		PlatformPlugin.SignUpFrames = int.MaxValue;
+		GameRun.Start();
+		Player.Run(0.1f);
+		JsonData answer = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "AndroidPlugin", "signup_config.json")));
+		answer["user"]["user_id"] = "u1";
+		answer["native_ad_config"]["fb"]["enable"] = false;
+		GameObject.Find("Platform_oc").SendMessage("signUpCallback", answer.ToJson());
+		CommonDataManager.Instance.HadShowGuide = true;
+		Player.Run(2);
+		GameRun.PlayClassic();
+		Assert.Null(Player.Find("ClassicView(Clone)/NativeSoAds/Icon").GetComponent<Image>().sprite);
+		Assert.DoesNotContain(log, line => line.StartsWith("GA event native_ad_register"));
 	}
 
 	[Fact]
