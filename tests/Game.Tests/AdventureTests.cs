@@ -23,9 +23,7 @@ public class AdventureTests
 
 	void GuideDone(string data)
 	{
-		GameRun.Start(data);
-		Player.Run(0.5f);
-		CommonDataManager.Instance.HadShowGuide = true;
+		GameRun.StartOnMenu(data);
 		Player.Quit();
 	}
 

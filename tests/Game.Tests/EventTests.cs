@@ -16,10 +16,7 @@ public class EventTests
 	/// <summary> A start whose guide was done: it opens on the menu. </summary>
 	static void StartOnMenu()
 	{
-		GameRun.Start();
-		Player.Run(0.2f);
-		CommonDataManager.Instance.HadShowGuide = true;
-		Player.Run(1);
+		GameRun.StartOnMenu();
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 	}
 
@@ -166,10 +163,7 @@ public class EventTests
 
 	void NoServerNoEvent(string data)
 	{
-		GameRun.Start(data);
-		Player.Run(0.2f);
-		CommonDataManager.Instance.HadShowGuide = true;
-		Player.Run(2);
+		GameRun.StartOnMenu(data);
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 		Assert.Null(EventManager.Instance.CurrentEvent);
 		Assert.Null(Player.Find("EventGuideView(Clone)"));

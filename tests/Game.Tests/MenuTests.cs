@@ -17,9 +17,7 @@ public class MenuTests
 
 	void GuideDone(string data)
 	{
-		GameRun.Start(data);
-		Player.Run(0.5f);
-		CommonDataManager.Instance.HadShowGuide = true;
+		GameRun.StartOnMenu(data);
 		CommonDataManager.Instance.BestScore = 57;
 		CommonDataManager.Instance.SoloPlayCount = 3;
 		Player.Quit();

@@ -21,9 +21,7 @@ public class PvPTests
 
 	void Unlocked(string data)
 	{
-		GameRun.Start(data);
-		Player.Run(0.5f);
-		CommonDataManager.Instance.HadShowGuide = true;
+		GameRun.StartOnMenu(data);
 		CommonDataManager.Instance.SoloPlayCount = 8;
 		CommonDataManager.Instance.PVPTime = 12;
 		Player.Quit();

@@ -22,9 +22,7 @@ public class SkinTests
 
 	void GuideDone(string data)
 	{
-		GameRun.Start(data);
-		Player.Run(0.5f);
-		CommonDataManager.Instance.HadShowGuide = true;
+		GameRun.StartOnMenu(data);
 		// A game played: the coins are kept from now on.
 		GameRun.PlayClassic();
 		Player.Quit();
