@@ -2,7 +2,8 @@ using LitJson;
 
 /// <summary>
 /// The player's config that the platform's sign-up answers with: user, store products, mode
-/// unlock rules, the PvP AI setting and the native ad placements. JSON keys are snake_case, as the nested field names are.
+/// unlock rules, the PvP AI setting and the native ad placements. JSON keys are snake_case, as the
+/// nested field names are.
 /// </summary>
 public class RemoteConfig
 {
