@@ -38,7 +38,7 @@ public class EventDialog : BaseDialog
         // the action tells the two entry points apart.
         Singleton<EventLogger>.Instance.LogEvent(EventConst.START_ENTER_EVENT, "action", "new_event");
 
-		DorneTra.WindowUtil.ShowPopUpWindow("EventActivityView", -1, false);
+		DorneTra.WindowUtil.ShowPopUpWindow("EventActivityView", -1, true);
 
 		CloseDialog();
     }

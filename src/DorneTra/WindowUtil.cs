@@ -106,6 +106,13 @@ namespace DorneTra
 					//说明关闭的是弹出窗口
 					if (go.transform.parent.gameObject.CompareTag(POP_UP_WINDOW))
 					{
+						// A queued pop-up that showed itself leaves the queue as it closes, so the
+						// queue never shows it again.
+						for (int i = PopupWindowQueue.Count; i > 0; i--)
+						{
+							GameObject queued = PopupWindowQueue.Dequeue();
+							if (queued != go) { PopupWindowQueue.Enqueue(queued); }
+						}
 						GameObject normalWindow = GetUIRootByType(WindowType.Normal);
 						GameObject popUnWindow = GetUIRootByType(WindowType.PopUp);
 

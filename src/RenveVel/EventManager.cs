@@ -9,8 +9,9 @@ namespace RenveVel
 {
     /// <summary>
     /// The current event and its leaderboard, fetched from the game's server once the sign-up has
-    /// set the user id, and the player's scores in it. The first time an open event is known on
-    /// the menu, its guide opens ("EventGuideView"), whose banner leads to the event screen.
+    /// set the user id, and the player's scores in it. Each arrival on the menu with an open event
+    /// pops up a way to the event screen: its guide ("EventGuideView") the first time, then
+    /// "EventDialog".
     /// </summary>
     public class EventManager : Singleton<EventManager>
     {
@@ -23,7 +24,8 @@ namespace RenveVel
         private EventSetting eventSetting;
         // The player's rank on the last leaderboard loaded; 0 while not ranked.
         private int userRank;
-        private bool guideShown;
+        // This arrival on the menu has had its event pop-up; cleared by each scene load.
+        private bool popUpShown;
 
         public EventInfoModel CurrentEvent { get; private set; }
         public EventLeaderboard CurrentLeaderboard { get; private set; }
@@ -83,7 +85,7 @@ namespace RenveVel
                 {
                     OnEventLoaded(this, EventArgs.Empty);
                 }
-                ShowEventGuide(SceneManager.GetActiveScene().name);
+                ShowEventPopUp(SceneManager.GetActiveScene().name);
             });
         }
 
@@ -126,18 +128,19 @@ namespace RenveVel
 
         private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
-            ShowEventGuide(scene.name);
+            popUpShown = false;
+            ShowEventPopUp(scene.name);
         }
 
-        /// <summary> Once, on the menu, while the event is open and its guide was never shown. </summary>
-        private void ShowEventGuide(string sceneName)
+        /// <summary> Once an arrival, on the menu, while the event is open: the guide until it was shown, then the dialog. </summary>
+        private void ShowEventPopUp(string sceneName)
         {
-            if (guideShown || sceneName != "Menu" || CurrentEvent == null || !CurrentEvent.isOpen || !CommonDataManager.Instance.FirstShowEvent)
+            if (popUpShown || sceneName != "Menu" || CurrentEvent == null || !CurrentEvent.isOpen)
             {
                 return;
             }
-            guideShown = true;
-            WindowUtil.ShowPopUpWindow("EventGuideView");
+            popUpShown = true;
+            WindowUtil.ShowPopUpWindow(CommonDataManager.Instance.FirstShowEvent ? "EventGuideView" : PrefabConst.Event_DIALOG);
         }
 
         private void UpdateUserRank()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Controller;
-using DorneTra;
 using Jalsarix.Network;
 using RenveVel;
 using UnityEngine;
@@ -61,6 +60,16 @@ public class EventTests
 		Assert.Null(Player.Find("EventGuideView(Clone)"));
 	}
 
+	/// <summary> The dialog that pops up on later arrivals on the menu; none again while the event screen fetches the event. </summary>
+	static void OpenDialogAndEventScreen()
+	{
+		Assert.Equal("Crazy Hoops", Text("EventDialog(Clone)/ContentView/Title"));
+		Player.Click("EventDialog(Clone)/ContentView/BtnConfirm");
+		Player.Run(1);
+		Assert.Null(Player.Find("EventDialog(Clone)"));
+		Assert.NotNull(Player.Find(Activity));
+	}
+
 	[Fact]
 	public void TheGuideLeadsToTheEventWhoseGameSendsItsScoreToTheLeaderboard()
 	{
@@ -97,9 +106,16 @@ public class EventTests
 			Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 			Assert.Null(Player.Find("EventGuideView(Clone)"));
 
-			// The event screen, opened as the guide's banner opens it, ranks the score first.
-			WindowUtil.ShowPopUpWindow("EventActivityView", -1, true);
-			Player.Run(0.5f);
+			// The event's dialog closes to the menu as it was; the next arrival brings it back, and
+			// the skins unlocked meanwhile pop up beside it one after the other.
+			Player.Click("EventDialog(Clone)/ContentView/BtnClose");
+			Player.Run(1);
+			Assert.Equal(0, Player.Find("PopUpWindow").transform.childCount);
+			Assert.True(Player.Find("NomalWindow").GetComponent<CanvasGroup>().interactable);
+			Assert.Equal(new[] { "Log in 2 days in a row", "Score 20 points in one game" }, GameRun.BackOnTheMenuWithTwoSkinsUnlocked());
+
+			// Back on the menu the event's dialog leads to the event screen, which ranks the score first.
+			OpenDialogAndEventScreen();
 			Assert.Equal(score.ToString(), Text(Activity + "/EventRoot/Local/LocalRecord"));
 			Assert.Equal(score.ToString(), Text(Activity + "/EventRoot/World/WorldRecord"));
 			Player.Click(Activity + "/Tabs/LeaderboardTab");
@@ -120,12 +136,29 @@ public class EventTests
 	[Fact]
 	public void ANameOfOneToTwentyCharactersIsSavedAndSentToTheLeaderboard()
 	{
-		if (GameRun.Isolate(this)) return;
+		string data = GameRun.NewDataDir();
+		GameRun.Launch(this, nameof(GuideShown), data);
+		GameRun.Launch(this, nameof(ChangeName), data);
+	}
+
+	void GuideShown(string data)
+	{
 		using (GameRun.StartServer())
 		{
-			StartOnMenu();
+			GameRun.StartOnMenu(data);
+			Assert.NotNull(Player.Find("EventGuideView(Clone)"));
+			Player.Quit();
+		}
+	}
+
+	void ChangeName(string data)
+	{
+		using (GameRun.StartServer())
+		{
+			GameRun.StartOnMenu(data);
+			Assert.Null(Player.Find("EventGuideView(Clone)"));
 			PostScore(CommonDataManager.Instance.UserId, 7);
-			OpenGuideAndEventScreen();
+			OpenDialogAndEventScreen();
 			Player.Click(Activity + "/Tabs/LeaderboardTab");
 			Player.Run(0.5f);
 

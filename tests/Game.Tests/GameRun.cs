@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using RenveVel;
+using UnityEngine;
 using UnityEngine.Headless;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -95,6 +98,25 @@ public static class GameRun
 		UserDataManager.Instance.CurrentPattern = BSKGameModel.Classic;
 		BSKSceneManager.LoadMainScene();
 		Player.Run(2);
+	}
+
+	/// <summary>
+	/// Back on the menu after two skins were unlocked: their unlock dialogs, each closed in turn,
+	/// by the descriptions they showed.
+	/// </summary>
+	public static List<string> BackOnTheMenuWithTwoSkinsUnlocked()
+	{
+		BallSkinManager.Instance.AddUnlockedSkinName("love", true);
+		BallSkinManager.Instance.AddUnlockedSkinName("meteor", true);
+		BSKSceneManager.LoadMenuScene();
+		Player.Run(1);
+		List<string> shown = new List<string>();
+		for (GameObject desc; shown.Count < 3 && (desc = Player.Find("SkinUnlockView(Clone)/ContentView/Desc")) != null; Player.Run(1))
+		{
+			shown.Add(desc.GetComponent<Text>().text);
+			Player.Click("SkinUnlockView(Clone)/ContentView/BtnClose");
+		}
+		return shown;
 	}
 
 	static string FindResources()

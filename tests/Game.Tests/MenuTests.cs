@@ -49,17 +49,7 @@ public class MenuTests
 		Assert.Null(Player.Find("StartView(Clone)"));
 
 		// Back on the menu, the skins unlocked meanwhile pop up one after the other.
-		BallSkinManager.Instance.AddUnlockedSkinName("love", true);
-		BallSkinManager.Instance.AddUnlockedSkinName("meteor", true);
-		BSKSceneManager.LoadMenuScene();
-		Player.Run(1);
-		Assert.Equal("Log in 2 days in a row", Text("SkinUnlockView(Clone)/ContentView/Desc"));
-		Player.Click("SkinUnlockView(Clone)/ContentView/BtnClose");
-		Player.Run(1);
-		Assert.Equal("Score 20 points in one game", Text("SkinUnlockView(Clone)/ContentView/Desc"));
-		Player.Click("SkinUnlockView(Clone)/ContentView/BtnClose");
-		Player.Run(1);
-		Assert.Null(Player.Find("SkinUnlockView(Clone)"));
+		Assert.Equal(new[] { "Log in 2 days in a row", "Score 20 points in one game" }, GameRun.BackOnTheMenuWithTwoSkinsUnlocked());
 		Assert.Empty(BallSkinManager.Instance.NewUnlockedSkins);
 
 		Player.Key(KeyCode.Escape);
