@@ -225,6 +225,7 @@ public class AdventureBgView : MonoBehaviour
         // seconds.
         countTime = TimeSliderValue / timerSpeed;
         startTime = 0;
+        deltaTime = 0;
         // Long, Star and Basketful levels switch to the level-wide countdown text and start
         // counting at once instead of waiting for the first goal.
         if (adventureLevel.AdventureSetting.Type == AdventureType.LongTime || adventureLevel.AdventureSetting.Type == AdventureType.Star || adventureLevel.AdventureSetting.Type == AdventureType.Basketful)
@@ -569,12 +570,13 @@ public class AdventureBgView : MonoBehaviour
     }
 
     /// <summary>
-    /// Time spent with the app unfocused is charged to the shot timer in whole seconds, so leaving
-    /// the app cannot freeze the countdown.
+    /// Time spent with the app unfocused while the clock runs is charged to it in whole seconds
+    /// (the shot timer, or the level-wide countdown of long-timer levels), so leaving the app
+    /// cannot freeze the countdown.
     /// </summary>
     void OnApplicationFocus(bool isFocus)
     {
-        if (!isFocus && MonoSingleton<GameController>.Instance.IsPlaying)
+        if (!isFocus && MonoSingleton<GameController>.Instance.IsPlaying && isCountingTime)
         {
             intervalTime = Time.realtimeSinceStartup;
         }
@@ -582,6 +584,12 @@ public class AdventureBgView : MonoBehaviour
         {
             // Truncated to whole seconds: 2.9 seconds away costs 2.
             int count = (int)(Time.realtimeSinceStartup - intervalTime);
+            intervalTime = 0;
+            if (isLongTimer)
+            {
+                longStartTime -= count;
+                return;
+            }
             currentTime -= count;
             deltaTime += count;
             if (currentTime < 0)

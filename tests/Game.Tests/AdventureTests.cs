@@ -159,6 +159,63 @@ public class AdventureTests
 		Assert.True(GameController.Instance.IsPlaying);
 	}
 
+	/// <summary>
+	/// Time away from the app is taken once off the clock that runs: none before the shot timer
+	/// starts, the shot timer's only until it refills, and the level-wide clock's on a timed level.
+	/// </summary>
+	[Fact]
+	public void TimeAwayFromTheAppIsTakenOnceOffTheClockThatRuns()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Launch(this, nameof(GuideDone), data);
+		GameRun.Launch(this, nameof(AwayOnTheShotTimer), data);
+		GameRun.Launch(this, nameof(AwayOnTheLevelClock), data);
+	}
+
+	void AwayOnTheShotTimer(string data)
+	{
+		// Level 6 (from downtown, which baskets from just above the ring do not count for); away
+		// between the first tap and its basket, then 3 s of the shot timer's 8.6.
+		StartLevel(data, 6, 5);
+		Assert.NotNull(Player.Find("AdventureBgView(Clone)"));
+		Away(3);
+		Basket(1.5f);
+		// Away again on the pause view, where no clock runs.
+		Player.Click("AdventureBgView(Clone)/ButtonPause");
+		Away(1);
+		Player.Click("PauseView(Clone)/ButtonResume");
+
+		// The refilled timer (8.2 s) runs in full.
+		Player.Run(6);
+		Assert.Null(Player.Find("AdventureScoreView(Clone)"));
+		Assert.Null(Player.Find("SaveMeDialog(Clone)"));
+		Player.Run(3);
+		Assert.NotNull(Player.Find("SaveMeDialog(Clone)"));
+	}
+
+	void AwayOnTheLevelClock(string data)
+	{
+		StartLevel(data, 7);
+		Assert.Equal("56.98s", Text("TimeText/CountDown"));
+		Away(2);
+		Player.Step();
+		Assert.Null(Player.Find("AdventureScoreView(Clone)"));
+		Assert.Equal("54.97s", Text("TimeText/CountDown"));
+		Player.Run(54);
+		Assert.Null(Player.Find("SaveMeDialog(Clone)"));
+		Player.Run(1.5f);
+		Assert.NotNull(Player.Find("SaveMeDialog(Clone)"));
+	}
+
+	static void Away(float seconds)
+	{
+		Player.Focus(false);
+		Player.Pause(true);
+		Player.Run(seconds);
+		Player.Pause(false);
+		Player.Focus(true);
+	}
+
 	[Fact]
 	public void ALevelKeepsItsBestRecordAndItsNewest()
 	{
@@ -177,8 +234,8 @@ public class AdventureTests
 		Assert.True(GameRecordManager.Instance.TopAdventureGameRecord(3).isWin);
 	}
 
-	/// <summary> Opens the level's dialog from a start on the menu, confirms it, and taps once: a basket in the left ring. </summary>
-	static void StartLevel(string data, int id)
+	/// <summary> Opens the level's dialog from a start on the menu, confirms it, and taps once (then away from the app for that long, if any): a basket in the left ring. </summary>
+	static void StartLevel(string data, int id, float away = 0)
 	{
 		GameRun.Start(data);
 		Player.Run(2);
@@ -188,6 +245,10 @@ public class AdventureTests
 		Player.Click("AdventureDialog(Clone)/ContentView/BtnStart");
 		Player.Run(2);
 		Player.Tap(360, 640);
+		if (away > 0)
+		{
+			Away(away);
+		}
 		Player.Run(3);
 	}
 
