@@ -265,6 +265,7 @@ public class PvPView : MonoBehaviour
 		uiHelper.ResetTime (TimeSliderValue);
 		countTime = TimeSliderValue / timerSpeed;
 		startTime = 0;
+		deltaTime = 0;
 		uiHelper.SetImgFillToNormal();
 	}
 
@@ -285,6 +286,7 @@ public class PvPView : MonoBehaviour
 				// Example: 10s away removes 10 from the clock and adds between 5 and 20 to the AI
 				// score.
 				var totalTime = (int)(Time.realtimeSinceStartup - intervalTime);
+				this.intervalTime = 0;
 				currentTime -= totalTime;
 				// deltaTime is subtracted in UpdateTime, so the absence keeps counting against the
 				// timer after resuming.
@@ -299,7 +301,6 @@ public class PvPView : MonoBehaviour
 				else
 				{
 					uiHelper.ShowTimeText((int)currentTime);
-					this.intervalTime = 0;
 				}
 			}
 		}

@@ -187,6 +187,15 @@ public class PvPTests
 		Away(60);
 		Player.Run(0.5f);
 		Assert.NotNull(Player.Find("PVPScoreView(Clone)"));
+
+		// Away again on the result: nothing more is charged, OK goes back to the menu, one match is saved.
+		Away(2);
+		Player.Run(0.5f);
+		Player.Click("PVPScoreView(Clone)/ResultContent/OkBtn");
+		Player.Run(1.5f);
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		Assert.Null(Player.Find("PVPScoreView(Clone)"));
+		Assert.Single(JsonMapper.ToObject<List<PvPGameRecord>>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "pvp", "pvp_record.json"))));
 	}
 
 	static void Away(float seconds)
