@@ -58,10 +58,10 @@ public class GuideShootView : MonoBehaviour
     private Vector3 pos_2 = new Vector3(-30f,20.8f,0f);
 
     /// <summary>
-    /// rot_1 stays all-zero and is written to the ball as is; rot_2 is overwritten with the ball's
-    /// own rotation when the second throw reaches pos_2.
+    /// rot_1 stays the identity and is written to the ball as is; rot_2 is overwritten with the
+    /// ball's own rotation when the second throw reaches pos_2.
     /// </summary>
-    private Quaternion rot_1 = new Quaternion(0, 0, 0, 0);
+    private Quaternion rot_1 = Quaternion.identity;
     private Quaternion rot_2 = new Quaternion(0, 0, 0, 0);
 
     /// <summary>
@@ -165,13 +165,13 @@ public class GuideShootView : MonoBehaviour
         }
 
         // From here on each tap throws freely until GuideView sets isPlaying to false after the
-        // third goal.
-        if (pro_5_Passed && isPlaying)  // 第四次点击
+        // third goal; not in the frame whose tap made the third throw.
+        else if (pro_5_Passed && isPlaying)  // 第四次点击
         {
             if (Input.GetMouseButtonDown(0))
             {
-                ThrowBall();
                 pro_6_Passed = true;
+                ThrowBall();
             }
         }
         
@@ -274,7 +274,7 @@ public class GuideShootView : MonoBehaviour
         BallShadow.transform.position = shadowPos;
 
         // update shadow scale
-        float targetScale = Mathf.Min(1, Mathf.Max(MIN_SHADOW_SCALE, 2.5f / Mathf.Pow((ballPos.y - shadowPos.y), 0.55f)));
+        float targetScale = Mathf.Min(1, Mathf.Max(MIN_SHADOW_SCALE, 2.5f / Mathf.Pow(Mathf.Max(0, ballPos.y - shadowPos.y), 0.55f)));
         BallShadow.transform.localScale = Vector3.one * targetScale;
     }
    

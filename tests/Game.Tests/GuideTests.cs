@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BSKCore;
 using RenveVel;
 using UnityEngine;
@@ -29,7 +30,11 @@ public class GuideTests
 		Player.Tap(360, 640);
 		Player.Run(1);
 		Assert.Equal(1, goals);
+		// The third tap throws once: one throw's sound.
+		List<string> log = new List<string>();
+		Application.logMessageReceived += (text, stackTrace, type) => log.Add(text);
 		Player.Tap(360, 640);
+		Assert.Single(log, line => line == "AudioSource PlayerAudio plays woof_ball");
 		Player.Run(3);
 		Assert.Equal(2, goals);
 		Assert.False(CommonDataManager.Instance.HadShowGuide);
