@@ -43,8 +43,8 @@ public class ProbeCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Same checks as OnTriggerEnter2D, so one pass through the object can send the goal
-    /// notification on entry and again on exit.
+    /// Same checks as OnTriggerEnter2D for canEnter; the goal notification is sent on entry only,
+    /// so one pass through the object sends it once.
     /// </summary>
     void OnTriggerExit2D(Collider2D other)
     {
@@ -57,7 +57,6 @@ public class ProbeCtrl : MonoBehaviour
                 if (other.gameObject.name == "TriggerEnter")
                 {
                     canEnter = true;
-                    ThrowBall();
                 }
                 else
                 {
@@ -75,7 +74,6 @@ public class ProbeCtrl : MonoBehaviour
                 if (other.gameObject.name == "TriggerEnter")
                 {
                     canEnter = true;
-                    ThrowBall();
                 }
                 else
                 {

@@ -331,7 +331,7 @@ namespace Controller
 
             GameObject ballShadowAIPrefab = Resources.Load ("Prefabs/BallShadowAI") as GameObject;
             if (ballShadowAIPrefab != null) {
-                ballShadowAIPrefab.GetComponent<BallShadow> ().ball = CurrentBallAi.gameObject.transform;
+                GameUIUtils.AddViewByPrefab (ballShadowAIPrefab, gameObject, 1).GetComponent<BallShadow> ().ball = CurrentBallAi.gameObject.transform;
             }
 
             BallRigidbodyAi = CurrentBallAi.GetComponent<Rigidbody2D> ();
