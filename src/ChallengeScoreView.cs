@@ -145,8 +145,8 @@ public class ChallengeScoreView : MonoBehaviour {
 	/// </summary>
 	IEnumerator ShowGoalAnimation(){
 		_OkBtn.gameObject.SetActive (false);
-		// Total wait is 0.4 s per earned star, e.g. 3 stars wait 1.2 s, which matches the last
-		// star's 0.8 s delay plus its 0.4 s tween.
+		// The wait runs to the end of the last earned star: its delay plus its 0.4 s tween, e.g.
+		// 1.2 s whenever the third star is earned.
 		float delay = 0;
 		// Stars reflect the level's best record, which UpdateChallengeLevel has just updated, not
 		// only this match.
@@ -158,12 +158,12 @@ public class ChallengeScoreView : MonoBehaviour {
 		if (level.Goal2Complete==1) {
 			Goal2.transform.localScale = Vector3.zero;
 			Goal2.transform.DOScale (Vector3.one, ANIMTION_DURATION).SetEase(Ease.OutBounce).SetDelay(ANIMTION_DURATION);
-			delay += ANIMTION_DURATION;
+			delay = ANIMTION_DURATION * 2;
 		}
 		if (level.Goal3Complete==1) {
 			Goal3.transform.localScale = Vector3.zero;
 			Goal3.transform.DOScale (Vector3.one, ANIMTION_DURATION).SetEase(Ease.OutBounce).SetDelay(0.8f);
-			delay += ANIMTION_DURATION;
+			delay = 0.8f + ANIMTION_DURATION;
 		}
 		yield return new WaitForSeconds (delay);
 		_OkBtn.gameObject.SetActive (true);

@@ -338,11 +338,11 @@ public class ClassicUIHelper
         }
 
         // Before the break the bar shows progress toward the personal best, after it progress
-        // toward the world best. A best of 0 makes the fill a divide by zero.
+        // toward the world best. A best of 0 counts as 1, so the fill is empty at 0 and full above.
         if (!isBestSelfScoreBreak)
         {
             _LocalRate.text = ScoreController.Instance.CurrentScore + "/" + CommonDataManager.Instance.BestScore;
-            _LocalScoreSlider.fillAmount = (float)ScoreController.Instance.CurrentScore / CommonDataManager.Instance.BestScore;
+            _LocalScoreSlider.fillAmount = (float)ScoreController.Instance.CurrentScore / Mathf.Max(1, CommonDataManager.Instance.BestScore);
         }
         else
         {

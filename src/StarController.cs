@@ -55,7 +55,7 @@ public class StarController : MonoBehaviour {
         if (star == null)
         {
             star = GameObject.Instantiate(StarPrefab, RandomStarPosition(),
-                                              new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
+                                              Quaternion.identity) as GameObject;
             star.AddComponent<SelfHide>();
         }
 
