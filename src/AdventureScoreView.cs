@@ -66,7 +66,7 @@ public class AdventureScoreView : BaseScoreView
     {
         if (pauseStatus)
         {
-            Singleton<EventLogger>.Instance.LogEvent(" pause_game", "action", TAG);
+            Singleton<EventLogger>.Instance.LogEvent("pause_game", "action", TAG);
         }
     }
 
@@ -161,7 +161,7 @@ public class AdventureScoreView : BaseScoreView
         // The first-play event is sent only when some points were scored.
         if (gameRecord.AdventurePoint > 0 && Singleton<CommonDataManager>.Instance.IsFirstPlayAdventureLevel(gameRecord.LevelIndex))
         {
-            Singleton<EventLogger>.Instance.LogEvent(" play_challenge", "action", "" + gameRecord.LevelIndex);
+            Singleton<EventLogger>.Instance.LogEvent("play_adventure", "action", "" + gameRecord.LevelIndex);
         }
     }
 

@@ -93,12 +93,12 @@ public class EventConst
     public const string LIFETIME_SOLO_COUNT = "lifetime_play_solo";
     public const string LIFETIME_PVP_COUNT = "lifetime_play_pvp";
     public const string LIFETIME_CHALLENGE_COUNT = "lifetime_play_challenge";
-    public const string LIFETIME_ADVENTURE_COUNT = "lifetime_play_challenge";
+    public const string LIFETIME_ADVENTURE_COUNT = "lifetime_play_adventure";
     public const string DAILY_TOTAL_COUNT = "daily_play_games";
     public const string DAILY_SOLO_COUNT = "daily_play_solo";
     public const string DAILY_PVP_COUNT = "daily_play_pvp";
     public const string DAILY_CHALLENGE_COUNT = "daily_play_challenge";
-    public const string DAILY_ADVENTURE_COUNT = "daily_play_challenge";
+    public const string DAILY_ADVENTURE_COUNT = "daily_play_adventure";
 
     //网络状态
     public const string NETWORK_STATE = "network_state";
@@ -119,8 +119,8 @@ public class EventConst
     public const string UNLOCK_PVP = "unlock_pvp";
 
     public const string EXIT_GAME = "exit_game";
-    public const string PAUSE_GAME = " pause_game";
-    public const string PLAY_ADVENTURE = " play_challenge";
+    public const string PAUSE_GAME = "pause_game";
+    public const string PLAY_ADVENTURE = "play_adventure";
 
     //广告trace
     public const string AD_TRACE = "ad_trace";

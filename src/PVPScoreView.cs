@@ -136,7 +136,7 @@ public class PVPScoreView : BaseScoreView
     {
         //Application in pause status        
         if (pauseStatus)
-            Singleton<EventLogger>.Instance.LogEvent(" pause_game", "action", "pvp_score");
+            Singleton<EventLogger>.Instance.LogEvent("pause_game", "action", "pvp_score");
     }
     private void ShowDrawTheme()
     {

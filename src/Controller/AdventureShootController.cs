@@ -123,7 +123,7 @@ namespace Controller
                 // only the counts it lets through are reported.
                 if (EventCountFilter.LifeTimeEventCount(LifetimeAdventurCount) == LifetimeAdventurCount)
                 {
-                    Singleton<EventLogger>.Instance.LogEvent("lifetime_play_challenge", "action", LifetimeAdventurCount.ToString());
+                    Singleton<EventLogger>.Instance.LogEvent("lifetime_play_adventure", "action", LifetimeAdventurCount.ToString());
                 }
                 if (EventCountFilter.LifeTimeEventCount(lifetimeTotalPlayCount) == lifetimeTotalPlayCount)
                 {
@@ -136,7 +136,7 @@ namespace Controller
                 // filter.
                 if (EventCountFilter.DailyEventCount(dailyAdventureCount) == dailyAdventureCount)
                 {
-                    Singleton<EventLogger>.Instance.LogEvent("daily_play_challenge", "action", dailyAdventureCount.ToString());
+                    Singleton<EventLogger>.Instance.LogEvent("daily_play_adventure", "action", dailyAdventureCount.ToString());
                 }
                 if (EventCountFilter.DailyEventCount(dailyTotalPlayCount) == dailyTotalPlayCount)
                 {

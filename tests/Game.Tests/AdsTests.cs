@@ -169,6 +169,26 @@ public class AdsTests
 		GameRun.PlayClassic();
 		Assert.DoesNotContain(log, line => line.StartsWith("GA event lifetime_play_solo action 110"));
 		Assert.Single(log, "GA event lifetime_play_solo action 60");
+
+		// Adventure level 1, won with four taps: its counts and first play under adventure names,
+		// and a pause on its result.
+		AdventureManager.Instance.Init();
+		AdventureManager.Instance.CurrentLevel = AdventureManager.Instance.AllAdventureLevel()[0];
+		UserDataManager.Instance.CurrentPattern = BSKGameModel.Adventure;
+		BSKSceneManager.LoadMainScene();
+		Player.Run(2);
+		foreach (float wait in new[] { 3, 0.05f, 0.383f, 1 })
+		{
+			Player.Tap(360, 640);
+			Player.Run(wait);
+		}
+		Player.Pause(true);
+		Player.Pause(false);
+		Assert.Equal("CHALLENGE\nCOMPLETED", Text("AdventureScoreView(Clone)/ResultText"));
+		Assert.Single(log, "GA event lifetime_play_adventure action 1");
+		Assert.Single(log, "GA event daily_play_adventure action 1");
+		Assert.Single(log, "GA event play_adventure action 1");
+		Assert.Single(log, "GA event pause_game action adventure_score");
 	}
 
 	static List<string> Log()
