@@ -48,64 +48,64 @@ public class EnvironmentConfig : ScriptableObject
     /// <summary> 常规进球奖励分数 </summary>
     [Header("普通进球奖励相关")]
     [SerializeField]
-    public readonly int NormalScore = 1;
+    public int NormalScore = 1;
 
     /// <summary> 常规进球奖励飘字后缀 </summary>
     [SerializeField]
-    public readonly string NormalString = "GOOD";
+    public string NormalString = "GOOD";
 
     /// <summary> 空心奖励分数 </summary>
     [Header("空心奖励相关")]
     [SerializeField]
-    public readonly int ClearScore = 1;
+    public int ClearScore = 1;
 
     /// <summary> 空心奖励飘字后缀 </summary>
     [SerializeField]
-    public readonly string ClearString = "CLEAN";
+    public string ClearString = "CLEAN";
 
     /// <summary> 碰撞N次视为弹板进入玩家 </summary>
     [SerializeField]
-    public readonly int MaxCollideCount = 2;
+    public int MaxCollideCount = 2;
 
     /// <summary> 远射奖励分数 </summary>
     [Header("远射奖励相关")]
     [SerializeField]
-    public readonly int LongScore = 2;
+    public int LongScore = 2;
 
     /// <summary> 远射奖励飘字后缀 </summary>
     [SerializeField]
-    public readonly string LongString = "FROM DOWNTOWN";
+    public string LongString = "FROM DOWNTOWN";
 
     /// <summary> 远射奖励高度门槛 </summary>
     [SerializeField]
-    public readonly float HeightLimit = 2.4f;
+    public float HeightLimit = 2.4f;
 
     /// <summary> 连击奖励分数 </summary>
     [Header("连击奖励相关")]
     [SerializeField]
-    public readonly int ComboScore = 2;
+    public int ComboScore = 2;
 
     /// <summary> 连击奖励飘字后缀 </summary>
     [SerializeField]
-    public readonly string ComboString = "COMBO";
+    public string ComboString = "COMBO";
 
     /// <summary> 连击门槛进球次数 </summary>
     [SerializeField]
-    public readonly int ComboLimit = 3;
+    public int ComboLimit = 3;
 
     /// <summary> 压哨奖励分数 </summary>
     [Header("压哨奖励相关")]
     [SerializeField]
-    public readonly int BuzzerScore = 5;
+    public int BuzzerScore = 5;
 
     /// <summary> 压哨奖励飘字后缀 </summary>
     [SerializeField]
-    public readonly string BuzzerString = "BUZZER";
+    public string BuzzerString = "BUZZER";
 
     /// <summary> 压哨额外特效奖励分数 </summary>
     [Header("压哨奖励相关")]
     [SerializeField]
-    public readonly int EffectScore = 4;
+    public int EffectScore = 4;
 
     /// <summary> 支架颜色 </summary>
     [Header("支架材质")]

@@ -41,14 +41,13 @@ public class GameSetting : ScriptableObject
     public string AIAudioName = "AIAudio";
 
     /// <summary>
-    /// Looks up fixed object names rather than the name fields, so renaming those fields has no
-    /// effect here.
+    /// Looks up the scene's audio objects by the configured name fields.
     /// </summary>
     private void SetupAudioSetting()
     {
-        AudioSource EnvrionmentAudio = GameObject.Find("EnvrionmentAudio").GetComponent<AudioSource>();
-        AudioSource PlayerAudio = GameObject.Find("PlayerAudio").GetComponent<AudioSource>();
-        AudioSource AIAudio = GameObject.Find("AIAudio").GetComponent<AudioSource>();
+        AudioSource EnvrionmentAudio = GameObject.Find(EnvrionmentAudioName).GetComponent<AudioSource>();
+        AudioSource PlayerAudio = GameObject.Find(PlayerAudioName).GetComponent<AudioSource>();
+        AudioSource AIAudio = GameObject.Find(AIAudioName).GetComponent<AudioSource>();
         SoundController.Instance.SetupAudioResource(EnvrionmentAudio, PlayerAudio, AIAudio);
     }
 

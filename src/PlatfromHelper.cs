@@ -44,6 +44,11 @@ public class PlatfromHelper : MonoBehaviour
 
             init();
         }
+        else
+        {
+            Destroy(gameObject);
+            return;
+        }
 
         NotificationController.Instance.AddNotificationListener( (uint)EventId.TryToConnectNetwork , Reconnect);
     }
@@ -101,8 +106,10 @@ public class PlatfromHelper : MonoBehaviour
             AdReportUtil.InitGiftFireTrack();
 
 
-        } catch (Exception) {
-            
+        } catch (Exception e) {
+            // A reply that cannot be read is a failed sign-up: the start goes on without it.
+            Debug.LogError(e.StackTrace);
+            if (Singleton<CommonDataManager>.Instance.RemoteCallbackState != 1) signErrorCallback(result);
         }
         
     }

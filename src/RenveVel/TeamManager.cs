@@ -88,11 +88,11 @@ namespace RenveVel
         {
             get
             {
-                // Uses the cached field without loading the saved choice; null means no logo for
-                // that name.
-                if (teamImgDic.ContainsKey(currentTeamName))
+                // Reads the name through CurrentTeamName, which loads the saved choice; null means
+                // no logo for that name.
+                if (teamImgDic.ContainsKey(CurrentTeamName))
                 {
-                    return teamImgDic[currentTeamName];
+                    return teamImgDic[CurrentTeamName];
                 }
                 else
                 {

@@ -35,6 +35,7 @@ public class StartUpTests
 		GameRun.PlayClassic();
 		Assert.Equal(1, CommonDataManager.Instance.TotalPlayCount);
 		CommonDataManager.Instance.FirstEnterTime = 1700000000123L;
+		TeamManager.Instance.CurrentTeamName = "Eagles";
 		Player.Quit();
 	}
 
@@ -48,6 +49,37 @@ public class StartUpTests
 		Assert.Equal("Player", CommonDataManager.Instance.UserName);
 		Assert.Equal(150, CoinManager.Instance.CoinCount);
 		Assert.Equal(1700000000123L, CommonDataManager.Instance.FirstEnterTime);
+		// The saved team's logo, asked for before its name.
+		Assert.Equal("Eagles", TeamManager.Instance.CurrentTeamSprite.name);
+	}
+
+	[Fact]
+	public void TheStartGoesOnPastASignUpReplyWithoutItsUserAndWithRenamedAudioObjects()
+	{
+		GameRun.Launch(this, nameof(SignUpReplyWithoutUser), GameRun.NewDataDir());
+		GameRun.Launch(this, nameof(AudioObjectsRenamed), GameRun.NewDataDir());
+	}
+
+	void SignUpReplyWithoutUser(string data)
+	{
+		// The platform answers with no user: the start goes on as after a failed sign-up.
+		PlatformPlugin.SignUpFrames = 100000;
+		GameRun.Start(data);
+		Player.Run(0.5f);
+		Player.Find("Platform_oc").SendMessage("signUpCallback", "{}");
+		Player.Run(3);
+		Assert.Equal(-1, CommonDataManager.Instance.RemoteCallbackState);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+	}
+
+	void AudioObjectsRenamed(string data)
+	{
+		// The scene's player audio renamed, and the setting's name for it with it.
+		GameRun.Start(data);
+		Player.Find("PlayerAudio").name = "PlayerVoice";
+		GameController.Instance.GameSetting.PlayerAudioName = "PlayerVoice";
+		Player.Run(3);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
