@@ -14,9 +14,11 @@ public class FileReadWriteManager
             fileInfo.Delete();
         }
 
-        StreamWriter sw = fileInfo.CreateText();
-          sw.Write(stringData);
-        sw.Close();
+        using (StreamWriter sw = fileInfo.CreateText())
+        {
+            sw.Write(stringData);
+            sw.Close();
+        }
 
     }
 
@@ -29,10 +31,12 @@ public class FileReadWriteManager
         try
         {
             //使用流的形式读取
-            StreamReader sr = File.OpenText(pathAndName);
-            dataFromFile = sr.ReadToEnd();
-            //关闭流
-            sr.Close();
+            using (StreamReader sr = File.OpenText(pathAndName))
+            {
+                dataFromFile = sr.ReadToEnd();
+                //关闭流
+                sr.Close();
+            }
         }
         catch(Exception err)
         {

@@ -217,7 +217,8 @@ public class NetworkManager : INetworkService
     {
         HTTPRequest request;
         _HttpRequests.TryGetValue(tag, out request);
-        if (request != null)
+        // Only a request that has ended is forgotten: a newer one under the same tag stays.
+        if (request != null && request.State >= HTTPRequestStates.Finished)
         {
             _HttpRequests.Remove(tag);
         }
@@ -255,8 +256,8 @@ public class NetworkManager : INetworkService
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp)=>
         {
             HandleTextCallback(req, resp, onSuccess, onFail);
-            // The tag is dropped only after the callbacks have run. If a callback starts the same
-            // call again, this line removes the new request's entry.
+            // The tag is dropped only after the callbacks have run; a request the callback started
+            // again under the same tag keeps its entry.
             removeRequest(TAG);
 
         });

@@ -99,8 +99,8 @@ public sealed class NetworkParser
                 
                 if (j_event_detail.ContainsKey("start_timestamp"))
                 {
-                    // The explicit cast needs the JSON value to be held as a long. A value small
-                    // enough to be held as an int throws here.
+                    // LitJson's long cast takes a value held as a long or as an int, so seconds and
+                    // milliseconds both read.
                     long startTime = (long)j_event_detail["start_timestamp"];
                     eventInfo.start_timestamp = startTime;
                 }
@@ -207,9 +207,9 @@ public sealed class NetworkParser
         {
             // Fallback name: an id longer than 9 characters becomes "User_" plus its last 9
             // characters. For example, "abcdefghijkl" becomes "User_defghijkl". With no user_id,
-            // name is null here and Length throws.
+            // the name stays null.
             name = item.user_id;
-            if (name.Length > 9)
+            if (name != null && name.Length > 9)
             {
                 name = "User_" + name.Substring(Math.Max(0, name.Length - 9), 9);
             }
@@ -222,12 +222,13 @@ public sealed class NetworkParser
             item.rank = rank;
         }
 
-        // The score comes as a string and may contain a fraction. It is parsed as a double and cut
-        // off toward zero, so "12.9" becomes 12.
+        // The score comes as a string and may contain a fraction. It is parsed as a double, with
+        // a dot as the decimal separator whatever the device's locale, and cut off toward zero,
+        // so "12.9" becomes 12.
         if (json.ContainsKey("score_number_part"))
         {
             string score = (string)json["score_number_part"];
-            double scoreInt = double.Parse(score);
+            double scoreInt = double.Parse(score, System.Globalization.CultureInfo.InvariantCulture);
             item.score = (int)scoreInt;
         }
 

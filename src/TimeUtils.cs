@@ -152,8 +152,8 @@ public class TimeUtils
 
     public static long GetCurrentUTCMilliSeconds()
     {
-        DateTime localTime = TimeZone.CurrentTimeZone.ToLocalTime(DateTime.Now);
-        DateTime centuryBegin = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        return (long)(localTime - centuryBegin).TotalMilliseconds; //得到的就是当前时间1970的Millis了
+        DateTime utcTime = DateTime.UtcNow;
+        DateTime centuryBegin = new DateTime(1970, 1, 1);
+        return (long)(utcTime - centuryBegin).TotalMilliseconds; //得到的就是当前时间1970的Millis了
     }
 }

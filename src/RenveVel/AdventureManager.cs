@@ -101,6 +101,10 @@ namespace RenveVel
                 }
                 GameRecordManager.Instance.SaveAdventureGameRecord(gameRecord);
                 adventureGameRecords[gameRecord.LevelIndex] = gameRecord;
+                // The level takes the same record, as Init gives each level its record.
+                if (adventureLevels.ContainsKey(gameRecord.LevelIndex)) {
+                    adventureLevels[gameRecord.LevelIndex].GameRecord = gameRecord;
+                }
             }
         }
 

@@ -180,11 +180,11 @@ namespace U2
                     // Millisecond timestamps keep dump names unique, and an exact clash skips
                     // writing.
                     string fileName = TimeUtils.GetTimestamp() + ".dmp";
-                    // Dumps are grouped per app version under csharpcrash with backslash
-                    // separators, which CreateDir splits on.
-                    string path = Application.persistentDataPath + "\\csharpcrash\\" + Application.version + "\\" + fileName;
+                    // Dumps are grouped per app version under csharpcrash, with the platform's
+                    // path separator.
+                    string path = Path.Combine(Application.persistentDataPath, "csharpcrash", Application.version, fileName);
 
-                    Utils.CreateDir(path);
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
 
                     FileInfo t = new FileInfo(path);
                     if (!t.Exists)

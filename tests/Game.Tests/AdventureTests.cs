@@ -175,6 +175,17 @@ public class AdventureTests
 		}
 		Assert.Equal(new[] { 12.0, 8 }, GameRecordManager.Instance.LoadAdventureGameRecord(3).Select(r => r.AdventurePoint));
 		Assert.True(GameRecordManager.Instance.TopAdventureGameRecord(3).isWin);
+
+		// The level takes its newest record: won, the list opens without the level's dialog.
+		AdventureManager.Instance.UpdateLevelRecord(new AdventureGameRecord
+		{
+			LevelIndex = 3, Type = AdventureType.LongTime, TargetePoint = 10, AdventurePoint = 11, PlayTime = DateTime.Now
+		});
+		AdventureManager.Instance.CurrentLevel = AdventureManager.Instance.AllAdventureLevel()[2];
+		DorneTra.WindowUtil.ShowNormalWindow("AdventureView");
+		Player.Run(1);
+		Assert.NotNull(Player.Find("AdventureView(Clone)"));
+		Assert.Null(Player.Find("AdventureDialog(Clone)"));
 	}
 
 	/// <summary> Opens the level's dialog from a start on the menu, confirms it, and taps once: a basket in the left ring. </summary>

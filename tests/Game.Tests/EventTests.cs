@@ -262,6 +262,50 @@ public class EventTests
 		Assert.Empty(board.nearby_list);
 		Assert.Equal(2L, board.totalPlayCount);
 		Assert.Equal(1700000000000L, board.lastUpdateTime);
+
+		// Timestamps in seconds fit an int; a score's fraction is read with a dot whatever the locale.
+		info = NetworkParser.ParseEventInfo("{\"current_event\":{\"event_id\":\"e3\",\"start_timestamp\":1700000000,\"deadline_timestamp\":1700600000}}");
+		Assert.Equal(1700000000L, info.start_timestamp);
+		Assert.Equal(1700600000L, info.deadline_timestamp);
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			board = NetworkParser.ParseLeaderboardData("{\"top_list\":[{\"user_id\":\"u1\",\"rank\":1,\"score_number_part\":\"12.9\"}]}");
+			Assert.Equal(12, board.top_list[0].score);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void TheEventScreenCountsDownToTheDeadlineInSummerTime()
+	{
+		if (GameRun.Isolate(this)) return;
+		// One of these zones keeps summer time at any date; neither did in January 1970.
+		string zone = System.TimeZoneInfo.FindSystemTimeZoneById("Europe/Berlin").IsDaylightSavingTime(System.DateTime.UtcNow) ? "Europe/Berlin" : "Australia/Sydney";
+		string tz = System.Environment.GetEnvironmentVariable("TZ");
+		System.Environment.SetEnvironmentVariable("TZ", zone);
+		System.TimeZoneInfo.ClearCachedData();
+		try
+		{
+			using (GameRun.StartServer())
+			{
+				StartOnMenu();
+				OpenGuideAndEventScreen();
+				string[] left = Text(Activity + "/TopBar/TimeCountDown").Substring("Ends in ".Length).Split(':');
+				long shown = long.Parse(left[0]) * 3600 + long.Parse(left[1]) * 60 + long.Parse(left[2]);
+				long toDeadline = (EventManager.Instance.CurrentEvent.deadline_timestamp - System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) / 1000;
+				Assert.InRange(shown, toDeadline - 60, toDeadline + 1);
+			}
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("TZ", tz);
+			System.TimeZoneInfo.ClearCachedData();
+		}
 	}
 
 	[Fact]
