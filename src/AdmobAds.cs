@@ -106,6 +106,7 @@ public sealed class AdmobAds : AdBase
     public void HandleRewardBasedVideoLoaded(object sender, EventArgs args)
     {
         Logger.I("Admob OnAdLoaded !!!!");
+        retrytime = 0;
         Singleton<RewardAdsManager>.Instance.AddReadyAd(this);
     }
     public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
@@ -145,25 +146,23 @@ public sealed class AdmobAds : AdBase
         // Loading starts again right after closing, without a test device, even in debug builds.
         rewardBasedVideo.LoadAd(request, PlacementId);
         loadTime = Time.time;
-        // Closing always reports success, so a viewer who closes early is still rewarded; when a
-        // reward event also fired, the second call does nothing because mResult has already been
-        // cleared.
+        // Closing reports a cancel, so a viewer who closes early is not rewarded; when the reward
+        // event fired first, this call reports nothing because mResult has already been cleared.
         UnityMainThreadDispatcher.Instance().Enqueue(() =>
         {
-            HandleShowResult(AdResult.AD_VIDEO_SUCCESS);
+            HandleShowResult(AdResult.AD_VIDEO_CANCEL);
         });
     }
 
     /// <summary>
-    /// Waits ReloadInterval, then reloads unless an ad is loaded; retrytime is never reset here, so
-    /// once it reaches maxRetryTime (3) no further loads happen.
+    /// Waits ReloadInterval, then reloads unless an ad is loaded; retrytime counts the runs that
+    /// found no ad loaded since one last loaded, and from the third (maxRetryTime) they load no more.
     /// </summary>
     private IEnumerator StartLoadAd()
     {
 
         yield return new WaitForSeconds(ReloadInterval);
-        retrytime++;
-        if (!rewardBasedVideo.IsLoaded() && retrytime < maxRetryTime)
+        if (!rewardBasedVideo.IsLoaded() && ++retrytime < maxRetryTime)
         {
             if (isDebug)
             {

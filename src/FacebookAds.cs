@@ -48,6 +48,7 @@ public sealed class FacebookAds : AdBase
         {
             Logger.I("RewardedVideoAdDidLoad");
             isLoaded = true;
+            retrytime = 0;
             // Only announces readiness while plays remain; isLoaded is still set.
             if (PlayCount > 0)
             {
@@ -72,9 +73,10 @@ public sealed class FacebookAds : AdBase
                 onAdStarted();
             }
         };
+        // A close before the video completed reports a cancel; after it, mResult is already cleared.
         rewardedVideoAd.RewardedVideoAdDidClose = delegate ()
         {
-            HandleShowResult(AdResult.AD_VIDEO_SUCCESS);
+            HandleShowResult(AdResult.AD_VIDEO_CANCEL);
         };
         rewardedVideoAd.RewardedVideoAdComplete = delegate ()
         {

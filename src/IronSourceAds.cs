@@ -108,17 +108,21 @@ public class IronSourceAds : AdBase
 	}
 
 	/// <summary>
-	/// Close, end and reward each report success; only the first one reaches mResult.
+	/// End and reward report success, close a cancel; only the first one reaches mResult.
 	/// </summary>
 	void RewardedVideoAdCloseEvent()
 	{
-		HandleAdResult(AdResult.AD_VIDEO_SUCCESS);
+		HandleAdResult(AdResult.AD_VIDEO_CANCEL);
 		Logger.I("unity-script: I got RewardedVideoAdCloseEvent");
 	}
 
 	void RewardedVideoAdStartedEvent()
 	{
 		Logger.I("unity-script: I got RewardedVideoAdStartedEvent");
+		if (onAdStarted != null)
+		{
+			onAdStarted();
+		}
 	}
 
 	void RewardedVideoAdEndedEvent()

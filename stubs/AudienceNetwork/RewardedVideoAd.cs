@@ -1,5 +1,5 @@
 // Stand-in for the Audience Network SDK's RewardedVideoAd: loads on the next frame; shown, it logs its
-// impression, completes and closes on the next frame.
+// impression, completes and closes on the next frame (closed early by a test's setting: no completion).
 using System;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -21,6 +21,8 @@ namespace AudienceNetwork
 
         /// <summary> Off: every request fills. A test sets it: requests answer that no ad was found. </summary>
         public static bool NoFill;
+        /// <summary> Off: a shown video is watched to its end. A test sets it: the viewer closes it early, uncompleted. </summary>
+        public static bool ClosedEarly;
 
         public RewardedVideoAd(string placementId)
         {
@@ -61,7 +63,7 @@ namespace AudienceNetwork
             {
                 if (disposed) return;
                 if (RewardedVideoAdWillLogImpression != null) RewardedVideoAdWillLogImpression();
-                if (RewardedVideoAdComplete != null) RewardedVideoAdComplete();
+                if (RewardedVideoAdComplete != null && !ClosedEarly) RewardedVideoAdComplete();
                 if (RewardedVideoAdDidClose != null) RewardedVideoAdDidClose();
             });
             return true;

@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plugin's RewardBasedVideoAd: a request loads on the next frame; shown, the
-// ad opens, starts, rewards and closes on the next frame.
+// ad opens, starts, rewards and closes on the next frame (closed early by a test's setting: no reward).
 using System;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -22,6 +22,8 @@ namespace GoogleMobileAds.Api
 
         /// <summary> Off: every request fills. A test sets it: requests answer that no ad was found. </summary>
         public static bool NoFill;
+        /// <summary> Off: a shown video is watched to its end. A test sets it: the viewer closes it early, unrewarded. </summary>
+        public static bool ClosedEarly;
 
         private RewardBasedVideoAd()
         {
@@ -65,7 +67,7 @@ namespace GoogleMobileAds.Api
             {
                 if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
                 if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
-                if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
+                if (OnAdRewarded != null && !ClosedEarly) OnAdRewarded(this, new Reward());
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
         }

@@ -1,6 +1,7 @@
 // Stand-in for the ironSource SDK's IronSource agent: a rewarded video becomes available on the next frame after
 // init and after each show; an interstitial loads on the next frame. Shown, a rewarded video starts, ends, rewards
-// and closes, and an interstitial opens, shows and closes, on the next frame.
+// and closes (closed early by a test's setting: it starts and closes), and an interstitial opens, shows and closes,
+// on the next frame.
 using UnityEngine;
 using UnityEngine.Headless;
 
@@ -13,6 +14,9 @@ public class IronSource
 
     /// <summary> Off: every rewarded video request fills. A test sets it: no rewarded video becomes available. </summary>
     public static bool NoFill;
+
+    /// <summary> Off: a shown rewarded video is watched to its end. A test sets it: the viewer closes it early, unrewarded. </summary>
+    public static bool ClosedEarly;
 
     private IronSource()
     {
@@ -67,8 +71,11 @@ public class IronSource
         {
             IronSourceEvents.RaiseRewardedVideoAvailabilityChanged(false);
             IronSourceEvents.RaiseRewardedVideoAdStarted();
-            IronSourceEvents.RaiseRewardedVideoAdEnded();
-            IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement(placementName, "reward", 1));
+            if (!ClosedEarly)
+            {
+                IronSourceEvents.RaiseRewardedVideoAdEnded();
+                IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement(placementName, "reward", 1));
+            }
             IronSourceEvents.RaiseRewardedVideoAdClosed();
             LoadRewardedVideo();
         });

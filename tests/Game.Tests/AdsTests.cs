@@ -108,6 +108,69 @@ public class AdsTests
 	}
 
 	[Fact]
+	public void AResultVideoClosedBeforeItsEndIsNotCountedAsWatchedAndTheResultGoesOn()
+	{
+		GameRun.Launch(this, nameof(ResultVideoClosedEarly), AdmobAds.Name);
+		GameRun.Launch(this, nameof(ResultVideoClosedEarly), FacebookAds.Name);
+		GameRun.Launch(this, nameof(ResultVideoClosedEarly), IronSourceAds.Name);
+	}
+
+	void ResultVideoClosedEarly(string network)
+	{
+		// Only this network finds an ad, and the viewer closes its video before the end.
+		RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
+		AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
+		IronSource.NoFill = network != IronSourceAds.Name;
+		AppLovin.NoFill = Chartboost.NoFill = true;
+		RewardBasedVideoAd.ClosedEarly = AudienceNetwork.RewardedVideoAd.ClosedEarly = IronSource.ClosedEarly = true;
+		List<string> log = Log();
+		GameRun.StartOnMenu(offline: true);
+		GameRun.PlayClassic();
+		GameController.Instance.ChangeStateToComplete();
+		Player.Run(1);
+		Player.Click("SaveMeDialog(Clone)/BtnContinue");
+		Player.Run(3);
+
+		Assert.Single(log, line => line.StartsWith("GA event play_video_platform platform scoreview_" + network + "_"));
+		Assert.DoesNotContain(log, line => line.StartsWith("GA event watch_video action solo_end"));
+		// The close is told as a cancel, so the result goes on.
+		Assert.NotNull(Player.Find("ReconnectView(Clone)"));
+	}
+
+	[Fact]
+	public void AResultVideoNetworkKeepsLoadingThroughTheShowsAndAFailedLoadOfASession()
+	{
+		GameRun.Launch(this, nameof(ResultVideosOfASession), AdmobAds.Name);
+		GameRun.Launch(this, nameof(ResultVideosOfASession), FacebookAds.Name);
+	}
+
+	void ResultVideosOfASession(string network)
+	{
+		// Only this network finds an ad; the load asked as the second video closes finds none.
+		RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
+		AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
+		AppLovin.NoFill = Chartboost.NoFill = IronSource.NoFill = true;
+		List<string> log = Log();
+		GameRun.StartOnMenu(offline: true);
+		for (int i = 1; i <= 4; i++)
+		{
+			GameRun.PlayClassic();
+			GameController.Instance.ChangeStateToComplete();
+			Player.Run(1);
+			if (i == 2)
+			{
+				RewardBasedVideoAd.NoFill = AudienceNetwork.RewardedVideoAd.NoFill = true;
+			}
+			Player.Click("SaveMeDialog(Clone)/BtnContinue");
+			Player.Run(3);
+			RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
+			AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
+			Player.Run(31);
+			Assert.Equal(i, log.FindAll(line => line == "GA event watch_video action solo_end-" + network).Count);
+		}
+	}
+
+	[Fact]
 	public void TheSignUpsNativeAdConfigShowsTheInGameNativeAdAtTheStartAndOnContinue()
 	{
 		if (GameRun.Isolate(this)) return;
