@@ -38,6 +38,7 @@ public class NativeSoAdsController : MonoBehaviour
         var nativeAd = MonoSingleton<SSNativeAdsManager>.Instance.FetchPreloadAdAtPlacement(PlacementKey);
         // With no cached ad the panel is left unfilled and nothing is logged.
         if (nativeAd != null) {
+            container.SetActive (true);
             this.FillAdsData (nativeAd);
             // Value is platform-placementId-placementKey, with DisplayPlace appended without a
             // separator.

@@ -126,7 +126,7 @@ namespace SSNativeAdsManagerNameSpace {
 		}
 
 		//根据某渠道拉取某 placementId 数据的情况来判断某渠道队列中最早入队的 placementKey
-		static string historyPlacementKey = null;
+		Dictionary<string, string> historyPlacementKey = new Dictionary<string, string>();
 		/// <summary>
 		/// Takes and removes, from the keys waiting on this id, the one that lists the id earliest.
 		/// Example: key A lists [x, y] and key B lists [y]; an ad for y goes to B (index 0) before
@@ -143,16 +143,17 @@ namespace SSNativeAdsManagerNameSpace {
 				if (whichKeys != null) {
 					string placementKey = null;
 					if (whichKeys.Count > 0) {
-						// A key that doesn't list this id sorts as index 0.
+						// A key that doesn't list this id, or is no longer configured, sorts as
+						// index 0.
 						whichKeys.Sort(delegate (string placementKey1, string placementKey2) {
-							List<string> placementIds1 = platformPlacementInfo.SafeGetValue(placementKey1);
+							List<string> placementIds1 = platformPlacementInfo == null ? null : platformPlacementInfo.SafeGetValue(placementKey1);
 							int index1 = 0;
-							if (placementIds1.Contains (placementId)) {
+							if (placementIds1 != null && placementIds1.Contains (placementId)) {
 								index1 = placementIds1.IndexOf (placementId);
 							}
-							List<string> placementIds2 = platformPlacementInfo.SafeGetValue(placementKey2);
+							List<string> placementIds2 = platformPlacementInfo == null ? null : platformPlacementInfo.SafeGetValue(placementKey2);
 							int index2 = 0;
-							if (placementIds2.Contains (placementId)) {
+							if (placementIds2 != null && placementIds2.Contains (placementId)) {
 								index2 = placementIds2.IndexOf (placementId);
 							}
 							return index1.CompareTo (index2);
@@ -162,13 +163,13 @@ namespace SSNativeAdsManagerNameSpace {
 						whichKeys.RemoveAt (0);
 
 						//记录当前 placementKey，当 placementKey 已经在队列中选出，但是优先级更低，即不会被渠道请求，只有等待渠道刷新，重新补充 placementId 时，会目睹到下一个位置最高优先级的 placementKey
-						historyPlacementKey = placementKey;
+						historyPlacementKey [platform + "-" + placementId] = placementKey;
 					}else{
 						//此时 placementKey 即为上一次填充对应 placementId 的 placementKey
-						placementKey = historyPlacementKey;
+						placementKey = historyPlacementKey.SafeGetValue (platform + "-" + placementId);
 					}
-					// When the queue is empty, the last dequeued key is reused. It is static, so
-					// it is shared by all ids, platforms and instances.
+					// When the queue is empty, the last key dequeued for this id on this platform
+					// is reused, or null when none was.
 					return placementKey;
 				}
 			}

@@ -189,6 +189,8 @@ public class AdsTests
 		Player.Run(1);
 		Assert.Equal(2, log.FindAll(line => line == "GA event native_ad_register adinfo Facebook-IN_GAME_ID-so_in_game").Count);
 		Assert.Equal(2, log.FindAll(line => line == "GA event native_ad_impression idinfo Facebook-IN_GAME_ID-good").Count);
+		// The panel's container shows with the ad.
+		Assert.NotNull(Player.Find("ClassicView(Clone)/NativeSoAds/Container"));
 	}
 
 	[Fact]
@@ -209,6 +211,7 @@ public class AdsTests
 		GameRun.PlayClassic();
 		Assert.Null(Player.Find("ClassicView(Clone)/NativeSoAds/Icon").GetComponent<Image>().sprite);
 		Assert.DoesNotContain(log, line => line.StartsWith("GA event native_ad_register"));
+		Assert.Null(Player.Find("ClassicView(Clone)/NativeSoAds/Container"));
 	}
 
 	[Fact]
