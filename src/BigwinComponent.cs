@@ -78,10 +78,11 @@ public class BigwinComponent : MonoBehaviour
     void showDoubleVideo()
     {
         if (MopubMediation.Instance.IsCanShow()) {
-            // The AdResult is not checked, so the reward is doubled whatever result the video
-            // reports.
+            // The reward is doubled only when the video reports that it was watched.
             MopubMediation.Instance.ShowRewardVideo (VideoAdConst.AD_Location_Double, delegate(AdResult state, string msg) {
-                changeToDouble();
+                if (state == AdResult.AD_VIDEO_SUCCESS) {
+                    changeToDouble();
+                }
             });
         } else {
             VideoAdReportHelper.ReportVideoAdImpresstionFail(VideoAdConst.FAIL_NativeAd);
@@ -281,7 +282,7 @@ public class BigwinComponent : MonoBehaviour
 
         PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification(40u);
         WindowUtil.CloseWindow (this.gameObject);
-        if (!isDouble && Singleton<InterstitialAdsManager>.Instance.IsCanShow ()) {
+        if (!isDouble && Singleton<InterstitialAdsManager>.Instance.IsCanShow () && !this.nativeAdShown) {
             Singleton<InterstitialAdsManager>.Instance.ShowAd ("Bigwin");
         }
         if (this.nativeAd != null) {

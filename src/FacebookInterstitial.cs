@@ -54,6 +54,7 @@ public sealed class FacebookInterstitial : AdBase
         {
             Logger.I("facebook Interstitial ad loaded.");
             isLoaded = true;
+            retrytime = 0;
             Singleton<InterstitialAdsManager>.Instance.AddReadyAd();
         };
 
@@ -62,8 +63,8 @@ public sealed class FacebookInterstitial : AdBase
         {
             Logger.I("facebook Interstitial ad failed to load with error: " + error);
             // Failures retry through ReloadAd with isRetry true, so the attempt limit applies;
-            // retrytime is never reset here, so after two failed retries this adapter stops
-            // loading.
+            // retrytime is reset on each load, so only after two failed retries in a row does this
+            // adapter stop loading.
             isReload = true;
             MonoSingleton<GameController>.Instance.StartCoroutine(ReloadAd());
         };

@@ -58,9 +58,9 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
         {
             interstitialAdList[i].Init();
             interstitialAdList[i].RegisterGameobject(GameController.Instance.gameObject);
-            hasInited = true;
-            isInitizing = false;
         }
+        hasInited = true;
+        isInitizing = false;
 
         Logger.I("InterstitialAdsManager 初始化完成");
     }
@@ -255,6 +255,11 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
                 
                     return true;
                 }
+                mFailedreason[ad.PlacementId] = reasone;
+            }
+            else
+            {
+                mFailedreason[ad.PlacementId] = reason;
             }
         }
 

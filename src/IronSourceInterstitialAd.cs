@@ -115,12 +115,12 @@ public class IronSourceInterstitialAd : AdBase
         Logger.I("ironsource Interstitial show success");
     }
     /// <summary>
-    /// A failed show neither reports a result nor reloads, so mResult stays set until a later
-    /// close.
+    /// A failed show reports a cancel to the caller and requests a reload, as a close does.
     /// </summary>
     void InterstitialAdShowFailedEvent(IronSourceError error)
     {
         Logger.E("ironsource Interstitial ad " + error.ToString());
+        HandleAdResult(AdResult.AD_Interstitial_CANCEL);
     }
     void InterstitialAdClickedEvent()
     {

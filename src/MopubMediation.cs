@@ -147,6 +147,8 @@ public class MopubMediation : MonoSingleton<MopubMediation>
     void OnRewardedVideoExpiredEvent(string adUnitId)
     {
         Debug.Log("MopubMediation OnRewardedVideoExpiredEvent: " + adUnitId);
+        isAdAvailable = false;
+        LoadAd();
     }
 
     /// <summary>
