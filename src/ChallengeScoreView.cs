@@ -85,7 +85,7 @@ public class ChallengeScoreView : MonoBehaviour {
     
 	void OnApplicationPause(bool pauseStatus){
 		if(pauseStatus){
-			Singleton<EventLogger>.Instance.LogEvent(" pause_game", "action", TAG);
+			Singleton<EventLogger>.Instance.LogEvent("pause_game", "action", TAG);
 		}
 		
 	}
@@ -104,7 +104,7 @@ public class ChallengeScoreView : MonoBehaviour {
 
 		// The first-play event is logged only for a winning result.
 		if(gameRecord.GapPoint > 0 && Singleton<CommonDataManager>.Instance.IsFirstPlayChallengeLevel(gameRecord.LevelIndex)){
-			Singleton<EventLogger>.Instance.LogEvent (" play_challenge", "action", string.Empty + gameRecord.LevelIndex);
+			Singleton<EventLogger>.Instance.LogEvent ("play_challenge", "action", string.Empty + gameRecord.LevelIndex);
 		}
 
 	}

@@ -43,8 +43,8 @@ public class ProbeCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Same checks as OnTriggerEnter2D for canEnter; the goal notification is sent on entry only,
-    /// so one pass through the object sends it once.
+    /// Same checks as OnTriggerEnter2D; the goal notification goes out on exit only when no entry
+    /// sent it (canEnter still false), so one pass through the object sends it once.
     /// </summary>
     void OnTriggerExit2D(Collider2D other)
     {
@@ -56,6 +56,10 @@ public class ProbeCtrl : MonoBehaviour
             {
                 if (other.gameObject.name == "TriggerEnter")
                 {
+                    if (!canEnter)
+                    {
+                        ThrowBall();
+                    }
                     canEnter = true;
                 }
                 else
@@ -73,6 +77,10 @@ public class ProbeCtrl : MonoBehaviour
             {
                 if (other.gameObject.name == "TriggerEnter")
                 {
+                    if (!canEnter)
+                    {
+                        ThrowBall();
+                    }
                     canEnter = true;
                 }
                 else
