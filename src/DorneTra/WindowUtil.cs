@@ -108,7 +108,8 @@ namespace DorneTra
 					{
 						// A queued pop-up that showed itself leaves the queue as it closes, so the
 						// queue never shows it again.
-						for (int i = PopupWindowQueue.Count; i > 0; i--)
+						int queuedCount = PopupWindowQueue.Count;
+						for (int i = queuedCount; i > 0; i--)
 						{
 							GameObject queued = PopupWindowQueue.Dequeue();
 							if (queued != go) { PopupWindowQueue.Enqueue(queued); }
@@ -125,6 +126,10 @@ namespace DorneTra
 							//有一个背景图
 							CurrentPopupWindow = null;
 							NotifyPopUpWindow();
+						}
+						else if (CurrentPopupWindow && PopupWindowQueue.Count < queuedCount)
+						{
+							// Closed while still in the queue: the current one stays shown and current.
 						}
 						else if (popUnWindow && ActiveChild(popUnWindow.transform) > 1)
 						{

@@ -42,6 +42,22 @@ public class MenuTests
 		Assert.Equal(0, Player.Find("PopUpWindow").transform.childCount);
 		Assert.Equal(1, Player.Find("NomalWindow").transform.childCount);
 
+		// A pop-up queued behind the shop and closed before its turn: the shop stays the one
+		// shown, and the pop-up queued next waits for the shop to close.
+		Player.Click("StartView(Clone)/CoinView");
+		Player.Run(1);
+		GameObject early = DorneTra.WindowUtil.ShowPopUpWindow("SkinUnlockView");
+		DorneTra.WindowUtil.ShowPopUpWindow("SkinUnlockView_2");
+		DorneTra.WindowUtil.CloseWindow(early);
+		Player.Run(1);
+		Assert.NotNull(Player.Find("BuyCoinsView(Clone)"));
+		Assert.Null(Player.Find("SkinUnlockView_2(Clone)"));
+		Player.Click("BuyCoinsView(Clone)/bg/BtnClose");
+		Player.Run(1);
+		Player.Click("SkinUnlockView_2(Clone)/ContentView/BtnClose");
+		Player.Run(1);
+		Assert.Equal(0, Player.Find("PopUpWindow").transform.childCount);
+
 		Player.Click("StartView(Clone)/BtnTap");
 		Player.Run(1);
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
