@@ -585,12 +585,14 @@ public class EventActivityView : MonoBehaviour
     /// <summary>
     /// Page 0 enters and leaves on the left, others on the right, one screen width away. A hidden
     /// page is put back to its starting position and deactivated after the slide, so a later show
-    /// slides it back to the same place.
+    /// slides it back to the same place. A slide still running is first finished, so a quick
+    /// switch back starts from the page's place.
     /// </summary>
     private void AnimatePage(Transform transform, bool show, int direction)
     {
         int Direction_left = 0;
         float duration = 0.25f;
+        transform.DOKill(true);
         Vector3 initPosition = transform.localPosition;
         if (show)
         {

@@ -35,6 +35,21 @@ namespace DG.Tweening
             tweens.Add(t);
         }
 
+        /// Kills the live tweens of a target (not those inside a sequence); complete first sends
+        /// each to its end, its OnComplete called, as DOTween's Complete does.
+        internal static int Kill(object target, bool complete)
+        {
+            int count = 0;
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (!t.active || t.sequenceParent != null || (object)t.target != target) continue;
+                if (complete && t.loops >= 0) t.Goto(t.duration * t.loops, true);
+                t.Kill();
+                count++;
+            }
+            return count;
+        }
+
         internal static void Update()
         {
             float dt = Time.deltaTime;

@@ -184,6 +184,11 @@ namespace DG.Tweening
             return t;
         }
 
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
+
         static float Shortest(float angle)
         {
             angle %= 360f;

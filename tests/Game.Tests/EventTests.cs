@@ -159,6 +159,13 @@ public class EventTests
 			Assert.Null(Player.Find("EventGuideView(Clone)"));
 			PostScore(CommonDataManager.Instance.UserId, 7);
 			OpenDialogAndEventScreen();
+			// The ranking tab and straight back: the details slide back in place and stay.
+			Player.Click(Activity + "/Tabs/LeaderboardTab");
+			Player.Run(0.1f);
+			Player.Click(Activity + "/Tabs/AdvTab");
+			Player.Run(0.5f);
+			Assert.Equal(0, Player.Find(Activity + "/EventRoot/EventDesc").transform.parent.localPosition.x);
+			Assert.Null(Player.Find(Activity + "/LeaderboardRoot"));
 			Player.Click(Activity + "/Tabs/LeaderboardTab");
 			Player.Run(0.5f);
 
