@@ -92,10 +92,10 @@ public class CoinsAnimationView : MonoBehaviour
                     WindowUtil.CloseWindow(this.gameObject);
                 }).OnComplete(delegate
                 {
-                    // Also sent once per coin, after its callback; this notification is what
-                    // refreshes the displayed balance.
+                    // Also sent once per coin, after its callback; this notification (the one
+                    // CoinView listens for) refreshes the displayed balance.
                     Singleton<NotificationController>.Instance.SendNotification(
-                        44u, new object[0]);
+                        NotificationConst.COIN_CHANGE, new object[0]);
                 });
         }
     }
