@@ -234,7 +234,7 @@ public class EventUIHelper
         {
             breakcolorTween = _StaticBackground.DOColor(MonoSingleton<GameController>.Instance.EnvironmentConfig.BgNormalColor, ANIM_FLASH_TIME).SetEase(Ease.InOutSine);
             breakcolorTween.SetAutoKill(false);
-            normalcolorTween.Pause();
+            breakcolorTween.Pause();
         }
         // Flash starts from the break colour and fades to the normal background.
         _StaticBackground.color = _ScoreBreakColor;
