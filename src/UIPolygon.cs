@@ -41,8 +41,9 @@ public class UIPolygon : Image
 
     public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
     {
-        // The screen point is projected to world space through the event camera, then tested
-        // against the collider.
-        return polygon.OverlapPoint((Vector2)eventCamera.ScreenToWorldPoint(screenPoint));
+        // The screen point is projected to world space through the event camera (none on a
+        // screen-space overlay canvas, where world space is screen space), then tested against
+        // the collider.
+        return polygon.OverlapPoint(eventCamera ? (Vector2)eventCamera.ScreenToWorldPoint(screenPoint) : screenPoint);
     }
 }
