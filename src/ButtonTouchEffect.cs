@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 /// <summary>
-/// Scales the target on pointer enter and exit. Each tween is built once and replayed.
+/// Scales the target on pointer enter and exit. Each tween is built once and replayed from the
+/// target's scale at the time.
 /// </summary>
 public class ButtonTouchEffect : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
@@ -15,8 +16,8 @@ public class ButtonTouchEffect : MonoBehaviour, IPointerEnterHandler, IPointerEx
     [SerializeField]
     private float AnimationTime;
 
-    private Tween enterAnimtion;
-    private Tween exitAnimtion;
+    private Tweener enterAnimtion;
+    private Tweener exitAnimtion;
 
     public void OnPointerEnter(PointerEventData eventData)
     {
@@ -29,6 +30,7 @@ public class ButtonTouchEffect : MonoBehaviour, IPointerEnterHandler, IPointerEx
         {
             enterAnimtion = Target.DOScale(EnterScale, AnimationTime).SetAutoKill(false).Pause();
         }
+        enterAnimtion.ChangeStartValue(Target.localScale);
         enterAnimtion.Restart();
     }
 
@@ -42,6 +44,7 @@ public class ButtonTouchEffect : MonoBehaviour, IPointerEnterHandler, IPointerEx
         {
             exitAnimtion = Target.DOScale(ExitScale, AnimationTime).SetAutoKill(false).Pause();
         }
+        exitAnimtion.ChangeStartValue(Target.localScale);
         exitAnimtion.Restart();
     }
 }

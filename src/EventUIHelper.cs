@@ -205,9 +205,10 @@ public class EventUIHelper
             specialcolorTween.SetAutoKill(false);
             specialcolorTween.Pause();
         }
-        // The start colour is set just before the restart, so each flash fades from the current
-        // tone colour toward the normal background.
+        // The start colour is set just before the restart, and made the tween's start, so each
+        // flash fades from the current tone colour toward the normal background.
         _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
     }
 

@@ -47,6 +47,20 @@ namespace DG.Tweening.Core
             if (isRelative) endValue = add(startValue, endValue);
         }
 
+        /// A new start value, kept by later restarts; rewinds the tween without pausing it.
+        public override Tweener ChangeStartValue(object newStartValue, float newDuration = -1)
+        {
+            if (!started)
+            {
+                started = true;
+                Startup();
+            }
+            startValue = (T2)newStartValue;
+            if (newDuration > 0) duration = newDuration;
+            Rewind();
+            return this;
+        }
+
         internal override void ApplyAt(float time)
         {
             if (TargetDestroyed) return;
@@ -188,5 +202,6 @@ namespace DG.Tweening
 
     public abstract class Tweener : Tween
     {
+        public abstract Tweener ChangeStartValue(object newStartValue, float newDuration = -1);
     }
 }
