@@ -22,8 +22,8 @@ public class CountDownController : MonoBehaviour {
     void Start ()
     {
         text = this.GetComponent<Text>();
-        // OnEnable has already started a countdown before Start runs. It is stopped here so only
-        // one runs.
+        // OnEnable and StartCountDown leave the first countdown to Start (no text before it); any
+        // one running is stopped here so only one runs.
         if(coroutine != null)
         {
             StopCoroutine(coroutine);
@@ -33,7 +33,10 @@ public class CountDownController : MonoBehaviour {
 
     void OnEnable()
     {
-        coroutine = StartCoroutine(CountDown());
+        if (text)
+        {
+            coroutine = StartCoroutine(CountDown());
+        }
     }
 
     void OnDisable()

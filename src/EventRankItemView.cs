@@ -100,7 +100,7 @@ public class EventRankItemView : MonoBehaviour {
 
             if (_Dot)
             {
-                _Dot.gameObject.SetActive(true);
+                _Dot.gameObject.SetActive(eventRanckModel.isSelf);
             }
             
         }

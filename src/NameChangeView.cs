@@ -53,7 +53,7 @@ public class NameChangeView : MonoBehaviour
     public void LoadLocalConfig()
     {
         _NameInput.text = EventManager.Instance.UserName;
-        _ConfirmBtn.interactable = true;
+        _ConfirmBtn.interactable = !string.IsNullOrEmpty(_NameInput.text) && _NameInput.text.Length <= 20;
         _CloseBtn.gameObject.SetActive(true);
     }
 
