@@ -164,8 +164,8 @@ public class ChooseTeamView : MonoBehaviour
         Vector3 vOffset = vCenter - vTarget;
         vOffset.z = 0f;
         Vector3 vResult = _ContentTransform.position + vOffset;
-        // Keeps the target's y so the move is only horizontal in effect.
-        vResult.y = vTarget.y;
+        // Keeps the content's y so the move is only horizontal.
+        vResult.y = _ContentTransform.position.y;
         // move to
         DOTween.To(() => { return _ContentTransform.position; }, x => _ContentTransform.position = x, vResult, 1f);
     }

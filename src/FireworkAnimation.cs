@@ -30,6 +30,7 @@ public class FireworkAnimation : MonoBehaviour
             image = GetComponent<Image>();
         }
         curFrameIndex = 0;
+        frameDelta = 0;
         isStart = true;
         image.sprite = SpriteList[0];
         gameObject.transform.rotation = Quaternion.identity;
@@ -52,8 +53,8 @@ public class FireworkAnimation : MonoBehaviour
     void Update()
     {
         frameDelta += Time.deltaTime;
-        // frameDelta builds up even while stopped, so the first step after a start can come at
-        // once.
+        // frameDelta builds up even while stopped; StartAnimation sets it back to 0, so frame 0
+        // shows for a whole interval.
         if (isStart && frameDelta > mSep)
         {
             //进入下一帧动画

@@ -44,11 +44,10 @@ public class SpecialSkinUnlockDialog : BaseDialog {
             string _SkinName = _BallSkinModel.Name;
             Sprite _Sprite;
             bool res = _BallSkinSpriteDic.TryGetValue(_SkinName, out _Sprite);
-            // An unmatched name writes a null sprite into the current slot, and the next matched
-            // skin overwrites it. More matched skins than BallSkins slots throws.
-            BallSkins[index].sprite = _Sprite;
+            // Only a matched name fills a slot. More matched skins than BallSkins slots throws.
             if (res)
             {
+                BallSkins[index].sprite = _Sprite;
                 
                 
 

@@ -58,9 +58,9 @@ namespace DorneTra{
             // With worldPositionStays false, the prefab keeps its local layout under the new
             // parent.
             GameObject go = MonoBehaviour.Instantiate(_Prefab, uiRootTransform, false);
-            // Only indices above 0 are applied. With 0 or the default -1, the new view stays as
-            // the last sibling.
-            if(sibIdx > 0)
+            // Indices from 0 are applied. With the default -1, the new view stays as the last
+            // sibling.
+            if(sibIdx >= 0)
             {
                 go.transform.SetSiblingIndex(sibIdx);
             }
