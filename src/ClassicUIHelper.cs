@@ -233,6 +233,7 @@ public class ClassicUIHelper
             specialcolorTween.Pause();
         }
         _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
 
     }
