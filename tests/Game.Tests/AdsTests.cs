@@ -59,9 +59,7 @@ public class AdsTests
 		MoPubAndroid.VideoFails = true;
 		List<string> log = Log();
 		GameRun.StartOnMenu();
-		GameRun.PlayClassic();
-		GameController.Instance.ChangeStateToComplete();
-		Player.Run(1);
+		PlayToTheSaveMe();
 
 		Player.Click("SaveMeDialog(Clone)/BtnWatchAds");
 		Player.Run(1);
@@ -88,9 +86,7 @@ public class AdsTests
 		List<string> log = Log();
 		// Offline the sign-up fails, and that is where the game starts its rewarded video networks.
 		GameRun.StartOnMenu(offline: true);
-		GameRun.PlayClassic();
-		GameController.Instance.ChangeStateToComplete();
-		Player.Run(1);
+		PlayToTheSaveMe();
 		Player.Click("SaveMeDialog(Clone)/BtnContinue");
 		Player.Run(3);
 
@@ -118,16 +114,11 @@ public class AdsTests
 	void ResultVideoClosedEarly(string network)
 	{
 		// Only this network finds an ad, and the viewer closes its video before the end.
-		RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
-		AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
-		IronSource.NoFill = network != IronSourceAds.Name;
-		AppLovin.NoFill = Chartboost.NoFill = true;
+		OnlyFills(network);
 		RewardBasedVideoAd.ClosedEarly = AudienceNetwork.RewardedVideoAd.ClosedEarly = IronSource.ClosedEarly = true;
 		List<string> log = Log();
 		GameRun.StartOnMenu(offline: true);
-		GameRun.PlayClassic();
-		GameController.Instance.ChangeStateToComplete();
-		Player.Run(1);
+		PlayToTheSaveMe();
 		Player.Click("SaveMeDialog(Clone)/BtnContinue");
 		Player.Run(3);
 
@@ -147,24 +138,19 @@ public class AdsTests
 	void ResultVideosOfASession(string network)
 	{
 		// Only this network finds an ad; the load asked as the second video closes finds none.
-		RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
-		AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
-		AppLovin.NoFill = Chartboost.NoFill = IronSource.NoFill = true;
+		OnlyFills(network);
 		List<string> log = Log();
 		GameRun.StartOnMenu(offline: true);
 		for (int i = 1; i <= 4; i++)
 		{
-			GameRun.PlayClassic();
-			GameController.Instance.ChangeStateToComplete();
-			Player.Run(1);
+			PlayToTheSaveMe();
 			if (i == 2)
 			{
 				RewardBasedVideoAd.NoFill = AudienceNetwork.RewardedVideoAd.NoFill = true;
 			}
 			Player.Click("SaveMeDialog(Clone)/BtnContinue");
 			Player.Run(3);
-			RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
-			AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
+			OnlyFills(network);
 			Player.Run(31);
 			Assert.Equal(i, log.FindAll(line => line == "GA event watch_video action solo_end-" + network).Count);
 		}
@@ -255,6 +241,23 @@ public class AdsTests
 		Assert.Single(log, "GA event daily_play_adventure action 1");
 		Assert.Single(log, "GA event play_adventure action 1");
 		Assert.Single(log, "GA event pause_game action adventure_score");
+	}
+
+	/// <summary> Of the result's rewarded video networks, only this one finds an ad. </summary>
+	static void OnlyFills(string network)
+	{
+		RewardBasedVideoAd.NoFill = network != AdmobAds.Name;
+		AudienceNetwork.RewardedVideoAd.NoFill = network != FacebookAds.Name;
+		IronSource.NoFill = network != IronSourceAds.Name;
+		AppLovin.NoFill = Chartboost.NoFill = true;
+	}
+
+	/// <summary> A classic game whose clock runs out: the save-me dialog. </summary>
+	static void PlayToTheSaveMe()
+	{
+		GameRun.PlayClassic();
+		GameController.Instance.ChangeStateToComplete();
+		Player.Run(1);
 	}
 
 	static List<string> Log()

@@ -178,11 +178,11 @@ public class AdventureTests
 		// between the first tap and its basket, then 3 s of the shot timer's 8.6.
 		StartLevel(data, 6, 5);
 		Assert.NotNull(Player.Find("AdventureBgView(Clone)"));
-		Away(3);
+		GameRun.Away(3);
 		Basket(1.5f);
 		// Away again on the pause view, where no clock runs.
 		Player.Click("AdventureBgView(Clone)/ButtonPause");
-		Away(1);
+		GameRun.Away(1);
 		Player.Click("PauseView(Clone)/ButtonResume");
 
 		// The refilled timer (8.2 s) runs in full.
@@ -197,7 +197,7 @@ public class AdventureTests
 	{
 		StartLevel(data, 7);
 		Assert.Equal("56.98s", Text("TimeText/CountDown"));
-		Away(2);
+		GameRun.Away(2);
 		Player.Step();
 		Assert.Null(Player.Find("AdventureScoreView(Clone)"));
 		Assert.Equal("54.97s", Text("TimeText/CountDown"));
@@ -205,15 +205,6 @@ public class AdventureTests
 		Assert.Null(Player.Find("SaveMeDialog(Clone)"));
 		Player.Run(1.5f);
 		Assert.NotNull(Player.Find("SaveMeDialog(Clone)"));
-	}
-
-	static void Away(float seconds)
-	{
-		Player.Focus(false);
-		Player.Pause(true);
-		Player.Run(seconds);
-		Player.Pause(false);
-		Player.Focus(true);
 	}
 
 	[Fact]
@@ -258,7 +249,7 @@ public class AdventureTests
 		Player.Tap(360, 640);
 		if (away > 0)
 		{
-			Away(away);
+			GameRun.Away(away);
 		}
 		Player.Run(3);
 	}

@@ -92,6 +92,16 @@ public static class GameRun
 		Player.Run(2);
 	}
 
+	/// <summary> The player away from the app for that long: focus lost and paused, no frame played meanwhile. </summary>
+	public static void Away(float seconds)
+	{
+		Player.Focus(false);
+		Player.Pause(true);
+		Player.Run(seconds);
+		Player.Pause(false);
+		Player.Focus(true);
+	}
+
 	/// <summary> A classic game, started as the menu's button starts it. </summary>
 	public static void PlayClassic()
 	{

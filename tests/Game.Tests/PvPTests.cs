@@ -177,34 +177,25 @@ public class PvPTests
 		int left = Seconds(Text("TextTime"));
 		int ai = int.Parse(Text("AINum"));
 
-		Away(10.5f);
+		GameRun.Away(10.5f);
 		Assert.Equal(left - 10, Seconds(Text("TextTime")));
 		Assert.InRange(int.Parse(Text("AINum")) - ai, 5, 20);
 		Player.Run(2);
 		Assert.Equal(left - 12, Seconds(Text("TextTime")));
 
 		// Away for longer than the time left: the game is over on return.
-		Away(60);
+		GameRun.Away(60);
 		Player.Run(0.5f);
 		Assert.NotNull(Player.Find("PVPScoreView(Clone)"));
 
 		// Away again on the result: nothing more is charged, OK goes back to the menu, one match is saved.
-		Away(2);
+		GameRun.Away(2);
 		Player.Run(0.5f);
 		Player.Click("PVPScoreView(Clone)/ResultContent/OkBtn");
 		Player.Run(1.5f);
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 		Assert.Null(Player.Find("PVPScoreView(Clone)"));
 		Assert.Single(JsonMapper.ToObject<List<PvPGameRecord>>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "pvp", "pvp_record.json"))));
-	}
-
-	static void Away(float seconds)
-	{
-		Player.Focus(false);
-		Player.Pause(true);
-		Player.Run(seconds);
-		Player.Pause(false);
-		Player.Focus(true);
 	}
 
 	/// <summary>
