@@ -63,7 +63,7 @@ public class ChallengeScoreView : MonoBehaviour {
 
 
 	ChallengeLevel level;
-	ChanllengeGameRecord gameRecord;
+	ChallengeGameRecord gameRecord;
 
 	Coroutine coroutine;
 
@@ -183,7 +183,7 @@ public class ChallengeScoreView : MonoBehaviour {
 		level = Singleton<ChallengeManager> .Instance.CurrentLevel;
 		// The record is built from the final scores of both goal settings; the saved level index
 		// comes from the setting's level field.
-		gameRecord = new ChanllengeGameRecord () {
+		gameRecord = new ChallengeGameRecord () {
 			PlayTime = DateTime.Now,
 			PlayScore= playerGoalSetting.currentScore,
 			AIScore=aiGoalSetting.currentScore,
@@ -196,7 +196,7 @@ public class ChallengeScoreView : MonoBehaviour {
 	}
 	 void LoadTestData(){
 		level = Singleton<ChallengeManager> .Instance.ChallengeLevelAtLevelIndex (1);
-		gameRecord = new ChanllengeGameRecord () {
+		gameRecord = new ChallengeGameRecord () {
 			PlayTime = DateTime.Now,
 			LevelIndex = 1,
 			PlayScore=80,

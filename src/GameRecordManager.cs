@@ -163,18 +163,18 @@ public class GameRecordManager : Singleton<GameRecordManager> {
     /// <summary>
     /// 保存挑戰記錄
     /// </summary>
-    public void SaveChannlengeGameRecord(RenveVel.ChanllengeGameRecord gameRecord) {
+    public void SaveChallengeGameRecord(RenveVel.ChallengeGameRecord gameRecord) {
         if (gameRecord == null)
             return;
 
         //讀取文件
         string jsonString = DataSaveHelper.ReadDataFromFile(FOLDER_CHALLENGE, FILE_CHALLENGE + gameRecord.LevelIndex);
-        List<RenveVel.ChanllengeGameRecord> tempList = new List<RenveVel.ChanllengeGameRecord>(MAX_SIZE);
+        List<RenveVel.ChallengeGameRecord> tempList = new List<RenveVel.ChallengeGameRecord>(MAX_SIZE);
 
         if (!string.IsNullOrEmpty(jsonString)) {
-            List<RenveVel.ChanllengeGameRecord> allList = JsonMapper.ToObject<List<RenveVel.ChanllengeGameRecord>>(jsonString);
+            List<RenveVel.ChallengeGameRecord> allList = JsonMapper.ToObject<List<RenveVel.ChallengeGameRecord>>(jsonString);
             // Descending by GapPoint, so index 0 below is the record with the largest GapPoint.
-            allList.Sort((RenveVel.ChanllengeGameRecord a, RenveVel.ChanllengeGameRecord b) => b.GapPoint - a.GapPoint);
+            allList.Sort((RenveVel.ChallengeGameRecord a, RenveVel.ChallengeGameRecord b) => b.GapPoint - a.GapPoint);
 
             if (allList.Count >= MAX_SIZE) {
                 tempList.AddRange(allList.GetRange(0, Math.Max(0, 1)));
@@ -195,12 +195,12 @@ public class GameRecordManager : Singleton<GameRecordManager> {
     /// <summary>
     /// 加載挑戰記錄
     /// </summary>
-    public List<RenveVel.ChanllengeGameRecord> LoadChanllengeGameRecord(int chanllengeIndex) {
+    public List<RenveVel.ChallengeGameRecord> LoadChallengeGameRecord(int challengeIndex) {
         //讀取文件
-        string jsonString = DataSaveHelper.ReadDataFromFile(FOLDER_CHALLENGE, FILE_CHALLENGE + chanllengeIndex);
+        string jsonString = DataSaveHelper.ReadDataFromFile(FOLDER_CHALLENGE, FILE_CHALLENGE + challengeIndex);
 
         if (!string.IsNullOrEmpty(jsonString)) {
-            List<RenveVel.ChanllengeGameRecord> allList = JsonMapper.ToObject<List<RenveVel.ChanllengeGameRecord>>(jsonString);
+            List<RenveVel.ChallengeGameRecord> allList = JsonMapper.ToObject<List<RenveVel.ChallengeGameRecord>>(jsonString);
             return allList;
         }
 
@@ -211,12 +211,12 @@ public class GameRecordManager : Singleton<GameRecordManager> {
     /// <summary>
     /// 加載挑戰記錄
     /// </summary>
-    public RenveVel.ChanllengeGameRecord TopChanllengeGameRecord(int chanllengeIndex) {
-        List<RenveVel.ChanllengeGameRecord> allList = LoadChanllengeGameRecord(chanllengeIndex);
+    public RenveVel.ChallengeGameRecord TopChallengeGameRecord(int challengeIndex) {
+        List<RenveVel.ChallengeGameRecord> allList = LoadChallengeGameRecord(challengeIndex);
 
         if (allList != null && allList.Count > 0) {
             // Picks the largest GapPoint, matching the order used when saving.
-            allList.Sort((RenveVel.ChanllengeGameRecord a, RenveVel.ChanllengeGameRecord b) => b.GapPoint - a.GapPoint);
+            allList.Sort((RenveVel.ChallengeGameRecord a, RenveVel.ChallengeGameRecord b) => b.GapPoint - a.GapPoint);
             return allList[0];
         }
 

@@ -10,7 +10,7 @@ namespace RenveVel
     /// </summary>
     public class AdventureManager : Singleton<AdventureManager>
     {
-        private bool                   initalized;
+        private bool                   initialized;
         private List<TAdventureSetting> adventureSettings;
         private Dictionary<int,     AdventureGameRecord> adventureGameRecords;
         private Dictionary<int, AdventureLevel> adventureLevels;
@@ -22,7 +22,7 @@ namespace RenveVel
         public void Init()
         {
             // Runs only once; later calls keep the data loaded the first time.
-            if (!initalized)
+            if (!initialized)
             {
                 adventureSettings = Singleton<CSVModelManager>.Instance.GetAdventureSettings();
                 int count = adventureSettings.Count;
@@ -69,7 +69,7 @@ namespace RenveVel
                     levelInfo.GameRecord = adventureGameRecords[tAdventureSetting.ID];
                     adventureLevels[tAdventureSetting.ID] = levelInfo;
                 }
-                initalized = true;
+                initialized = true;
             }
         }
 

@@ -21,7 +21,7 @@ public class ChallengeLevel {
 			}
 		}
 
-		public ChanllengeGameRecord GameRecord { get; set; }
+		public ChallengeGameRecord GameRecord { get; set; }
 
 		public bool Unlocked {
 			get{

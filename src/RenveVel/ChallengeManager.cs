@@ -7,38 +7,38 @@ namespace RenveVel{
 /// Singleton that loads challenge levels once and keeps the best record per level index.
 /// </summary>
 public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
-	bool initalized=false;
+	bool initialized=false;
 	List<TChallengeSetting> challengeSettings;
-	Dictionary<int, ChanllengeGameRecord> chanllengeGameRecords;
+	Dictionary<int, ChallengeGameRecord> challengeGameRecords;
 	Dictionary<int, ChallengeLevel> challengeLevels;
 	List < TAILevelModel > aiChallengeLevel;
 
 	public void Init() {
 		// Safe to call from every list screen; later calls reuse the loaded data and do not reload
 		// records.
-		if (initalized) {
+		if (initialized) {
 			return;
 		}
 		this.challengeSettings = PRIROLIOCore.Singleton<CSVModelManager>.Instance.GetTChallengeSetting();
 		this.aiChallengeLevel = PRIROLIOCore.Singleton<CSVModelManager>.Instance.GetAILevel();
 
 		int count=challengeSettings.Count;
-		chanllengeGameRecords=new Dictionary<int,ChanllengeGameRecord>(count);
+		challengeGameRecords=new Dictionary<int,ChallengeGameRecord>(count);
 
 		for(int i=0;i<count;i++){
 			TChallengeSetting setting=challengeSettings[i];
-			List<ChanllengeGameRecord> gameRecords= PRIROLIOCore.Singleton<GameRecordManager>.Instance.LoadChanllengeGameRecord(setting.index);
+			List<ChallengeGameRecord> gameRecords= PRIROLIOCore.Singleton<GameRecordManager>.Instance.LoadChallengeGameRecord(setting.index);
 			if(gameRecords!=null&&gameRecords.Count>0){
 				// Sorts by GapPoint descending, so the first record is the best margin; ties keep
 				// no guaranteed order.
-				gameRecords.Sort( (ChanllengeGameRecord a,ChanllengeGameRecord b) =>{
+				gameRecords.Sort( (ChallengeGameRecord a,ChallengeGameRecord b) =>{
 					return b.GapPoint-a.GapPoint;
 				});
-				chanllengeGameRecords[setting.index]=gameRecords[0];
+				challengeGameRecords[setting.index]=gameRecords[0];
 
 			}else{
 				// An explicit null entry is stored so later lookups by this index do not throw.
-				chanllengeGameRecords[setting.index]=null;
+				challengeGameRecords[setting.index]=null;
 			}
 		}
 
@@ -50,10 +50,10 @@ public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
 			TAILevelModel aiModel=aiChallengeLevel[i];
 			TChallengeSetting setting=challengeSettings[i];
 			ChallengeLevel challengeLevel=new ChallengeLevel(setting,aiModel);
-			challengeLevel.GameRecord=chanllengeGameRecords[setting.index];
+			challengeLevel.GameRecord=challengeGameRecords[setting.index];
 			challengeLevels[setting.index]=challengeLevel;
 		}
-		initalized=true;
+		initialized=true;
 	}
 
 
@@ -61,21 +61,21 @@ public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
 	/// Saves the record, then reloads and keeps the best one, so a worse new result never replaces
 	/// an earlier best.
 	/// </summary>
-	public void UpdateChallengeLevel(ChanllengeGameRecord chanllengeGameRecord){
-		if(chanllengeGameRecord==null){return;}
-		PRIROLIOCore.Singleton<GameRecordManager>.Instance.SaveChannlengeGameRecord(chanllengeGameRecord);
-		List<ChanllengeGameRecord> gameRecords= PRIROLIOCore.Singleton<GameRecordManager>.Instance.LoadChanllengeGameRecord(chanllengeGameRecord.LevelIndex);
+	public void UpdateChallengeLevel(ChallengeGameRecord challengeGameRecord){
+		if(challengeGameRecord==null){return;}
+		PRIROLIOCore.Singleton<GameRecordManager>.Instance.SaveChallengeGameRecord(challengeGameRecord);
+		List<ChallengeGameRecord> gameRecords= PRIROLIOCore.Singleton<GameRecordManager>.Instance.LoadChallengeGameRecord(challengeGameRecord.LevelIndex);
 		// Assumes the load returns at least the record just saved; an empty list would fail on the
 		// first element.
-		gameRecords.Sort( (ChanllengeGameRecord a,ChanllengeGameRecord b) =>{
+		gameRecords.Sort( (ChallengeGameRecord a,ChallengeGameRecord b) =>{
 			return b.GapPoint-a.GapPoint;
 		});
-		chanllengeGameRecords[chanllengeGameRecord.LevelIndex]=gameRecords[0];
+		challengeGameRecords[challengeGameRecord.LevelIndex]=gameRecords[0];
 
 		// Only a win (positive GapPoint) unlocks the next index, and Math.Max keeps replaying an
 		// old level from lowering progress.
-		if(chanllengeGameRecord.GapPoint>0){
-			PRIROLIOCore.Singleton<CommonDataManager>.Instance.LastUnlockLevel=Math.Max(PRIROLIOCore.Singleton<CommonDataManager>.Instance.LastUnlockLevel,chanllengeGameRecord.LevelIndex+1);
+		if(challengeGameRecord.GapPoint>0){
+			PRIROLIOCore.Singleton<CommonDataManager>.Instance.LastUnlockLevel=Math.Max(PRIROLIOCore.Singleton<CommonDataManager>.Instance.LastUnlockLevel,challengeGameRecord.LevelIndex+1);
 		}
 
 	}
@@ -87,7 +87,7 @@ public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
 			result[i]=challengeLevels[challengeSettings[i].index];
 			// Refreshes each level's record from the best-record map, overwriting any record set
 			// directly on the level.
-			result[i].GameRecord=chanllengeGameRecords[challengeSettings[i].index];
+			result[i].GameRecord=challengeGameRecords[challengeSettings[i].index];
 		}
 		return result;
 	}

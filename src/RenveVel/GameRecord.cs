@@ -58,9 +58,9 @@ namespace RenveVel
         }
     }
 
-    public class ChanllengeGameRecord : GameRecord
+    public class ChallengeGameRecord : GameRecord
     {
-        public ChanllengeGameRecord()
+        public ChallengeGameRecord()
         {
             GameMode = BSKGameModel.Challenge;
         }
