@@ -21,7 +21,7 @@ public class FreeBallManager : Singleton<FreeBallManager>
     {
         specialSkins.Clear();
         var spriteDic = Singleton<BallSkinManager>.Instance.BallSkinSpriteDic;
-        foreach (var condition in Singleton<CSVModelManager>.Instance.GetTUnlockSkinConditonModels())
+        foreach (var condition in Singleton<CSVModelManager>.Instance.GetTUnlockSkinConditionModels())
         {
             if (condition.InSpecialGroup)
             {

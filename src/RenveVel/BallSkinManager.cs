@@ -72,7 +72,7 @@ namespace RenveVel
         {
             ballSkinModelDic = new Dictionary<string, BallSkinModel>();
 
-            var list = Singleton<CSVModelManager>.Instance.GetTUnlockSkinConditonModels();
+            var list = Singleton<CSVModelManager>.Instance.GetTUnlockSkinConditionModels();
             foreach (var condition in list)
             {
                 BallSkinModel model = new BallSkinModel(condition);

@@ -240,10 +240,10 @@ namespace RenveVel
          *  Team
          *  ====================================================
          * */
-        public List<TTeanmModel> GetTTeamModels()
+        public List<TTeamModel> GetTTeamModels()
         {
             // build the list
-            List<TTeanmModel> _returnList = new List<TTeanmModel>();
+            List<TTeamModel> _returnList = new List<TTeamModel>();
 
             // load the csv
             CSVLoader _loader = new CSVLoader();
@@ -254,7 +254,7 @@ namespace RenveVel
             foreach (CSVRecord _record in _table.Records)
             {
                 // ignore the Notes 
-                TTeanmModel _newModel = new TTeanmModel();
+                TTeamModel _newModel = new TTeamModel();
                 foreach (string _header in _table.Headers)
                 {
                     if (_header.Equals("ID"))
@@ -276,7 +276,7 @@ namespace RenveVel
          *  Ball Skins
          *  ====================================================
          * */
-        public List<TUnlockSkinConditionModel> GetTUnlockSkinConditonModels()
+        public List<TUnlockSkinConditionModel> GetTUnlockSkinConditionModels()
         {
             // build the list
             List<TUnlockSkinConditionModel> _returnList = new List<TUnlockSkinConditionModel>();

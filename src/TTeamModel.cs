@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Table row holding a team id and name.
 /// </summary>
-public class TTeanmModel
+public class TTeamModel
 {
     public int ID;
     public string Name;
