@@ -48,7 +48,7 @@ public static class Program
 	/// <summary> The game's server stand-in, where the game's setting (Configs/app_config) points it. </summary>
 	static GameServer StartServer()
 	{
-		string address = Jalsarix.Network.NetworkConst.Offcial_ServerAddress;
+		string address = Jalsarix.Network.NetworkConst.Official_ServerAddress;
 		try
 		{
 			return GameServer.Start(address);

@@ -117,7 +117,7 @@ public class NetworkManager : INetworkService
             {
                 // The failure is always logged through the default handler first, and then passed
                 // to the caller's handler if one was given.
-                HandleFailRequest(request, response, DefaultFailHander);
+                HandleFailRequest(request, response, DefaultFailHandler);
                 if(failCallback != null)
                 {
 				    HandleFailRequest(request, response, failCallback);
@@ -205,7 +205,7 @@ public class NetworkManager : INetworkService
         }
     }
 
-    private void DefaultFailHander(ErrorState state, string failMsg)
+    private void DefaultFailHandler(ErrorState state, string failMsg)
     {
         logger.E("Network Error", failMsg);
     }
@@ -232,7 +232,7 @@ public class NetworkManager : INetworkService
     {
         // The debug flag is read once, when the field is initialised, and picks which server
         // address is used.
-        get { return new UriBuilder(isDebug ? Jalsarix.Network.NetworkConst.Debug_ServerAddress : Jalsarix.Network.NetworkConst.Offcial_ServerAddress); }
+        get { return new UriBuilder(isDebug ? Jalsarix.Network.NetworkConst.Debug_ServerAddress : Jalsarix.Network.NetworkConst.Official_ServerAddress); }
     }
 
     #region api
@@ -249,9 +249,9 @@ public class NetworkManager : INetworkService
         UserInfoPostData userInfo = new UserInfoPostData(newName);
         string body = jsonEncoder.Encode(userInfo);
         logger.I("Network body", body);
-        // The signed or encrypted form of the body is added to the URI through Encrpt. The JSON
+        // The body's digest is added to the URI through Sign. The JSON
         // sent must be the exact same string.
-        Uri uri = BaseUriBuilder.Path("/user/" + userId).Encrpt(body).Uri;
+        Uri uri = BaseUriBuilder.Path("/user/" + userId).Sign(body).Uri;
         logger.I("Network url:", uri.ToString());
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp)=>
         {
@@ -274,7 +274,7 @@ public class NetworkManager : INetworkService
         if (string.IsNullOrEmpty(userId)) return TAG;
         SnsBindPostData snsInfo = new SnsBindPostData(authToken, snsplatform);
         string body = jsonEncoder.Encode(snsInfo);
-        Uri uri = BaseUriBuilder.Path("/user/" + userId).Encrpt(body).Uri;
+        Uri uri = BaseUriBuilder.Path("/user/" + userId).Sign(body).Uri;
         logger.I("Network url:", uri.ToString());
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp)=>
         {
@@ -348,7 +348,7 @@ public class NetworkManager : INetworkService
         scoreInfo.score_sequence = scoreSequence.recordList;
         string json = jsonEncoder.Encode(scoreInfo);
         logger.I("Network body", json);
-        Uri uri = BaseUriBuilder.Path("/tbc/game_event/update_score/" + userId).Encrpt(json).Uri;
+        Uri uri = BaseUriBuilder.Path("/tbc/game_event/update_score/" + userId).Sign(json).Uri;
         logger.I("Network url:", uri.ToString());
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp) =>
         {
@@ -371,7 +371,7 @@ public class NetworkManager : INetworkService
         scoreInfo.score_sequence = scoreSequence.recordList;
         string json = jsonEncoder.Encode(scoreInfo);
         logger.I("Network body", json);
-        Uri uri = BaseUriBuilder.Path("/tbc/leader_board/update_highest_score/" + userId).Encrpt(json).Uri;
+        Uri uri = BaseUriBuilder.Path("/tbc/leader_board/update_highest_score/" + userId).Sign(json).Uri;
         logger.I("Network url:", uri.ToString());
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp) =>
         {
@@ -393,14 +393,14 @@ public class NetworkManager : INetworkService
         LitJson.JsonData jsonData = new LitJson.JsonData();
         jsonData["client_name"] = NetworkConst.ClientName;
         jsonData["client_version"] = NetworkConst.ClientVersion;
-        // The timestamp is in UTC milliseconds and is part of the body passed to Encrpt, so every
+        // The timestamp is in UTC milliseconds and is part of the body passed to Sign, so every
         // call produces a different URI.
         jsonData["timestamp"] = TimeUtils.GetCurrentUTCMilliSeconds();
         jsonData["appsflyer_info"] = appFlyerData;
         jsonData["action"] = "update_appsflyer_info";
         string json = jsonData.ToJson();
         logger.I("Network body", json);
-        Uri uri = BaseUriBuilder.Path("/user/" + userId).Encrpt(json).Uri;
+        Uri uri = BaseUriBuilder.Path("/user/" + userId).Sign(json).Uri;
         logger.I("Network url:", uri.ToString());
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp) =>
         {
@@ -431,7 +431,7 @@ public class NetworkManager : INetworkService
         jsonData["user"]["category"] = category;
         string json = jsonData.ToJson();
         logger.I("UpdateUserInfo Network body ", json);
-        Uri uri = BaseUriBuilder.Path("/user/" + userId).Encrpt(json).Uri;
+        Uri uri = BaseUriBuilder.Path("/user/" + userId).Sign(json).Uri;
         logger.I("UpdateUserInfo Network url:", uri.ToString());
         var request = new HTTPRequest(uri, HTTPMethods.Put, (req, resp) =>
         {

@@ -52,26 +52,22 @@ public sealed class NetworkParser
                 JsonData j_event_detail = jsonData["current_event"];
                 if (j_event_detail.ContainsKey("event_id"))
                 {
-                    string event_id = (string)j_event_detail["event_id"];
-                    eventInfo.event_id = event_id;
+                    eventInfo.event_id = (string)j_event_detail["event_id"];
                 }
 
                 if (j_event_detail.ContainsKey("title"))
                 {
-                    string title = (string)j_event_detail["title"];
-                    eventInfo.title = title;
+                    eventInfo.title = (string)j_event_detail["title"];
                 }
 
                 if (j_event_detail.ContainsKey("desc"))
                 {
-                    string desc = (string)j_event_detail["desc"];
-                    eventInfo.desc = desc;
+                    eventInfo.desc = (string)j_event_detail["desc"];
                 }
 
                 if (j_event_detail.ContainsKey("status"))
                 {
-                    string status = (string)j_event_detail["status"];
-                    eventInfo.status = status;
+                    eventInfo.status = (string)j_event_detail["status"];
                 }
 
                 // config is only created when config.rule exists. Otherwise eventInfo.config keeps
@@ -81,18 +77,16 @@ public sealed class NetworkParser
                     JsonData j_config = j_event_detail["config"];
                     if (j_config.ContainsKey("rule"))
                     {
-                        JsonData j_rank = j_event_detail["config"]["rule"];
+                        JsonData j_rule = j_event_detail["config"]["rule"];
                         eventInfo.config = new EventConfigModel();
-                        if (j_rank.ContainsKey("type"))
+                        if (j_rule.ContainsKey("type"))
                         {
-                            int type = (int)j_rank["type"];
-                            eventInfo.config.eventType = type;
+                            eventInfo.config.eventType = (int)j_rule["type"];
                         }
 
-                        if (j_rank.ContainsKey("message"))
+                        if (j_rule.ContainsKey("message"))
                         {
-                            string msg = (string)j_rank["message"];
-                            eventInfo.config.eventMsg = msg;
+                            eventInfo.config.eventMsg = (string)j_rule["message"];
                         }
                     }
                 }
@@ -101,14 +95,12 @@ public sealed class NetworkParser
                 {
                     // LitJson's long cast takes a value held as a long or as an int, so seconds and
                     // milliseconds both read.
-                    long startTime = (long)j_event_detail["start_timestamp"];
-                    eventInfo.start_timestamp = startTime;
+                    eventInfo.start_timestamp = (long)j_event_detail["start_timestamp"];
                 }
                 
                 if (j_event_detail.ContainsKey("deadline_timestamp"))
                 {
-                    long deadline = (long)j_event_detail["deadline_timestamp"];
-                    eventInfo.deadline_timestamp = deadline;
+                    eventInfo.deadline_timestamp = (long)j_event_detail["deadline_timestamp"];
                 }
             }
             else
@@ -138,28 +130,24 @@ public sealed class NetworkParser
             JsonData jsonData = JsonMapper.ToObject(json);
             if (jsonData.ContainsKey("top_list"))
             {
-                var j_topList = jsonData["top_list"];
-                leaderboard.top_list = ParseEventLeaderboardList(j_topList);
+                leaderboard.top_list = ParseEventLeaderboardList(jsonData["top_list"]);
             }
 
             if (jsonData.ContainsKey("nearby_list"))
             {
-                var j_nearbyList = jsonData["nearby_list"];
-                leaderboard.nearby_list = ParseEventLeaderboardList(j_nearbyList);
+                leaderboard.nearby_list = ParseEventLeaderboardList(jsonData["nearby_list"]);
             }
 
             if (jsonData.ContainsKey("total_player_count"))
             {
                 // Going through ToString accepts both int and long JSON numbers, unlike a direct
                 // cast.
-                long totalPlayerCount = long.Parse(jsonData["total_player_count"].ToString());
-                leaderboard.totalPlayCount = totalPlayerCount;
+                leaderboard.totalPlayCount = long.Parse(jsonData["total_player_count"].ToString());
             }
 
             if (jsonData.ContainsKey("last_update_timestamp"))
             {
-                long lastUpdateTimestamp = long.Parse(jsonData["last_update_timestamp"].ToString());
-                leaderboard.lastUpdateTime = lastUpdateTimestamp;
+                leaderboard.lastUpdateTime = long.Parse(jsonData["last_update_timestamp"].ToString());
             }
         }
         catch (Exception exception)
@@ -178,11 +166,9 @@ public sealed class NetworkParser
         List<EventLeaderboardItem> result = new List<EventLeaderboardItem>(10);
         if (jsonData.IsArray)
         {
-            int num = jsonData.Count;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < jsonData.Count; i++)
             {
-                var j_leaderboardItem = jsonData[i];
-                result.Add(ParseLeaderboardItem(j_leaderboardItem));
+                result.Add(ParseLeaderboardItem(jsonData[i]));
             }
         }
 
@@ -194,8 +180,7 @@ public sealed class NetworkParser
         var item = new EventLeaderboardItem();
         if (json.ContainsKey("user_id"))
         {
-            string userId = (string) json["user_id"];
-            item.user_id = userId;
+            item.user_id = (string) json["user_id"];
         }
 
         string name = string.Empty;
@@ -218,8 +203,7 @@ public sealed class NetworkParser
         
         if (json.ContainsKey("rank"))
         {
-            int rank = (int)json["rank"];
-            item.rank = rank;
+            item.rank = (int)json["rank"];
         }
 
         // The score comes as a string and may contain a fraction. It is parsed as a double, with
@@ -228,8 +212,7 @@ public sealed class NetworkParser
         if (json.ContainsKey("score_number_part"))
         {
             string score = (string)json["score_number_part"];
-            double scoreInt = double.Parse(score, System.Globalization.CultureInfo.InvariantCulture);
-            item.score = (int)scoreInt;
+            item.score = (int)double.Parse(score, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         return item;

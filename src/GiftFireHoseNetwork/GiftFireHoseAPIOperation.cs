@@ -13,7 +13,7 @@ namespace GiftFireHoseNetwork {
         public string method;
 
         public void Send(GiftFireHoseAPIInput input) {
-            System.Uri uri = new System.Uri(NetworkConst.Offcial_ServerAddress.TrimEnd('/') + route);
+            System.Uri uri = new System.Uri(NetworkConst.Official_ServerAddress.TrimEnd('/') + route);
             HTTPRequest request = new HTTPRequest(uri, method == GiftFireHoseConst.POST ? HTTPMethods.Post : HTTPMethods.Get, OnFinished);
             request.RawData = Encoding.UTF8.GetBytes(JsonMapper.ToJson(input));
             request.AddHeader("Content-Type", "application/json");

@@ -110,7 +110,7 @@ namespace Jalsarix.Network
             get { return ServerAddress; }
         }
 
-        public static string Offcial_ServerAddress
+        public static string Official_ServerAddress
         {
             get { return ServerAddress; }
         }

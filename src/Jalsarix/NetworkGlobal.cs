@@ -34,7 +34,7 @@ public class UriBuilder
     /// Signs the body: its SHA-256 digest (lower-case hex of the UTF-8 bytes) goes into the query
     /// as "sign", and the server refuses a body that does not match it.
     /// </summary>
-    public UriBuilder Encrpt(string body)
+    public UriBuilder Sign(string body)
     {
         byte[] digest = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(body));
         return Query("sign", System.Convert.ToHexString(digest).ToLowerInvariant());
