@@ -53,7 +53,7 @@ public class AdReportUtil
         // With no UserId the tracker is left unconfigured and no first-launch event is sent.
         if (Singleton<CommonDataManager>.Instance.UserId == string.Empty) return;
         GiftFireHoseConfigModel giftFireHoseConfigModel = new GiftFireHoseConfigModel();
-        giftFireHoseConfigModel.app_name = AppConfig.BossName;
+        giftFireHoseConfigModel.app_name = AppConfig.AppName;
         giftFireHoseConfigModel.app_version = UnityEngine.Application.version;
         giftFireHoseConfigModel.user_id = Singleton<CommonDataManager>.Instance.UserId;
         giftFireHoseConfigModel.af_status = Singleton<CommonDataManager>.Instance.AppFlyer;

@@ -32,22 +32,21 @@ public class AppConfig
     {
         if (!isInit)
         {
-            string path = string.Empty;
-            path = "Configs/" + DefaultSectionName;
+            string path = "Configs/" + DefaultSectionName;
             TextAsset textAsset = Resources.Load(path) as TextAsset;
             INIParser iniParser = new INIParser();
             iniParser.Open(textAsset);
-            // Each key is looked up in "app_config" first, then in the SetcionName section. A key
+            // Each key is looked up in "app_config" first, then in the fallback section. A key
             // missing from both throws, so the file must define every key read here.
-            umeng_id = GetStr(iniParser, SetcionName, "umengid", string.Empty);
-            facebook_Id = GetStr(iniParser, SetcionName, "facebookid", string.Empty);
-            platform = GetStr(iniParser, SetcionName, "platform", string.Empty);
-            client_name = GetStr(iniParser, SetcionName, "ClientName", string.Empty);
-            appid = GetStr(iniParser, SetcionName, "Appid", string.Empty);
-            AF = GetStr(iniParser, SetcionName, "AppsFlyer", string.Empty);
-            debug = GetBool(iniParser, SetcionName, "debug", false);
-            print_log = GetBool(iniParser , SetcionName , "print_log" , false);
-            name = GetStr(iniParser , SetcionName , "name" , string.Empty);
+            umeng_id = GetStr(iniParser, FallbackSectionName, "umengid", string.Empty);
+            facebook_Id = GetStr(iniParser, FallbackSectionName, "facebookid", string.Empty);
+            platform = GetStr(iniParser, FallbackSectionName, "platform", string.Empty);
+            client_name = GetStr(iniParser, FallbackSectionName, "ClientName", string.Empty);
+            appid = GetStr(iniParser, FallbackSectionName, "Appid", string.Empty);
+            AF = GetStr(iniParser, FallbackSectionName, "AppsFlyer", string.Empty);
+            debug = GetBool(iniParser, FallbackSectionName, "debug", false);
+            print_log = GetBool(iniParser , FallbackSectionName , "print_log" , false);
+            name = GetStr(iniParser , FallbackSectionName , "name" , string.Empty);
 
             iniParser.Close();
             // This is set only after every read succeeds. If a missing key throws, the flag stays
@@ -114,12 +113,11 @@ public class AppConfig
     /// <summary>
     /// Fallback section, consulted only for keys absent from "app_config".
     /// </summary>
-    private static string SetcionName
+    private static string FallbackSectionName
     {
         get
         {
-            string temp = "andoird_config";
-            return temp;
+            return "andoird_config";
         }
     }
 
@@ -164,7 +162,7 @@ public class AppConfig
     /// <summary>
     /// Returns the value of the "name" key.
     /// </summary>
-    public static string BossName
+    public static string AppName
     {
         get
         {

@@ -30,7 +30,7 @@ public class GameSetting : ScriptableObject
     /// <summary> 环境音源对应的GameObject名称 </summary>
     [Header("音源设置")]
     [Tooltip("环境音源对应的GameObject名称")]
-    public string EnvrionmentAudioName = "EnvrionmentAudio";
+    public string EnvironmentAudioName = "EnvrionmentAudio";
 
     /// <summary> 玩家音源对应的GameObject名称 </summary>
     [Tooltip("玩家音源对应的GameObject名称")]
@@ -45,10 +45,10 @@ public class GameSetting : ScriptableObject
     /// </summary>
     private void SetupAudioSetting()
     {
-        AudioSource EnvrionmentAudio = GameObject.Find(EnvrionmentAudioName).GetComponent<AudioSource>();
-        AudioSource PlayerAudio = GameObject.Find(PlayerAudioName).GetComponent<AudioSource>();
-        AudioSource AIAudio = GameObject.Find(AIAudioName).GetComponent<AudioSource>();
-        SoundController.Instance.SetupAudioResource(EnvrionmentAudio, PlayerAudio, AIAudio);
+        AudioSource environmentAudio = GameObject.Find(EnvironmentAudioName).GetComponent<AudioSource>();
+        AudioSource playerAudio = GameObject.Find(PlayerAudioName).GetComponent<AudioSource>();
+        AudioSource aiAudio = GameObject.Find(AIAudioName).GetComponent<AudioSource>();
+        SoundController.Instance.SetupAudioResource(environmentAudio, playerAudio, aiAudio);
     }
 
     /// <summary>
@@ -90,10 +90,10 @@ public class GameSetting : ScriptableObject
     {
         CommonDataManager.Instance.VersionCode = Application.version;
         string channelName = "default-channel";
-        string maChannel = AndroidHelper.Instance.getChannelName();
-        if (maChannel != string.Empty)
+        string platformChannel = AndroidHelper.Instance.getChannelName();
+        if (platformChannel != string.Empty)
         {
-            channelName = maChannel;
+            channelName = platformChannel;
         }
         if (CommonDataManager.Instance.AppFlyer != string.Empty)
         {
@@ -140,11 +140,9 @@ public class GameSetting : ScriptableObject
         yield return null;
         SetupEventConfig();
         yield return null;
-        FacebookPlugin facebook = new FacebookPlugin();
-        facebook.Awake();
+        new FacebookPlugin().Awake();
         yield return null;
-        AppsFlyerPlugin appsFlyer = new AppsFlyerPlugin();
-        appsFlyer.Init();
+        new AppsFlyerPlugin().Init();
         yield return null;
         // The open event is sent once and the flag is cleared until something sets it again.
         if (CommonDataManager.Instance.EveryOpenGame)
