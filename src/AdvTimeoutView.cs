@@ -102,7 +102,7 @@ public class AdvTimeoutView : MonoBehaviour
             switch (adResult)
             {
                 case AdResult.AD_VIDEO_SUCCESS:
-                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.WATCH_VIDEO, EventLogConst.ACTON, EventLogConst.TIME_OUT + EventLogConst.DASH + name);
+                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.WATCH_VIDEO, EventLogConst.ACTION, EventLogConst.TIME_OUT + EventLogConst.DASH + name);
                     WindowUtil.CloseWindow(gameObject);
                     PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification((int)MsgType.AddLifeSuccess);
                     ResemuState(true);
@@ -118,7 +118,7 @@ public class AdvTimeoutView : MonoBehaviour
                     ResemuState(false);
                     break;
                 case AdResult.AD_Interstitial_SUCCESS:
-                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.INTERSTITIAL_AD_SHOW, EventLogConst.ACTON, EventLogConst.TIME_OUT + EventLogConst.DASH + name);
+                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.INTERSTITIAL_AD_SHOW, EventLogConst.ACTION, EventLogConst.TIME_OUT + EventLogConst.DASH + name);
                     WindowUtil.CloseWindow(gameObject);
                     PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification((int)MsgType.AddLifeSuccess);
                     ResemuState(true);

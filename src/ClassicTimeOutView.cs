@@ -109,7 +109,7 @@ public class ClassicTimeOutView : MonoBehaviour
             switch (adResult)
             {
                 case AdResult.AD_VIDEO_SUCCESS:
-                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.WATCH_VIDEO, EventLogConst.ACTON
+                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.WATCH_VIDEO, EventLogConst.ACTION
                             , string.Format("{0}-{1}", EventLogConst.TIME_OUT, name));
                     PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification((int)MsgType.AddLifeSuccess);
                     // Notification and resume happen before the window closes here, the reverse of
@@ -129,7 +129,7 @@ public class ClassicTimeOutView : MonoBehaviour
                     break;
 
                 case AdResult.AD_Interstitial_SUCCESS:
-                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.INTERSTITIAL_AD_SHOW, EventLogConst.ACTON
+                    Singleton<EventLogger>.Instance.LogEvent(EventLogConst.INTERSTITIAL_AD_SHOW, EventLogConst.ACTION
                         , string.Format("{0}-{1}", EventLogConst.TIME_OUT, name));
                     PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification((int)MsgType.AddLifeSuccess);
                     ResumeState(true);

@@ -168,7 +168,7 @@ public class EventActivityView : MonoBehaviour
     /// </summary>
     void PopupChangeNameDialog()
     {
-        if (!EventManager.Instance.BreakLeardboardLimt)
+        if (!EventManager.Instance.BreakLeaderboardLimit)
         {
             return;
         }

@@ -11,7 +11,7 @@ public class EventConst
     // 打开游戏界面
     public const string ENTER_GAME = "enter_game";
     // 选择球队
-    public const string CHOOSEN_TEAM = "choose_team";
+    public const string CHOOSE_TEAM = "choose_team";
 
     //插屏相关
     public const string INTERSTITIAL_AD_SHOW = "interstitial_ad_show";
@@ -124,7 +124,7 @@ public class EventConst
 
     //广告trace
     public const string AD_TRACE = "ad_trace";
-    public const string EVERY_PLAY_PER_VEDIO = "every_play_per_vedio";
+    public const string EVERY_PLAY_PER_VIDEO = "every_play_per_vedio";
     public const string INTERSTITIAL_AD_TRACE = "interstitial_ad_trace";
     /// <summary>
     /// The value is "config_request", which differs from the constant name.
@@ -132,9 +132,9 @@ public class EventConst
     public const string PULLED_AD_CONFIG = "config_request";
     public const string NEW_VIDEO_CONFIG = "new_video_config";
 
-    public const string PLAY_VIEDO_CHANCE = "video_imp_chance";
-    public const string PLAY_VIEDO_SUCCESS = "video_imp_success";
-    public const string PLAY_VIEDO_FAIL = "video_imp_fail";
+    public const string PLAY_VIDEO_CHANCE = "video_imp_chance";
+    public const string PLAY_VIDEO_SUCCESS = "video_imp_success";
+    public const string PLAY_VIDEO_FAIL = "video_imp_fail";
 
     public const string RETRY_REQUEST_SHOW = "show_internet_request";
     public const string RETRY_REQUEST_RESULT = "internet_retry_result";
@@ -149,7 +149,7 @@ public class EventConst
     /// <summary>
     /// The value sent is "show_rank".
     /// </summary>
-    public const string EVENT_RANK_IMPRESSTION = "show_rank";
+    public const string EVENT_RANK_IMPRESSION = "show_rank";
     public const string EVENT_PLAY_TIMES = "play_event_times";
     public const string EVENT_EVERY_SHOW = "show_event_button";
     public const string EVENT_SHOW_FAIL = "event_button_fail";
@@ -187,7 +187,7 @@ public class EventConst
     /// Notification ids (uint), the same as NotificationConst's: back key, next queued skin
     /// unlock (= NotificationId.UnlockSkinDialogClosed), skin grid / current skin update.
     /// </summary>
-    public const uint EVEVT_ESCAPE = NotificationConst.ESCAPE;
+    public const uint EVENT_ESCAPE = NotificationConst.ESCAPE;
     public const uint EVENT_NEXT_UNLOCK_BALL = NotificationConst.UNLOCK_NEXT;
     public const uint EVENT_UPDATE_GRIDVIEW = NotificationConst.UPDATESKIN;
     /// <summary>

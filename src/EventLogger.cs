@@ -14,10 +14,8 @@ public class EventLogger : Singleton<EventLogger>, BaseEventLogger {
         // Clearing first means a repeated Init replaces the trackers instead of adding a second
         // set, which would send every event twice.
         EventLoggers.Clear();
-        UmengEventLogger UmengEventLogger = new UmengEventLogger();
-        GAEventLogger GAEventLogger = new GAEventLogger();
-        EventLoggers.Add(UmengEventLogger);
-        EventLoggers.Add(GAEventLogger);
+        EventLoggers.Add(new UmengEventLogger());
+        EventLoggers.Add(new GAEventLogger());
         
 
         //echo init

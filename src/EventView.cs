@@ -303,7 +303,7 @@ public class EventView : MonoBehaviour
 
         if (updated)
         {
-            EventManager.Instance.RefreshPLayScore(EventManager.Instance.CurrentGameRecord.PlayScore);
+            EventManager.Instance.RefreshPlayScore(EventManager.Instance.CurrentGameRecord.PlayScore);
         }
     }
 

@@ -51,12 +51,12 @@ public class SkinDialog : BaseDialog
     {
         // This is paired with the removal in OnDisable, so escape events reach this dialog only
         // while it is active.
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
     }
 
     private void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
     }
 
     #endregion

@@ -86,14 +86,14 @@ public class SkinView : MonoBehaviour
         exitGame = FindObjectOfType<ExitGame>().GetComponent<ExitGame>();
         // The flag is cleared in OnDestroy, not in OnDisable.
         exitGame.skinViewEnabled = true;
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
         NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
         
     }
 
     private void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
         NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
 
 

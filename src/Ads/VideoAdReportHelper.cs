@@ -6,16 +6,16 @@ public static class VideoAdReportHelper
 {
     public static void ReportVideoImpresstionChance(string place)
     {
-        Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_VIEDO_CHANCE, "action", place);
+        Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_VIDEO_CHANCE, "action", place);
     }
 
     public static void ReportVideoAdImpresstionSuccess(string adName)
     {
-        Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_VIEDO_SUCCESS, "action", adName);
+        Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_VIDEO_SUCCESS, "action", adName);
     }
 
     public static void ReportVideoAdImpresstionFail(string reason)
     {
-        Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_VIEDO_FAIL, "action", reason);
+        Singleton<EventLogger>.Instance.LogEvent(EventConst.PLAY_VIDEO_FAIL, "action", reason);
     }
 }

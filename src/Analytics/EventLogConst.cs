@@ -4,7 +4,7 @@
 public static class EventLogConst
 {
     public const string WATCH_VIDEO = "watch_video";
-    public const string ACTON = "action";
+    public const string ACTION = "action";
     public const string TIME_OUT = "time_out";
     public const string DASH = "-";
     public const string INTERSTITIAL_AD_SHOW = "interstitial_ad_show";

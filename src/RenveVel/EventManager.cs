@@ -35,7 +35,7 @@ namespace RenveVel
         public bool UserMaxScoreUpdate { get; set; }
 
         /// <summary> The player is on the leaderboard's top list. </summary>
-        public bool BreakLeardboardLimt
+        public bool BreakLeaderboardLimit
         {
             get { return FindUser(CurrentLeaderboard == null ? null : CurrentLeaderboard.top_list) != null; }
         }
@@ -106,7 +106,7 @@ namespace RenveVel
         /// A new best in the current event is kept and sent to the server; the leaderboard is then
         /// loaded again, which tells a better rank.
         /// </summary>
-        public void RefreshPLayScore(int score)
+        public void RefreshPlayScore(int score)
         {
             string eventId = CurrentEvent.event_id;
             if (score <= MaxScoreInEvent(eventId))
