@@ -214,7 +214,7 @@ public class HomeView : MonoBehaviour {
 
     public void OnClickPvP(GameObject gameObject) {
         if (isPvpLocked != null && !isPvpLocked.Unlocked) {
-            RemoteConfig.UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondiction();
+            RemoteConfig.UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondition();
             if (unlockCondition != null) {
                 StartCoroutine(AlertLockMessage(PvPLockText, unlockCondition));
             }
@@ -310,7 +310,7 @@ public class HomeView : MonoBehaviour {
 
     private void LoadUnlockState() {
 
-        RemoteConfig.UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondiction();
+        RemoteConfig.UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondition();
         // With no remote condition configured, PvP is always open.
         if (unlockCondition == null) {
             isPvpLocked = UnlockResult.unlock;

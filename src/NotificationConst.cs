@@ -4,13 +4,13 @@
 public class NotificationConst
 {
     /// <summary> 消毁主菜单UI </summary>
-    public const uint DESDROY_MAIN_VIEW = 1u;
+    public const uint DESTROY_MAIN_VIEW = 1u;
     /// <summary> 进球消息 </summary>
     public const int GOAL = 7;
     /// <summary> 局部游戏结束 </summary>
     public const int TIME_OUT = 8;
     /// <summary> 消毁则分页UI </summary>
-    public const uint DESDROY_CAMPARE_VIEW = 10u;
+    public const uint DESTROY_COMPARE_VIEW = 10u;
     /// <summary> 检查游戏超时 </summary>
     public const uint CHECK_TIME_OUT = 11u;
     /// <summary> 继续游戏 </summary>
@@ -38,7 +38,7 @@ public class NotificationConst
     /// <summary> 教学结束 </summary>
     public const uint CLOSE_GUIDE_ANIMATION = 23u;
     /// <summary> 延迟锁定 </summary>
-    public const uint DELAY_DESTORY = 24u;
+    public const uint DELAY_DESTROY = 24u;
     /// <summary> PVP超时 </summary>
     public const uint PVP_TIMEOUT = 25u;
     /// <summary> 登陆流程结束 </summary>
@@ -54,7 +54,7 @@ public class NotificationConst
     /// <summary> 更新皮肤 </summary>
     public const uint UPDATESKIN = 32u;
     /// <summary> 消毁 </summary>
-    public const uint DESTORY = 33u;
+    public const uint DESTROY = 33u;
     /// <summary> 胜利爆炸 </summary>
     public const uint EXPLODE = 34u;
     /// <summary> 关闭 </summary>
@@ -68,9 +68,9 @@ public class NotificationConst
     /// <summary> free抽奖动画完成 </summary>
     public const uint FREE_CHEST_FINISHED = 40u;
     /// <summary> 刷新排行榜 </summary>
-    public const uint REFREASH_LEADERBOARD = 41u;
+    public const uint REFRESH_LEADERBOARD = 41u;
     /// <summary> 刷新活动榜 </summary>
-    public const uint REFREASH_EVENTBOARD = 42u;
+    public const uint REFRESH_EVENTBOARD = 42u;
     /// <summary> 个数改变 </summary>
     public const uint COIN_CHANGE = 43u;
     /// <summary> iap 动画播放完成 </summary>
@@ -87,8 +87,8 @@ public class NotificationConst
     public const uint EVENT_GUIDE_FINISH = 49u;
     /// <summary> 皮肤预览 </summary>
     public const uint SKIN_PREVIEW = 50u;
-    /// <summary> Destroys the objects that carry SelfDestory: the same id as DESTORY. </summary>
-    public const uint ENEMY_DESTORY_NOTIFIC = DESTORY;
+    /// <summary> Destroys the objects that carry SelfDestory: the same id as DESTROY. </summary>
+    public const uint ENEMY_DESTROY_NOTIFIC = DESTROY;
     /// <summary> The save-me dialogs' names: revive continues the game, the score view ends it. </summary>
     public const uint REVIVE = CONTINUE_TO_PLAY;
     public const uint ENTER_SCORE_VIEW_NOTIFIC = (uint)TIME_OUT;

@@ -70,8 +70,8 @@ public static class NotificationDefine
 	public const uint OnFailed = NotificationConst.TIME_OUT;
 	public const uint OnContinueToPlay = NotificationConst.CONTINUE_TO_PLAY;
 	public const uint UnlockSkin = NotificationConst.UNLOCK_NEW_BALL;
-	public const uint EVENT_UPDATE_NAME = NotificationConst.REFREASH_LEADERBOARD;
-	public const uint EVENT_UPDATE_DATA = NotificationConst.REFREASH_EVENTBOARD;
+	public const uint EVENT_UPDATE_NAME = NotificationConst.REFRESH_LEADERBOARD;
+	public const uint EVENT_UPDATE_DATA = NotificationConst.REFRESH_EVENTBOARD;
 	public const uint LevelCompleted = NotificationConst.EXPLODE;
 	public const uint OnAttemptsRunOut = NotificationConst.CHECK_TIME_OUT;
 }
@@ -81,7 +81,7 @@ public enum KEY
 {
 	WITH_HOOP = (int)NotificationConst.BG_UPDATE,
 	WITH_BACKBOARD = (int)NotificationConst.REFRESH_STAR,
-	DESTROY_ALL_BALLS = (int)NotificationConst.DELAY_DESTORY,
+	DESTROY_ALL_BALLS = (int)NotificationConst.DELAY_DESTROY,
 	WITH_EXPLODE = (int)NotificationConst.EXPLODE,
 	ESCAPE = (int)NotificationConst.ESCAPE
 }

@@ -15,7 +15,7 @@ public class PrefabConst
     public const string SETTING_VIEW = "SettingView";
     public const string SKIN_VIEW = "SkinView";
     public const string PRIZE_VIEW = "PrizeView";
-    public const string ClASSIC_TIME_OUT_VIEW = "ClassicTimeOutView";
+    public const string CLASSIC_TIME_OUT_VIEW = "ClassicTimeOutView";
     public const string EVENT_TIME_OUT_VIEW = "EventTimeOutView";
     public const string PVP_SCORE_VIEW = "PVPScoreView";
     public const string CLASSIC_SCORE_VIEW = "ClassicScoreView";
@@ -57,8 +57,8 @@ public class PrefabConst
     public const string RATE_US_VIEW = "RateRewardView";
     public const string COIN_VIEW = "CoinView";
     public const string SAVE_ME_DIALOG = "SaveMeDialog";
-    public const string Event_GUide_View = "EventGuideView";
+    public const string EVENT_GUIDE_VIEW = "EventGuideView";
     public const string Event_DIALOG = "EventDialog";
-    public const string SpeaicalSkinUnlockDialog = "SpecialSkinUnlockDialog";
+    public const string SpecialSkinUnlockDialog = "SpecialSkinUnlockDialog";
     public const string RandomSkinUnlockDialog = "RandomSkinUnlockDialog";
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class TimeUtils
 {
-    public const int SeceondType = 99;
+    public const int SecondType = 99;
     public const int MinuteType = 12;
     public const int HourType = 44;
     public const int DayType = 22;

@@ -10,7 +10,7 @@ public class UnlockUtils
 	/// non-empty list with no such entry. The built-in default applies only when the config or its
 	/// list is null or empty.
 	/// </summary>
-	public static RemoteConfig.UnlockCondition PvPModeUnlockCondiction()
+	public static RemoteConfig.UnlockCondition PvPModeUnlockCondition()
 	{
 		if (Singleton<RenveVel.UserDataManager>.Instance.UserConfig != null)
 		{

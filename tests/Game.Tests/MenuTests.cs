@@ -86,11 +86,11 @@ public class MenuTests
 		// No remote rule: 8 classic games.
 		UserDataManager.Instance.UserConfig = null;
 		data.SoloPlayCount = 7;
-		UnlockResult result = UnlockUtils.SatisfyCondition(UnlockUtils.PvPModeUnlockCondiction());
+		UnlockResult result = UnlockUtils.SatisfyCondition(UnlockUtils.PvPModeUnlockCondition());
 		Assert.False(result.Unlocked);
 		Assert.Equal(7, result.CurrentValue);
 		data.SoloPlayCount = 8;
-		Assert.True(UnlockUtils.SatisfyCondition(UnlockUtils.PvPModeUnlockCondiction()).Unlocked);
+		Assert.True(UnlockUtils.SatisfyCondition(UnlockUtils.PvPModeUnlockCondition()).Unlocked);
 		Assert.True(data.PvPUnLocked);
 		Assert.True(data.FirstChooseAfterUnlock);
 
@@ -99,7 +99,7 @@ public class MenuTests
 		UserDataManager.Instance.UserConfig = RemoteConfig.fromJson(
 			"{\"mode_unlocks\":[{\"active\":true,\"target\":\"pvp\",\"condition\":\"score\",\"limit\":30,\"desc\":\"{0} of 30\",\"toast\":\"Score 30 to unlock\"}]}");
 		data.BestScore = 29;
-		RemoteConfig.UnlockCondition rule = UnlockUtils.PvPModeUnlockCondiction();
+		RemoteConfig.UnlockCondition rule = UnlockUtils.PvPModeUnlockCondition();
 		Assert.Equal("score", rule.condition);
 		Assert.False(UnlockUtils.SatisfyCondition(rule).Unlocked);
 		data.BestScore = 30;
