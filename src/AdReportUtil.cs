@@ -12,7 +12,7 @@ public class AdReportUtil
     {
         // Nothing is reported while UserId is empty.
         if (Singleton<CommonDataManager>.Instance.UserId == string.Empty) return;
-        var currentUTSeconds = TimeUtils.GetCurrentUTSeconds();
+        var currentUTSeconds = TimeUtils.GetCurrentUTCSeconds();
         // At most one rewarded-video impression is reported per whole second; a second call in the
         // same second is dropped. For example, calls at second 100 and again at 100 send one
         // event, and a later call at 101 sends another.

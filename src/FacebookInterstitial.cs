@@ -169,7 +169,7 @@ public sealed class FacebookInterstitial : AdBase
 
     }
 
-    long GetCurrentUTSeconds()
+    long GetCurrentUTCSeconds()
     {
         TimeSpan timeSpan = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1));
         long result = (long)timeSpan.TotalSeconds;

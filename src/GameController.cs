@@ -91,7 +91,7 @@ public class GameController : MonoSingleton<GameController>
 		// A value below 1 means no first-entry time was stored yet, so it is written once and kept
 		// on later launches.
 		if (firstEnterTime <  1) {
-			CommonDataManager.Instance.FirstEnterTime = TimeUtils.GetCurrentUTSeconds ();
+			CommonDataManager.Instance.FirstEnterTime = TimeUtils.GetCurrentUTCSeconds ();
 		}
 
 		//校验连续登陆

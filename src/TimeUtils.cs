@@ -11,10 +11,9 @@ public class TimeUtils
     /// Seconds since 1970 UTC, truncated toward zero. Subtracting DateTimes ignores Kind, so the
     /// unspecified-kind epoch lines up with UtcNow.
     /// </summary>
-    public static long GetCurrentUTSeconds()
+    public static long GetCurrentUTCSeconds()
     {
-        long ret = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-        return ret;
+        return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
     }
     public static string GetTimeFormat(double _time)
     {
@@ -27,8 +26,7 @@ public class TimeUtils
         TimeSpan _timeSpan = TimeSpan.FromSeconds(_time);
         // Days are folded into hours, so hours can go past 24. For example, 90061 s gives
         // "25:01:01".
-        string _timeMsg = string.Format("{0:D2}:{1:D2}:{2:D2}", _timeSpan.Days * 24 + _timeSpan.Hours, _timeSpan.Minutes, _timeSpan.Seconds);
-        return _timeMsg;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", _timeSpan.Days * 24 + _timeSpan.Hours, _timeSpan.Minutes, _timeSpan.Seconds);
     }
     public static string GetRemainTimeString(double _time)
     {
@@ -50,8 +48,7 @@ public class TimeUtils
     {
         TimeSpan _timeSpan = TimeSpan.FromSeconds(_time);
         // Hours and days are dropped, so 3661 s gives "01:01".
-        string _timeMsg = string.Format("{0:D2}:{1:D2}", _timeSpan.Minutes, _timeSpan.Seconds);
-        return _timeMsg;
+        return string.Format("{0:D2}:{1:D2}", _timeSpan.Minutes, _timeSpan.Seconds);
     }
 
     public static bool isSameDay(double day1, double day2)
@@ -80,8 +77,7 @@ public class TimeUtils
 
         TimeSpan ts = _timeSpan2 - _timeSpan;
         // Positive when day2 is later. Seconds 0 and 172800 give 2.
-        int diff = ts.Days;
-        return diff;
+        return ts.Days;
     }
 
     /// <summary>
@@ -106,14 +102,14 @@ public class TimeUtils
     /// </summary>
     public static bool isNewDay(System.DateTime day)
     {
-        System.DateTime Mytime = DateTime.Now;
-        int diffHour = Mytime.Hour - day.Hour;
+        System.DateTime now = DateTime.Now;
+        int diffHour = now.Hour - day.Hour;
         if (diffHour == 0)
         {
-            int diffMinute = Mytime.Minute - day.Minute;
+            int diffMinute = now.Minute - day.Minute;
             if (diffMinute == 0)
             {
-                int diffSecond = Mytime.Second - day.Second;
+                int diffSecond = now.Second - day.Second;
                 if (diffSecond > 0)
                 {
                     return true;
@@ -145,9 +141,7 @@ public class TimeUtils
     public static DateTime ConvertUTCSecondToDateTime(long utcSeconds)
     {
         DateTime dateTimeStart = new DateTime(1970, 1, 1);
-        long lTime = utcSeconds;
-        DateTime result = dateTimeStart.AddSeconds(lTime);
-        return result;
+        return dateTimeStart.AddSeconds(utcSeconds);
     }
 
     public static long GetCurrentUTCMilliSeconds()

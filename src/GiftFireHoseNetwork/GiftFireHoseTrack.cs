@@ -17,7 +17,7 @@ namespace GiftFireHoseNetwork {
         private long mLaunchTime;
 
         void Awake() {
-            mLaunchTime = TimeUtils.GetCurrentUTSeconds();
+            mLaunchTime = TimeUtils.GetCurrentUTCSeconds();
         }
 
         public void Config(GiftFireHoseConfigModel config) {
@@ -33,7 +33,7 @@ namespace GiftFireHoseNetwork {
             if (mConfig == null || PlayerPrefs.HasKey(INIT_TIME_KEY)) {
                 return;
             }
-            PlayerPrefs.SetString(INIT_TIME_KEY, TimeUtils.GetCurrentUTSeconds().ToString());
+            PlayerPrefs.SetString(INIT_TIME_KEY, TimeUtils.GetCurrentUTCSeconds().ToString());
             PlayerPrefs.Save();
             Send(NewRecord(FIRST_LAUNCH));
         }
@@ -61,7 +61,7 @@ namespace GiftFireHoseNetwork {
                 GiftFireHoseLogger.log("GiftFireHose not configured, dropped " + eventName);
                 return null;
             }
-            long now = TimeUtils.GetCurrentUTSeconds();
+            long now = TimeUtils.GetCurrentUTCSeconds();
             GiftFireHoseIncomeRecordModel record = new GiftFireHoseIncomeRecordModel();
             record.event_name = eventName;
             record.app_name = mConfig.app_name;
