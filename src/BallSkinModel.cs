@@ -95,10 +95,10 @@ public class BallSkinModel
                 // Types 6 and 7 count distinct skin names in stored JSON lists.
                 case 6:
                     {
-                        string b = CommonDataManager.Instance.UseDifferentSkinNames;
-                        if (!string.IsNullOrEmpty(b))
+                        string usedNames = CommonDataManager.Instance.UseDifferentSkinNames;
+                        if (!string.IsNullOrEmpty(usedNames))
                         {
-                            List<string> normalSkinNames = JsonMapper.ToObject<List<string>>(b);
+                            List<string> normalSkinNames = JsonMapper.ToObject<List<string>>(usedNames);
                             if (normalSkinNames.Count >= UnlockNum)
                             {
                                 return true;
@@ -108,10 +108,10 @@ public class BallSkinModel
                     break;
                 case 7:
                     {
-                        string c = CommonDataManager.Instance.TryDifferentSkinNames;
-                        if (!string.IsNullOrEmpty(c))
+                        string triedNames = CommonDataManager.Instance.TryDifferentSkinNames;
+                        if (!string.IsNullOrEmpty(triedNames))
                         {
-                            List<string> trySkinNames = JsonMapper.ToObject<List<string>>(c);
+                            List<string> trySkinNames = JsonMapper.ToObject<List<string>>(triedNames);
                             if (trySkinNames.Count >= UnlockNum)
                             {
                                 return true;

@@ -11,9 +11,9 @@ public static class CustomExtension
     /// <summary>
     /// 是否包含某种类的Component
     /// </summary>
-    public static bool HasComponent<T>(this GameObject flag) where T : Component
+    public static bool HasComponent<T>(this GameObject gameObject) where T : Component
     {
-        return flag.GetComponent<T>() != null;
+        return gameObject.GetComponent<T>() != null;
     }
 
     /// <summary>
@@ -22,8 +22,7 @@ public static class CustomExtension
     public static string LogMessage(this System.Exception e)
     {
         // A null exception yields "No Exception" rather than throwing.
-        string msg = e != null ? e.Message + "\n" + e.StackTrace : "No Exception";
-        return msg;
+        return e != null ? e.Message + "\n" + e.StackTrace : "No Exception";
     }
 
     /// <summary>

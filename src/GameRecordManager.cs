@@ -242,10 +242,10 @@ public class GameRecordManager : Singleton<GameRecordManager> {
             // Descending by AdventurePoint; values closer than 0.001 compare equal, so 5.0004 and
             // 5.0 keep no fixed order between them.
             allList.Sort((RenveVel.AdventureGameRecord a, RenveVel.AdventureGameRecord b) => {
-                double aGap = a.AdventurePoint;
-                double bGap = b.AdventurePoint;
+                double aPoint = a.AdventurePoint;
+                double bPoint = b.AdventurePoint;
                 // Subtraction is narrowed to float before the 0.001 test.
-                return Mathf.Abs((float)(aGap - bGap)) < 0.001 ? 0 : (bGap > aGap ? 1 : -1);
+                return Mathf.Abs((float)(aPoint - bPoint)) < 0.001 ? 0 : (bPoint > aPoint ? 1 : -1);
             });
 
             if (allList.Count >= MAX_SIZE) {
@@ -289,9 +289,9 @@ public class GameRecordManager : Singleton<GameRecordManager> {
             // Uses the same tolerance comparer as the save path, so the record ranked best here
             // matches the one kept on save.
             allList.Sort((RenveVel.AdventureGameRecord a, RenveVel.AdventureGameRecord b) => {
-                double aGap = a.AdventurePoint;
-                double bGap = b.AdventurePoint;
-                return Mathf.Abs((float)(aGap - bGap)) < 0.001 ? 0 : (bGap > aGap ? 1 : -1);
+                double aPoint = a.AdventurePoint;
+                double bPoint = b.AdventurePoint;
+                return Mathf.Abs((float)(aPoint - bPoint)) < 0.001 ? 0 : (bPoint > aPoint ? 1 : -1);
             });
             return allList[0];
         }

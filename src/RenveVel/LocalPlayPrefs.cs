@@ -101,49 +101,46 @@ namespace RenveVel
             // Reached for any other type, in which case nothing is read.
             return defaultValue;
         }
-        private string GetCurrenLevelKey(string key, bool isCommonData)
+        private string GetSceneKey(string key, bool isCommonData)
         {
             // With common data off, the active scene name is appended: key "coins" in scene
             // "Level3" becomes "coins_Level3". Reads must happen in the same scene as the save.
             if (isCommonData)
                 return key;
-            Scene currentScene = SceneManager.GetActiveScene();
-            string sceneName = currentScene.name;
-            string newkey = string.Format("{0}_{1}", key, sceneName);
-            return newkey;
+            return string.Format("{0}_{1}", key, SceneManager.GetActiveScene().name);
             //根据当前场景的名字来生成不同的key
         }
         private void Save(string key, int value, bool isCommonData)
         {
-            UnityEngine.PlayerPrefs.SetInt(GetCurrenLevelKey(key, isCommonData), value);
+            UnityEngine.PlayerPrefs.SetInt(GetSceneKey(key, isCommonData), value);
             // Writes to disk on every save rather than waiting for the application to quit.
             UnityEngine.PlayerPrefs.Save();
         }
         private void Save(string key, float value, bool isCommonData)
         {
-            UnityEngine.PlayerPrefs.SetFloat(GetCurrenLevelKey(key, isCommonData), value);
+            UnityEngine.PlayerPrefs.SetFloat(GetSceneKey(key, isCommonData), value);
             UnityEngine.PlayerPrefs.Save();
         }
         private void Save(string key, string value, bool isCommonData)
         {
-            UnityEngine.PlayerPrefs.SetString(GetCurrenLevelKey(key, isCommonData), value);
+            UnityEngine.PlayerPrefs.SetString(GetSceneKey(key, isCommonData), value);
             UnityEngine.PlayerPrefs.Save();
         }
         private object GetIntValue(string key, int nDefaultValue, bool isCommonData)
         {
-            return UnityEngine.PlayerPrefs.GetInt(GetCurrenLevelKey(key, isCommonData), nDefaultValue);
+            return UnityEngine.PlayerPrefs.GetInt(GetSceneKey(key, isCommonData), nDefaultValue);
         }
         private object GetFloatValue(string key, float fDefaultValue, bool isCommonData)
         {
-            return UnityEngine.PlayerPrefs.GetFloat(GetCurrenLevelKey(key, isCommonData), fDefaultValue);
+            return UnityEngine.PlayerPrefs.GetFloat(GetSceneKey(key, isCommonData), fDefaultValue);
         }
         private object GetStringValue(string key, string strDefaultValue, bool isCommonData)
         {
-            return UnityEngine.PlayerPrefs.GetString(GetCurrenLevelKey(key, isCommonData), strDefaultValue);
+            return UnityEngine.PlayerPrefs.GetString(GetSceneKey(key, isCommonData), strDefaultValue);
         }
         private object GetBooleanValue(string key, int defaultValue, bool isCommonData)
         {
-            return UnityEngine.PlayerPrefs.GetInt(GetCurrenLevelKey(key, isCommonData), defaultValue) == 1 ? true : false;
+            return UnityEngine.PlayerPrefs.GetInt(GetSceneKey(key, isCommonData), defaultValue) == 1 ? true : false;
         }
     }
 }

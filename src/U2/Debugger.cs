@@ -108,19 +108,19 @@ namespace U2
 
             string tempmsg = string.Format("Time : {0} tag:{1}   msg:{2}  ", DateTime.Now.ToUniversalTime().ToString(), tag, msg);
 
-            FileInfo t = new FileInfo(DebugFile);
-            StreamWriter s;
-            if (t.Exists)
+            FileInfo file = new FileInfo(DebugFile);
+            StreamWriter writer;
+            if (file.Exists)
             {
-                s = t.AppendText();
+                writer = file.AppendText();
             }
             else
             {
-                s = t.CreateText();
+                writer = file.CreateText();
             }
-            s.WriteLine(tempmsg);
-            s.Close();
-            s.Dispose();
+            writer.WriteLine(tempmsg);
+            writer.Close();
+            writer.Dispose();
         }
         
         /// <summary>
@@ -146,9 +146,9 @@ namespace U2
             StringBuilder info = new StringBuilder();
             System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();
 
-            System.Diagnostics.StackFrame[] sfs = stackTrace.GetFrames();
+            System.Diagnostics.StackFrame[] frames = stackTrace.GetFrames();
 
-            int logCount = sfs.Length;
+            int logCount = frames.Length;
 
             if (logCount > 4)
             {
@@ -157,8 +157,8 @@ namespace U2
 
             for (int i = 0; i < logCount; i++)
             {
-                System.Reflection.MethodBase mb = sfs[i].GetMethod();
-                info = info.Append(string.Format("[CALL STACK][{0}]: {1}.{2}", i, mb.DeclaringType.FullName, mb.Name));
+                System.Reflection.MethodBase method = frames[i].GetMethod();
+                info = info.Append(string.Format("[CALL STACK][{0}]: {1}.{2}", i, method.DeclaringType.FullName, method.Name));
             }
             return info.ToString();
         }
@@ -186,14 +186,14 @@ namespace U2
 
                     Directory.CreateDirectory(Path.GetDirectoryName(path));
 
-                    FileInfo t = new FileInfo(path);
-                    if (!t.Exists)
+                    FileInfo file = new FileInfo(path);
+                    if (!file.Exists)
                     {
-                        StreamWriter sw = t.CreateText();
-                        sw.WriteLine(builder.ToString());
+                        StreamWriter writer = file.CreateText();
+                        writer.WriteLine(builder.ToString());
 
-                        sw.Close();
-                        sw.Dispose();
+                        writer.Close();
+                        writer.Dispose();
                     }
                     else
                     {
