@@ -35,7 +35,7 @@ public class UnlockUtils
     private static RemoteConfig.UnlockCondition DefaultUnlockCondition()
     {
         // A new instance is built on each call, so changes a caller makes to it don't carry over.
-        RemoteConfig.UnlockCondition defaultUnlocks = new RemoteConfig.UnlockCondition()
+        return new RemoteConfig.UnlockCondition()
         {
             active = true,
             target = PVP_MODE,
@@ -44,7 +44,6 @@ public class UnlockUtils
             desc = "{0} of 8",
             toast = "Play 8 classic modes to unlock"
         };
-        return defaultUnlocks;
     }
 
 	public static UnlockResult SatisfyCondition(RemoteConfig.UnlockCondition condition)

@@ -37,13 +37,13 @@ namespace RenveVel
                         // equal, so the first entry is a best record.
                         gameRecords.Sort((a, b) =>
                         {
-                            double gra = a.AdventurePoint;
-                            double grb = b.AdventurePoint;
-                            if (Mathf.Abs((float)(gra - grb)) < 0.001)
+                            double aPoint = a.AdventurePoint;
+                            double bPoint = b.AdventurePoint;
+                            if (Mathf.Abs((float)(aPoint - bPoint)) < 0.001)
                             {
                                 return 0;
                             }
-                            return grb > gra ? 1 : -1;
+                            return bPoint > aPoint ? 1 : -1;
                         });
                         adventureGameRecords[tAdventureSetting.ID] = gameRecords[0];
                     }

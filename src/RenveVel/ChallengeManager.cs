@@ -42,7 +42,7 @@ public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
 			}
 		}
 
-		aIMode = Resources.Load("Configs/AISetting") as AIMode;
+		aiMode = Resources.Load("Configs/AISetting") as AIMode;
 		challengeLevels = new Dictionary<int, ChallengeLevel>(count);
 		// Pairs settings and AI levels by list position, so the AI list must hold at least as many
 		// entries as the settings list.
@@ -108,7 +108,7 @@ public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
 	}
 
 	ChallengeLevel currentLevel;
-	AIMode aIMode;
+	AIMode aiMode;
 	public ChallengeLevel CurrentLevel {
 		get {
 			return currentLevel;
@@ -117,8 +117,8 @@ public class ChallengeManager : PRIROLIOCore.Singleton<ChallengeManager> {
 		// null and Init must have run.
 		set {
 			currentLevel = value;
-			aIMode.AIChallengeLevel=value.AILevelModel.aiLevel;
-			aIMode.setAIChallengeLevel(value);
+			aiMode.AIChallengeLevel=value.AILevelModel.aiLevel;
+			aiMode.setAIChallengeLevel(value);
 		}
 	}
 
