@@ -6,7 +6,7 @@ public class SelfDestory : MonoBehaviour
 
     private void Start()
     {
-        // Any ENEMY_DESTORY notification destroys this object. The listener is removed in
+        // Any ENEMY_DESTROY notification destroys this object. The listener is removed in
         // OnDestroy so the controller keeps no handler for it.
         Singleton<NotificationController>.Instance.AddNotificationListener((uint)NotificationConst.ENEMY_DESTROY_NOTIFIC, Destory);
     }
