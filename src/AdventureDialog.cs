@@ -18,12 +18,12 @@ public class AdventureDialog : BaseDialog
 
     void OnEnable()
     {
-        Singleton<NotificationController>.Instance.AddNotificationListener(35u, Escape);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.ESCAPE, Escape);
     }
 
     void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(35u, Escape);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.ESCAPE, Escape);
     }
 
     protected override void OnClickConfirm()

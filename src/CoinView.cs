@@ -6,7 +6,7 @@ using DorneTra;
 using BSKCore;
 
 /// <summary>
-/// Shows the coin count and counts it up to the new total when notification 43 arrives.
+/// Shows the coin count and counts it up to the new total when COIN_CHANGE arrives.
 /// </summary>
 public class CoinView : MonoBehaviour
 {
@@ -35,12 +35,12 @@ public class CoinView : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        Singleton<NotificationController>.Instance.AddNotificationListener(43u, UpdateCoin);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.COIN_CHANGE, UpdateCoin);
     }
 
     void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(43u, UpdateCoin);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.COIN_CHANGE, UpdateCoin);
     }
 
     private static UnityEngine.Events.UnityAction rb;

@@ -12,11 +12,11 @@ public class EscapeCtrl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Forwards as notification 35 with this object as sender; the listener decides what
+        // Forwards as ESCAPE with this object as sender; the listener decides what
         // happens next.
         if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Home))
         {
-            BSKCore.Singleton<NotificationController>.Instance.SendNotification(35u, gameObject);
+            BSKCore.Singleton<NotificationController>.Instance.SendNotification(NotificationConst.ESCAPE, gameObject);
         }
     }
 }

@@ -90,17 +90,17 @@ public class NameChangeView : MonoBehaviour
             EventManager.Instance.CurrentEvent.config.eventType = n;
         }
         CommonDataManager.Instance.UserName = _NameInput.text;
-        // The local name is set before upload. Notification 41 is sent only on success, and
+        // The local name is set before upload. EVENT_UPDATE_NAME is sent only on success, and
         // failure has no handler.
         NetworkManager.Instance.UploadUserName(CommonDataManager.Instance.UserId, _NameInput.text, OnSuccess, null);
-        Singleton<NotificationController>.Instance.SendNotification(42u, EventManager.Instance.CurrentEvent);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationDefine.EVENT_UPDATE_DATA, EventManager.Instance.CurrentEvent);
 
         OnClickClose();
     }
 
     void OnSuccess(string resp)
     {
-        Singleton<NotificationController>.Instance.SendNotification(41u);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationDefine.EVENT_UPDATE_NAME);
     }
 
 }

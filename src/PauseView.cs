@@ -23,12 +23,12 @@ public class PauseView : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        NotificationController.Instance.AddNotificationListener(35u, Escape);
+        NotificationController.Instance.AddNotificationListener(NotificationConst.ESCAPE, Escape);
     }
 
     void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener(35u, Escape);
+        NotificationController.Instance.RemoveEventListener(NotificationConst.ESCAPE, Escape);
     }
 
     void InitView()
