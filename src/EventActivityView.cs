@@ -129,14 +129,14 @@ public class EventActivityView : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        NotificationController.Instance.AddNotificationListener((uint)NotificationDefine.EVENT_UPDATE_NAME, RefreshLeaderboard);
-        NotificationController.Instance.AddNotificationListener((uint)NotificationDefine.EVENT_UPDATE_DATA, SetupEventContent);
+        NotificationController.Instance.AddNotificationListener(NotificationDefine.EVENT_UPDATE_NAME, RefreshLeaderboard);
+        NotificationController.Instance.AddNotificationListener(NotificationDefine.EVENT_UPDATE_DATA, SetupEventContent);
     }
 
     void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)NotificationDefine.EVENT_UPDATE_NAME, RefreshLeaderboard);
-        NotificationController.Instance.RemoveEventListener((uint)NotificationDefine.EVENT_UPDATE_DATA, SetupEventContent);
+        NotificationController.Instance.RemoveEventListener(NotificationDefine.EVENT_UPDATE_NAME, RefreshLeaderboard);
+        NotificationController.Instance.RemoveEventListener(NotificationDefine.EVENT_UPDATE_DATA, SetupEventContent);
     }
 
     /// <summary>

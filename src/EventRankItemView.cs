@@ -36,12 +36,12 @@ public class EventRankItemView : MonoBehaviour {
     /// </summary>
     void OnEnable()
     {
-        NotificationController.Instance.AddNotificationListener((uint)NotificationDefine.EVENT_UPDATE_DATA , Refresh);
+        NotificationController.Instance.AddNotificationListener(NotificationDefine.EVENT_UPDATE_DATA , Refresh);
     }
 
     void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)NotificationDefine.EVENT_UPDATE_DATA, Refresh);
+        NotificationController.Instance.RemoveEventListener(NotificationDefine.EVENT_UPDATE_DATA, Refresh);
     }
 
     public void LoadEventRankModel(EventRankModel eventRanckModel){

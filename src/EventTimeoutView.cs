@@ -87,7 +87,7 @@ public class EventTimeoutView : MonoBehaviour
         if (!isScoreViewShow)
         {
             isScoreViewShow = !isScoreViewShow;
-            Singleton<NotificationController>.Instance.SendNotification((UInt32)NotificationConst.ENTER_SCORE_VIEW_NOTIFIC);//显示分数面板
+            Singleton<NotificationController>.Instance.SendNotification(NotificationConst.ENTER_SCORE_VIEW_NOTIFIC);//显示分数面板
         }//防止重复打开
 
         // The window closes even when the score view was already requested.
@@ -132,7 +132,7 @@ public class EventTimeoutView : MonoBehaviour
                         EventLogger.Instance.LogEvent("watch_video",
                             "action",
                             "time_out-"+name);
-                        Singleton<NotificationController>.Instance.SendNotification((UInt32)NotificationConst.REVIVE);
+                        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.REVIVE);
                         ResemuState(true);
                         WindowUtil.CloseWindow(this.gameObject);
                     }
@@ -158,7 +158,7 @@ public class EventTimeoutView : MonoBehaviour
                         EventLogger.Instance.LogEvent("interstitial_ad_show",
             "action",
             "time_out-" + name);
-                        Singleton<NotificationController>.Instance.SendNotification((UInt32)NotificationConst.REVIVE);
+                        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.REVIVE);
                         ResemuState(true);
                         WindowUtil.CloseWindow(this.gameObject);
                     }

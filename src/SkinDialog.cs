@@ -51,12 +51,12 @@ public class SkinDialog : BaseDialog
     {
         // This is paired with the removal in OnDisable, so escape events reach this dialog only
         // while it is active.
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.AddNotificationListener(EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
     }
 
     private void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.RemoveEventListener(EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
     }
 
     #endregion
@@ -180,7 +180,7 @@ public class SkinDialog : BaseDialog
 
         // For example, 3 of 10 sets the slider to 0.3 and the text to "3/10" with the 3 coloured.
         // The Slider clamps to its range, so 12 of 10 shows a full bar with the text "12/10".
-        _UnlockProgress.value = (float)_ProgressValue / (float)(ballSkinModel.UnlockNum);
+        _UnlockProgress.value = (float)_ProgressValue / ballSkinModel.UnlockNum;
         _UnlockProgressTxt.text = string.Format("<color=#00C1EAFF>{0}</color>/{1}", _ProgressValue, ballSkinModel.UnlockNum);
     }
 
@@ -228,9 +228,9 @@ public class SkinDialog : BaseDialog
 
             // Coins are taken before the skin is recorded as unlocked.
             Singleton<BallSkinManager>.Instance.AddUnlockedSkinName(ballSkinModel.Name, false);
-            NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+            NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
             // SkinView listens for EVENT_UNLOCK_BALL and refreshes its grid masks.
-            NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UNLOCK_BALL, new object[] { });
+            NotificationController.Instance.SendNotification(EventConst.EVENT_UNLOCK_BALL, new object[] { });
             OnClickClose();
         }
     }

@@ -100,7 +100,7 @@ public class SkinUnlockView : BaseDialog {
             base.OnClickConfirm();
             Singleton<BallSkinManager>.Instance.CurrentBallSkinName = this.BallSkinModel.Name;
             if (needNotify) {
-                NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+                NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
             }
 
            
@@ -128,7 +128,7 @@ public class SkinUnlockView : BaseDialog {
             Singleton<BallSkinManager>.Instance.AddUnlockedSkinName(this.BallSkinModel.Name, false);
             if (needNotify)
             {
-                NotificationController.Instance.SendNotification((uint)EventConst.EVENT_NEXT_UNLOCK_BALL, new object[] { });
+                NotificationController.Instance.SendNotification(EventConst.EVENT_NEXT_UNLOCK_BALL, new object[] { });
             }
         }
     }

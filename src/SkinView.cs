@@ -86,15 +86,15 @@ public class SkinView : MonoBehaviour
         exitGame = FindObjectOfType<ExitGame>().GetComponent<ExitGame>();
         // The flag is cleared in OnDestroy, not in OnDisable.
         exitGame.skinViewEnabled = true;
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
+        NotificationController.Instance.AddNotificationListener(EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.AddNotificationListener(EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
         
     }
 
     private void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
+        NotificationController.Instance.RemoveEventListener(EventConst.EVEVT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.RemoveEventListener(EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
 
 
 
@@ -326,7 +326,7 @@ public class SkinView : MonoBehaviour
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
         Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelecedSkinName;
-        NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+        NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
         Out();
     }
 
@@ -337,7 +337,7 @@ public class SkinView : MonoBehaviour
         {
             // Escape stores the selection the same way OnClickOK does.
             Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelecedSkinName;
-            NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+            NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
             Out();
         }
     }

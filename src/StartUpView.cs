@@ -100,7 +100,7 @@ public class StartUpView
 		// early.
 		if (currentTime == 0 && !isAnimateDone) {
 			isAnimateDone = true;
-			NotificationController.Instance.SendNotification ((uint)BSKNotification.NOTIFICATION_START_GAME);
+			NotificationController.Instance.SendNotification (BSKNotification.NOTIFICATION_START_GAME);
 		}
 	}
 }
