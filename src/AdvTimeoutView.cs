@@ -105,27 +105,27 @@ public class AdvTimeoutView : MonoBehaviour
                     Singleton<EventLogger>.Instance.LogEvent(EventLogConst.WATCH_VIDEO, EventLogConst.ACTON, EventLogConst.TIME_OUT + EventLogConst.DASH + name);
                     WindowUtil.CloseWindow(gameObject);
                     PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification((int)MsgType.AddLifeSuccess);
-                    ResemuState(true);
+                    ResumeState(true);
                     break;
                 case AdResult.AD_VIDEO_FAILED:
                     // Clearing the flag lets the drained bar close the screen on the next tick, so
                     // a failed or cancelled ad falls through to results.
                     isWatchingLifeVideo = false;
-                    ResemuState(false);
+                    ResumeState(false);
                     break;
                 case AdResult.AD_VIDEO_CANCEL:
                     isWatchingLifeVideo = false;
-                    ResemuState(false);
+                    ResumeState(false);
                     break;
                 case AdResult.AD_Interstitial_SUCCESS:
                     Singleton<EventLogger>.Instance.LogEvent(EventLogConst.INTERSTITIAL_AD_SHOW, EventLogConst.ACTON, EventLogConst.TIME_OUT + EventLogConst.DASH + name);
                     WindowUtil.CloseWindow(gameObject);
                     PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification((int)MsgType.AddLifeSuccess);
-                    ResemuState(true);
+                    ResumeState(true);
                     break;
                 default:
                     isWatchingLifeVideo = false;
-                    ResemuState(false);
+                    ResumeState(false);
                     break;
             }
         }
@@ -135,7 +135,7 @@ public class AdvTimeoutView : MonoBehaviour
         }
     }
 
-    void ResemuState(bool isAdSuccess)
+    void ResumeState(bool isAdSuccess)
     {
         // Play is always set first; on failure the state then moves to waiting for an ad, so the
         // last call decides the final state.

@@ -133,7 +133,7 @@ public class EventTimeoutView : MonoBehaviour
                             "action",
                             "time_out-"+name);
                         Singleton<NotificationController>.Instance.SendNotification(NotificationConst.REVIVE);
-                        ResemuState(true);
+                        ResumeState(true);
                         WindowUtil.CloseWindow(this.gameObject);
                     }
                     break;
@@ -142,13 +142,13 @@ public class EventTimeoutView : MonoBehaviour
                         // Clearing the flag lets the next FixedUpdate end the run if the bar has
                         // already emptied.
                         isWatchingLifeVideo = false;
-                        ResemuState(false);
+                        ResumeState(false);
                     }
                     break;
                 case AdResult.AD_VIDEO_CANCEL:
                     {
                         isWatchingLifeVideo = false;
-                        ResemuState(false);
+                        ResumeState(false);
                     }
                     break;
                 // An interstitial completing revives the player the same way a rewarded video
@@ -159,13 +159,13 @@ public class EventTimeoutView : MonoBehaviour
             "action",
             "time_out-" + name);
                         Singleton<NotificationController>.Instance.SendNotification(NotificationConst.REVIVE);
-                        ResemuState(true);
+                        ResumeState(true);
                         WindowUtil.CloseWindow(this.gameObject);
                     }
                     break;
                 default:
                     {
-                        ResemuState(false);
+                        ResumeState(false);
                         isWatchingLifeVideo = false;
                     }
                     break;
@@ -177,7 +177,7 @@ public class EventTimeoutView : MonoBehaviour
     }
 
     //当取消广告，广告播放失败的时候，将游戏重置显示
-    private void ResemuState(bool isAdSuccess)
+    private void ResumeState(bool isAdSuccess)
     {
         // The play state is always entered first. On failure the state then moves on to
         // wait-for-ad.

@@ -20,7 +20,7 @@ public class RewardBallSkinView : MonoBehaviour {
         var btnCool = allObjects["BtnCool"];
         _BallSprite = allObjects["RewardBall"].GetComponent<Image>();
         
-        UIEventListener.Get(btnCool).onClick = LoadningMenuSence;
+        UIEventListener.Get(btnCool).onClick = LoadMenuScene;
 
         LoadSkin();
     }
@@ -43,7 +43,7 @@ public class RewardBallSkinView : MonoBehaviour {
 
 
 	
-    void LoadningMenuSence(GameObject obj)
+    void LoadMenuScene(GameObject obj)
     {
         
         Singleton<EventLogger>.Instance.LogEvent("show_guide", "pass", "cool");

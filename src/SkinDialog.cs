@@ -83,7 +83,7 @@ public class SkinDialog : BaseDialog
         }
         if (ballSkinModel.CoinUnlockType == 1 || ballSkinModel.CoinUnlockType == 0)
         {
-            LoadCoinUnlcokView();
+            LoadCoinUnlockView();
         }
         //判断金币数量是否足够
         GameObject _BtnTry = allObjects["TryButton"];
@@ -116,7 +116,7 @@ public class SkinDialog : BaseDialog
 
     }
 
-    private void LoadCoinUnlcokView()
+    private void LoadCoinUnlockView()
     {
         GameObject _CoinCount = allObjects["CoinCount"];
         Text _CoinCountTxt = _CoinCount.GetComponent<Text>();

@@ -361,7 +361,7 @@ public class SkinView : MonoBehaviour
         }
         else
         {
-            OpenUnlcokWindow(go);
+            OpenUnlockWindow(go);
         }
     }
 
@@ -378,7 +378,7 @@ public class SkinView : MonoBehaviour
         this.currentSelecedSkinName = skinName;
     }
 
-    private void OpenUnlcokWindow(GameObject go)
+    private void OpenUnlockWindow(GameObject go)
     {
         // This must run before CurrentTriedBallModel is read. The opened dialog reads the same
         // model when it starts.
