@@ -33,7 +33,7 @@ public class AdventureScoreView : BaseScoreView
 
     private const string TAG = "adventure_score";
 
-    private const float ANIMTION_DURATION = .4f;
+    private const float ANIMATION_DURATION = .4f;
 
    [SerializeField]
     private Text _ResultText;
@@ -168,7 +168,7 @@ public class AdventureScoreView : BaseScoreView
     private IEnumerator WaitAnimationEnd()
     {
         // Waits five animation lengths, 0.4 times 5 = 2 seconds, before the next action.
-        yield return new WaitForSeconds(ANIMTION_DURATION * 5);
+        yield return new WaitForSeconds(ANIMATION_DURATION * 5);
 
         PerformNextAction();
     }

@@ -16,35 +16,35 @@ public class ButtonTouchEffect : MonoBehaviour, IPointerEnterHandler, IPointerEx
     [SerializeField]
     private float AnimationTime;
 
-    private Tweener enterAnimtion;
-    private Tweener exitAnimtion;
+    private Tweener enterAnimation;
+    private Tweener exitAnimation;
 
     public void OnPointerEnter(PointerEventData eventData)
     {
         // The opposite tween is paused first, so the two tweens never fight over the scale.
-        if (exitAnimtion != null)
+        if (exitAnimation != null)
         {
-            exitAnimtion.Pause();
+            exitAnimation.Pause();
         }
-        if (enterAnimtion == null)
+        if (enterAnimation == null)
         {
-            enterAnimtion = Target.DOScale(EnterScale, AnimationTime).SetAutoKill(false).Pause();
+            enterAnimation = Target.DOScale(EnterScale, AnimationTime).SetAutoKill(false).Pause();
         }
-        enterAnimtion.ChangeStartValue(Target.localScale);
-        enterAnimtion.Restart();
+        enterAnimation.ChangeStartValue(Target.localScale);
+        enterAnimation.Restart();
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        if (enterAnimtion != null)
+        if (enterAnimation != null)
         {
-            enterAnimtion.Pause();
+            enterAnimation.Pause();
         }
-        if (exitAnimtion == null)
+        if (exitAnimation == null)
         {
-            exitAnimtion = Target.DOScale(ExitScale, AnimationTime).SetAutoKill(false).Pause();
+            exitAnimation = Target.DOScale(ExitScale, AnimationTime).SetAutoKill(false).Pause();
         }
-        exitAnimtion.ChangeStartValue(Target.localScale);
-        exitAnimtion.Restart();
+        exitAnimation.ChangeStartValue(Target.localScale);
+        exitAnimation.Restart();
     }
 }

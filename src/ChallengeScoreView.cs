@@ -15,7 +15,7 @@ using DorneTra;
 public class ChallengeScoreView : MonoBehaviour {
 
 	const string TAG = "challenge_score";
-	const float ANIMTION_DURATION=0.4f;
+	const float ANIMATION_DURATION=0.4f;
 
 	[SerializeField]
 	GameObject _WinView;
@@ -152,18 +152,18 @@ public class ChallengeScoreView : MonoBehaviour {
 		// only this match.
 		if (level.Goal1Complete==1) {
 			Goal1.transform.localScale = Vector3.zero;
-			Goal1.transform.DOScale (Vector3.one, ANIMTION_DURATION).SetEase(Ease.OutBounce);
-			delay += ANIMTION_DURATION;
+			Goal1.transform.DOScale (Vector3.one, ANIMATION_DURATION).SetEase(Ease.OutBounce);
+			delay += ANIMATION_DURATION;
 		}
 		if (level.Goal2Complete==1) {
 			Goal2.transform.localScale = Vector3.zero;
-			Goal2.transform.DOScale (Vector3.one, ANIMTION_DURATION).SetEase(Ease.OutBounce).SetDelay(ANIMTION_DURATION);
-			delay = ANIMTION_DURATION * 2;
+			Goal2.transform.DOScale (Vector3.one, ANIMATION_DURATION).SetEase(Ease.OutBounce).SetDelay(ANIMATION_DURATION);
+			delay = ANIMATION_DURATION * 2;
 		}
 		if (level.Goal3Complete==1) {
 			Goal3.transform.localScale = Vector3.zero;
-			Goal3.transform.DOScale (Vector3.one, ANIMTION_DURATION).SetEase(Ease.OutBounce).SetDelay(0.8f);
-			delay = 0.8f + ANIMTION_DURATION;
+			Goal3.transform.DOScale (Vector3.one, ANIMATION_DURATION).SetEase(Ease.OutBounce).SetDelay(0.8f);
+			delay = 0.8f + ANIMATION_DURATION;
 		}
 		yield return new WaitForSeconds (delay);
 		_OkBtn.gameObject.SetActive (true);

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ClassicScoreView : BaseScoreView
 {
-    private const float ANIMTION_DURATION = 2f;
+    private const float ANIMATION_DURATION = 2f;
 
     public bool Destoried = false;
 
@@ -57,7 +57,7 @@ public class ClassicScoreView : BaseScoreView
 
     private IEnumerator WaitAnimationEnd()
     {
-        yield return new WaitForSeconds(ANIMTION_DURATION);
+        yield return new WaitForSeconds(ANIMATION_DURATION);
         PerformNextAction();
     }
 

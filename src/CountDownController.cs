@@ -86,12 +86,12 @@ public class CountDownController : MonoBehaviour {
         // 3725 seconds gives hour 1, minute 2, second 5, shown as "01:02:05".
         int hour = (int)(second /3600);
         second -= (hour * 3600);
-        int miniute = (int)(second / 60);
-        second -= (miniute * 60);
+        int minute = (int)(second / 60);
+        second -= (minute * 60);
 
         if (text)
         {
-            text.text = string.Format(_TimeFormat, hour.ToString("D2"), miniute.ToString("D2"), second.ToString("D2"));
+            text.text = string.Format(_TimeFormat, hour.ToString("D2"), minute.ToString("D2"), second.ToString("D2"));
         }
     }
 }

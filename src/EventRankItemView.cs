@@ -11,7 +11,7 @@ using System;
 /// </summary>
 public class EventRankItemView : MonoBehaviour {
 
-    EventRankModel eventRanckModel;
+    EventRankModel eventRankModel;
 
     [SerializeField]
     private Text _Rank;
@@ -44,22 +44,22 @@ public class EventRankItemView : MonoBehaviour {
         NotificationController.Instance.RemoveEventListener(NotificationDefine.EVENT_UPDATE_DATA, Refresh);
     }
 
-    public void LoadEventRankModel(EventRankModel eventRanckModel){
-        this.eventRanckModel = eventRanckModel;
-        _Rank.text = eventRanckModel.rank.ToString();
-        _Rank.color = eventRanckModel.isSelf ? _SelfColor : _NormalColor;
-        _Rank.fontSize = eventRanckModel.isSelf && eventRanckModel.isNearby ? 60 : 50;
+    public void LoadEventRankModel(EventRankModel eventRankModel){
+        this.eventRankModel = eventRankModel;
+        _Rank.text = eventRankModel.rank.ToString();
+        _Rank.color = eventRankModel.isSelf ? _SelfColor : _NormalColor;
+        _Rank.fontSize = eventRankModel.isSelf && eventRankModel.isNearby ? 60 : 50;
 
         SetName();
-        _Name.color = eventRanckModel.isSelf ? _SelfColor : _NormalColor;
-        _Name.fontSize = eventRanckModel.isSelf && eventRanckModel.isNearby ? 40 : 36;
-        _Score.text = eventRanckModel.score.ToString();
-        _Score.color = eventRanckModel.isSelf ? _SelfColor : _NormalColor;
-        _Score.fontSize = eventRanckModel.isSelf && eventRanckModel.isNearby ? 60 : 50;
+        _Name.color = eventRankModel.isSelf ? _SelfColor : _NormalColor;
+        _Name.fontSize = eventRankModel.isSelf && eventRankModel.isNearby ? 40 : 36;
+        _Score.text = eventRankModel.score.ToString();
+        _Score.color = eventRankModel.isSelf ? _SelfColor : _NormalColor;
+        _Score.fontSize = eventRankModel.isSelf && eventRankModel.isNearby ? 60 : 50;
 
         if (_NameEditor)
         {
-            _NameEditor.gameObject.SetActive(eventRanckModel.isSelf);
+            _NameEditor.gameObject.SetActive(eventRankModel.isSelf);
             UIEventListener.Get(_NameEditor.gameObject).onClick = OnClickChangeName;
         }
     }
@@ -78,11 +78,11 @@ public class EventRankItemView : MonoBehaviour {
 
     void Refresh(Notification notific)
     {
-        if (eventRanckModel != null)
+        if (eventRankModel != null)
         {
             SetName();
-            _Name.color = eventRanckModel.isSelf ? _SelfColor : _NormalColor;
-            _Name.fontSize = eventRanckModel.isSelf && eventRanckModel.isNearby ? 40 : 36;
+            _Name.color = eventRankModel.isSelf ? _SelfColor : _NormalColor;
+            _Name.fontSize = eventRankModel.isSelf && eventRankModel.isNearby ? 40 : 36;
         }
     }
 
@@ -100,7 +100,7 @@ public class EventRankItemView : MonoBehaviour {
 
             if (_Dot)
             {
-                _Dot.gameObject.SetActive(eventRanckModel.isSelf);
+                _Dot.gameObject.SetActive(eventRankModel.isSelf);
             }
             
         }
@@ -112,7 +112,7 @@ public class EventRankItemView : MonoBehaviour {
             }
         }
         // Own row always shows the current local name rather than the name from the server.
-        string name = eventRanckModel.isSelf ? userName :  eventRanckModel.name.ToString();
+        string name = eventRankModel.isSelf ? userName :  eventRankModel.name.ToString();
         if (name.Contains("@"))
         {
             _Name.text = name.Split('@')[0];

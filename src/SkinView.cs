@@ -47,7 +47,7 @@ public class SkinView : MonoBehaviour
 
     private Button _BtnReturn;
 
-    private string currentSelecedSkinName;
+    private string currentSelectedSkinName;
 
     private List<string> unlockedSkinList;
 
@@ -112,7 +112,7 @@ public class SkinView : MonoBehaviour
         skinDic = Singleton<BallSkinManager>.Instance.BallSkinSpriteDic;
         // The selection starts at the saved skin and changes only locally until OK or escape
         // stores it.
-        currentSelecedSkinName = Singleton<BallSkinManager>.Instance.CurrentBallSkinName;
+        currentSelectedSkinName = Singleton<BallSkinManager>.Instance.CurrentBallSkinName;
     }
 
     public void Normal()
@@ -300,7 +300,7 @@ public class SkinView : MonoBehaviour
 
         GameObject _SelectedImageObject = _AllItemObjects["SelectedImg"];
         GameObject _HookImageObject = _AllItemObjects["ImgHook"];
-        if (skinName.Equals(currentSelecedSkinName))
+        if (skinName.Equals(currentSelectedSkinName))
         {
             _SelectedImageObject.SetActive(true);
             _HookImageObject.SetActive(true);
@@ -325,7 +325,7 @@ public class SkinView : MonoBehaviour
     private void OnClickOK(GameObject obj)
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
-        Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelecedSkinName;
+        Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelectedSkinName;
         NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
         Out();
     }
@@ -336,7 +336,7 @@ public class SkinView : MonoBehaviour
         if (gameObj.transform.childCount >= 1 && gameObj.transform.GetChild(gameObj.transform.childCount - 1).name == this.gameObject.name)
         {
             // Escape stores the selection the same way OnClickOK does.
-            Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelecedSkinName;
+            Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelectedSkinName;
             NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
             Out();
         }
@@ -368,14 +368,14 @@ public class SkinView : MonoBehaviour
     private void ChangeSelectedImageActive(string skinName)
     {
         // A non-empty current name must be a key in both mark dictionaries.
-        if (!string.IsNullOrEmpty(currentSelecedSkinName))
+        if (!string.IsNullOrEmpty(currentSelectedSkinName))
         {
-            this.selectedImgDic[currentSelecedSkinName].SetActive(false);
-            this.hookImgDic[currentSelecedSkinName].SetActive(false);
+            this.selectedImgDic[currentSelectedSkinName].SetActive(false);
+            this.hookImgDic[currentSelectedSkinName].SetActive(false);
         }
         this.selectedImgDic[skinName].SetActive(true);
         this.hookImgDic[skinName].SetActive(true);
-        this.currentSelecedSkinName = skinName;
+        this.currentSelectedSkinName = skinName;
     }
 
     private void OpenUnlockWindow(GameObject go)

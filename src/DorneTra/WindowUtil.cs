@@ -115,11 +115,11 @@ namespace DorneTra
 							if (queued != go) { PopupWindowQueue.Enqueue(queued); }
 						}
 						GameObject normalWindow = GetUIRootByType(WindowType.Normal);
-						GameObject popUnWindow = GetUIRootByType(WindowType.PopUp);
+						GameObject popUpWindow = GetUIRootByType(WindowType.PopUp);
 
 						// Destroy is deferred to the end of the frame, so the window being closed
 						// is still counted. A count of 1 means it is the last child.
-						if (normalWindow != null && popUnWindow != null && popUnWindow.transform.childCount == 1)
+						if (normalWindow != null && popUpWindow != null && popUpWindow.transform.childCount == 1)
 						{
 							normalWindow.GetComponent<CanvasGroup>().blocksRaycasts = true;
 							normalWindow.GetComponent<CanvasGroup>().interactable = true;
@@ -131,7 +131,7 @@ namespace DorneTra
 						{
 							// Closed while still in the queue: the current one stays shown and current.
 						}
-						else if (popUnWindow && ActiveChild(popUnWindow.transform) > 1)
+						else if (popUpWindow && ActiveChild(popUpWindow.transform) > 1)
 						{
 							CurrentPopupWindow = null;
 						}
