@@ -57,7 +57,7 @@ public class HomeView : MonoBehaviour {
     [SerializeField]
     private Sprite PvPUnLockBg;
 
-    private UnlockResult isPvpLocked = null;
+    private UnlockResult pvpUnlockResult = null;
     private Coroutine coroutine = null;
 
     Queue<BallSkinModel> skinDialogQueue = new Queue<BallSkinModel>(1);
@@ -75,8 +75,8 @@ public class HomeView : MonoBehaviour {
     }
 
     void Start() {
-        GameObject _statisticBtn = allObjects["BtnSkins"];
-        UIEventListener.Get(_statisticBtn).onClick = OnClickSkill;
+        GameObject _BtnSkins = allObjects["BtnSkins"];
+        UIEventListener.Get(_BtnSkins).onClick = OnClickSkins;
 
         exitGame = GetComponent<ExitGame>();
 
@@ -177,7 +177,7 @@ public class HomeView : MonoBehaviour {
     }
 
 
-    private void OnClickSkill(GameObject go) {
+    private void OnClickSkins(GameObject go) {
         WindowUtil.ShowNormalWindow("SkinView");
         _RedDot.SetActive(false);
     }
@@ -213,7 +213,7 @@ public class HomeView : MonoBehaviour {
 
 
     public void OnClickPvP(GameObject gameObject) {
-        if (isPvpLocked != null && !isPvpLocked.Unlocked) {
+        if (pvpUnlockResult != null && !pvpUnlockResult.Unlocked) {
             RemoteConfig.UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondiction();
             if (unlockCondition != null) {
                 StartCoroutine(AlertLockMessage(PvPLockText, unlockCondition));
@@ -262,7 +262,7 @@ public class HomeView : MonoBehaviour {
         PvPLockIcon.gameObject.SetActive(true);
         // desc is a format string whose {0} gets the current progress. For example, "Win {0}/3"
         // with CurrentValue 1 shows "Win 1/3".
-        PvPLockText.text = string.Format(unlockCondition.desc, isPvpLocked.CurrentValue);
+        PvPLockText.text = string.Format(unlockCondition.desc, pvpUnlockResult.CurrentValue);
     }
 
     private void LoadUnLockPvpBtn() {
@@ -293,7 +293,7 @@ public class HomeView : MonoBehaviour {
         yield return new WaitForSeconds(1.0f);
 
         // After the pulse and one second, the toast gives way to the progress text again.
-        PvPLockText.text = String.Format(unlockCondition.desc, isPvpLocked.CurrentValue);
+        PvPLockText.text = String.Format(unlockCondition.desc, pvpUnlockResult.CurrentValue);
     }
 
     private void InitView() {
@@ -313,13 +313,13 @@ public class HomeView : MonoBehaviour {
         RemoteConfig.UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondiction();
         // With no remote condition configured, PvP is always open.
         if (unlockCondition == null) {
-            isPvpLocked = UnlockResult.unlock;
+            pvpUnlockResult = UnlockResult.unlock;
             LoadUnLockPvpBtn();
         } else {
             // This runs again when the gold-ball dialog closes, so progress made there updates the
             // button.
-            isPvpLocked = UnlockUtils.SatisfyCondition(unlockCondition);
-            if (isPvpLocked.Unlocked) {
+            pvpUnlockResult = UnlockUtils.SatisfyCondition(unlockCondition);
+            if (pvpUnlockResult.Unlocked) {
                 LoadUnLockPvpBtn();
             } else {
                 LoadLockPvPBtn(unlockCondition);
