@@ -55,8 +55,8 @@ public class ChooseTeamView : MonoBehaviour
     {
         // Starts on the middle entry; with 7 teams, 7 / 2 = 3 selects index 3. TeamNameDic is
         // indexed by int keys 0..Count-1.
-        int count = Singleton<TeamManager>.Instance.TeamNameDic.Count / 2;
-        currentTeamName = Singleton<TeamManager>.Instance.TeamNameDic[count];
+        int middleIndex = Singleton<TeamManager>.Instance.TeamNameDic.Count / 2;
+        currentTeamName = Singleton<TeamManager>.Instance.TeamNameDic[middleIndex];
 
         itemDic = new Dictionary<string, GameObject>();
         selectedImgDic = new Dictionary<string, GameObject>();
@@ -101,17 +101,17 @@ public class ChooseTeamView : MonoBehaviour
         {
             string name = Singleton<TeamManager>.Instance.TeamNameDic[i];
             GameObject _CurrentItem = GameUIUtils.AddViewByPrefab(_ChooseTeamItem, _GridView, -1);
-            Dictionary<string, GameObject> d = GameUIUtils.CollectAllGameObjects(_CurrentItem);
+            Dictionary<string, GameObject> itemObjects = GameUIUtils.CollectAllGameObjects(_CurrentItem);
             _CurrentItem.name = name;
-            Text _TxtTeamName = d["TxtTeamName"].GetComponent<Text>();
+            Text _TxtTeamName = itemObjects["TxtTeamName"].GetComponent<Text>();
             _TxtTeamName.text = name;
-            GameObject _ImgChoosen = d["ImgChoosen"];
+            GameObject _ImgChoosen = itemObjects["ImgChoosen"];
             // Add throws on a duplicate team name, whereas itemDic below keeps only the first item
             // for a name.
             selectedImgDic.Add(name, _ImgChoosen);
-            Image teamImg = d["TeamLogo"].GetComponent<Image>();
+            Image teamImg = itemObjects["TeamLogo"].GetComponent<Image>();
             teamImg.sprite = Singleton<TeamManager>.Instance.TeamImgDic[name];
-            Button button = d["BtnTeam"].GetComponent<Button>();
+            Button button = itemObjects["BtnTeam"].GetComponent<Button>();
             button.onClick.AddListener(() =>
             {
                 // The lambda captures this iteration's item, so each button selects its own team.

@@ -275,21 +275,21 @@ public class EventActivityView : MonoBehaviour
         if (top_list != null)
         {
             // 清理滚动控件的元素
-            for (int i = _Grid.transform.childCount, count =0; count < i; count++)
+            for (int childCount = _Grid.transform.childCount, i =0; i < childCount; i++)
             {
                 // Destroy takes effect at the end of the frame, so the count is read once up front
                 // and indexes stay valid during the loop.
-                Destroy(_Grid.transform.GetChild(count).gameObject);
+                Destroy(_Grid.transform.GetChild(i).gameObject);
             }
             // 加载到滚动控件
             foreach (EventLeaderboardItem item in top_list)
             {
                 EventRankModel model = new EventRankModel(item);
                 model.isNearby = false;
-                GameObject add = GameUIUtils.AddViewByPrefab(_ItemPrefab, _Grid);
-                if (add && add.GetComponent<EventRankItemView>())
+                GameObject rankItem = GameUIUtils.AddViewByPrefab(_ItemPrefab, _Grid);
+                if (rankItem && rankItem.GetComponent<EventRankItemView>())
                 {
-                    EventRankItemView itemView = add.GetComponent<EventRankItemView>();
+                    EventRankItemView itemView = rankItem.GetComponent<EventRankItemView>();
                     itemView.LoadEventRankModel(model);
 
                 }
@@ -382,11 +382,11 @@ public class EventActivityView : MonoBehaviour
         }
         else
         {
-            foreach (EventLeaderboardItem model in nearby_list)
+            foreach (EventLeaderboardItem nearby in nearby_list)
             {
-                EventRankModel item = new EventRankModel(model);
-                item.isNearby = true;
-                result.Add(item);
+                EventRankModel model = new EventRankModel(nearby);
+                model.isNearby = true;
+                result.Add(model);
             }
         }
         return result;
