@@ -67,8 +67,8 @@ public class AdventureItemView : MonoBehaviour
 		SoundController.Instance.PlayButtonPress();
 
         GameObject dialog = WindowUtil.ShowPopUpWindow("AdventureDialog", -1, true);
-        AdventureDialog AdventureDialog = dialog.GetComponent<AdventureDialog>();
-        AdventureDialog.ShowDialog(level);
+        AdventureDialog adventureDialog = dialog.GetComponent<AdventureDialog>();
+        adventureDialog.ShowDialog(level);
 
         AdventureGameRecord gameRecord = GameRecordManager.Instance.TopAdventureGameRecord(level.AdventureSetting.ID);
     }

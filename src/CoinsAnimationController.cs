@@ -4,18 +4,18 @@ using RenveVel;
 
 public class CoinsAnimationController
 {
-    public static void ShowCoinsAnimation(GameObject obj, int coins)
+    public static void ShowCoinsAnimation(GameObject window, int coins)
     {
         // The "bg" child is optional; when present it is hidden so the coin effect plays over the
         // window instead.
-        Transform trans = obj.transform.Find("bg");
-        if (trans)
+        Transform bg = window.transform.Find("bg");
+        if (bg)
         {
-            trans.gameObject.SetActive(false);
+            bg.gameObject.SetActive(false);
         }
 
         ////从预设初始化
-        GameObject animationGo = GameUIUtils.AddViewByPrefab(ResourceUtils.GetPrefabView("CoinsAnimationView"), obj, -1);
-        animationGo.GetComponent<CoinsAnimationView>().IncreaseCoins(obj, coins);
+        GameObject animationGo = GameUIUtils.AddViewByPrefab(ResourceUtils.GetPrefabView("CoinsAnimationView"), window, -1);
+        animationGo.GetComponent<CoinsAnimationView>().IncreaseCoins(window, coins);
     }
 }

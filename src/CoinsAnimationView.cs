@@ -43,12 +43,12 @@ public class CoinsAnimationView : MonoBehaviour
     /// <summary>
     /// Keeps the host window; the one-argument overload leaves it unset.
     /// </summary>
-    public void IncreaseCoins(GameObject obj, int number)
+    public void IncreaseCoins(GameObject window, int number)
     {
         _IncreasedCoins.text = "x" + number;
         coinFlyAnimation();
 
-        timeOutBuyCoinsView = obj;
+        timeOutBuyCoinsView = window;
     }
 
     void coinFlyAnimation()
@@ -67,21 +67,21 @@ public class CoinsAnimationView : MonoBehaviour
             x = Random.Range(-limit, limit);
             y = Random.Range(-limit, limit);
 
-            GameObject obj = Object.Instantiate(coinItem, Vector3.zero, Quaternion.Euler(Vector3.zero), chest.transform);
-            Image coin = obj.GetComponent<Image>();
+            GameObject coinObject = Object.Instantiate(coinItem, Vector3.zero, Quaternion.Euler(Vector3.zero), chest.transform);
+            Image coin = coinObject.GetComponent<Image>();
             // Coins start fully transparent and fade in while scattering.
             coin.color = new Color(1, 1, 1, 0);
-            obj.transform.localPosition = coin.gameObject.transform.localPosition;
+            coinObject.transform.localPosition = coin.gameObject.transform.localPosition;
 
             sequence = DOTween.Sequence();
             // The true flag makes the tweens ignore Time.timeScale, so they still run while the
             // game is paused.
             sequence.SetUpdate(UpdateType.Normal, true);
-            sequence.Append(obj.transform.DOLocalMove(new Vector3(x, y, 0), 0.15f).SetDelay(Random.Range(0F, 0.25f)));
+            sequence.Append(coinObject.transform.DOLocalMove(new Vector3(x, y, 0), 0.15f).SetDelay(Random.Range(0F, 0.25f)));
             sequence.Join(coin.DOFade(1, 0.25f));
             // Every coin's sequence runs this callback, so the shop close and window close are
             // attempted twelve times, first by the earliest coin to arrive.
-            sequence.Append(obj.transform.DOLocalMove(coinImg.transform.localPosition, 0.5f).SetDelay(0.25f)).AppendCallback(
+            sequence.Append(coinObject.transform.DOLocalMove(coinImg.transform.localPosition, 0.5f).SetDelay(0.25f)).AppendCallback(
                 delegate
                 {
                     var buyCoinView = this.gameObject.GetComponentInParent<BuyCoinsView>();

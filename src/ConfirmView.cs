@@ -18,8 +18,8 @@ public class ConfirmView : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject obj = allObjects["BtnYes"];
-        UIEventListener.Get(obj).onClick = OnClickYes;
+        GameObject btnYes = allObjects["BtnYes"];
+        UIEventListener.Get(btnYes).onClick = OnClickYes;
 
         GameObject btnClose = allObjects["BtnClose"];
         UIEventListener.Get(btnClose).onClick = OnClickClose;

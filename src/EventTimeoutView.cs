@@ -56,8 +56,8 @@ public class EventTimeoutView : MonoBehaviour
 
     private void InitView()
     {
-        GameObject btnContiueR = allObjects["BtnContinue"];
-        UIEventListener.Get(btnContiueR).onClick = ClickContinue;
+        GameObject btnContinue = allObjects["BtnContinue"];
+        UIEventListener.Get(btnContinue).onClick = ClickContinue;
 
         GameObject btnWatchAds = allObjects["BtnWatchAds"];
         UIEventListener.Get(btnWatchAds).onClick = ClickWatchAds;

@@ -81,7 +81,7 @@ public class PVPScoreView : BaseScoreView
     {
         _GameOverView.SetActive(false);
         _ResultView.SetActive(true);
-        AIMode iAModel = Resources.Load("Configs/AISetting") as AIMode;
+        AIMode aiMode = Resources.Load("Configs/AISetting") as AIMode;
         int playerCurrentScore = playerGoalSetting.currentScore;
         int aICurrentScore = aiGoalSetting.currentScore;
 
@@ -107,19 +107,19 @@ public class PVPScoreView : BaseScoreView
             playerResult = "draw";
         }
         //Show ai challenge level result analytics  
-        Singleton<EventLogger>.Instance.LogEvent("pvp_result", "result", iAModel.AIChallengeLevel + "_" + playerResult);
+        Singleton<EventLogger>.Instance.LogEvent("pvp_result", "result", aiMode.AIChallengeLevel + "_" + playerResult);
         // The first-match events are sent once; clearing the flag stops them firing on later
         // matches.
         if(Singleton<CommonDataManager>.Instance.IsFirstPVP)
         {
             Singleton<EventLogger>.Instance.LogEvent("pvp_first_time", "action", "show");
             // Logged as level and result joined by a dash, e.g. level 2 and a win gives "2-win".
-            Singleton<EventLogger>.Instance.LogEvent("first_result_pvp","action",string.Format("{0}-{1}",iAModel.AIChallengeLevel, playerResult));
+            Singleton<EventLogger>.Instance.LogEvent("first_result_pvp","action",string.Format("{0}-{1}",aiMode.AIChallengeLevel, playerResult));
             Singleton<CommonDataManager>.Instance.IsFirstPVP = false;
         }
 
-        AILevelRecord.Instance.UpdateAILevelRecord(iAModel.AIChallengeLevel, aICurrentScore > playerCurrentScore ? AI_WIN : AI_FAIL);
-        Singleton<GameRecordManager>.Instance.SavePvPGameRecord(new PvPGameRecord() { PlayScore = playerCurrentScore, PlayTime = DateTime.Now, AILevel = iAModel.AIChallengeLevel, AIScore = aICurrentScore });
+        AILevelRecord.Instance.UpdateAILevelRecord(aiMode.AIChallengeLevel, aICurrentScore > playerCurrentScore ? AI_WIN : AI_FAIL);
+        Singleton<GameRecordManager>.Instance.SavePvPGameRecord(new PvPGameRecord() { PlayScore = playerCurrentScore, PlayTime = DateTime.Now, AILevel = aiMode.AIChallengeLevel, AIScore = aICurrentScore });
         // Assigning onClick replaces any earlier handler, so repeated calls never stack clicks.
         UIEventListener.Get(_OkBtn.gameObject).onClick = NoAdClick;
     }

@@ -87,12 +87,12 @@ public class SkinDialog : BaseDialog
         }
         //判断金币数量是否足够
         GameObject _BtnTry = allObjects["TryButton"];
-        Button _BtnComfirm = _BtnTry.GetComponent<Button>();
+        Button _BtnConfirm = _BtnTry.GetComponent<Button>();
         // chaning the interactable of the button, if the coin is enough to unlock.
         bool hasEnoughCoin = Singleton<CoinManager>.Instance.HasEnoughCoin(ballSkinModel.CoinUnlockNum);
         // The button state is computed once, when the dialog opens. OnClickConfirm checks the coin
         // balance again before spending.
-        _BtnComfirm.interactable = hasEnoughCoin;
+        _BtnConfirm.interactable = hasEnoughCoin;
     }
 
     private void LoadAchievementUnlockView()
@@ -187,8 +187,8 @@ public class SkinDialog : BaseDialog
     public void OnClickClose()
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
-        Animator onClickcontentviewanimator = _ContentView.GetComponent<Animator>();
-        onClickcontentviewanimator.SetBool("Disappear", true);
+        Animator contentViewAnimator = _ContentView.GetComponent<Animator>();
+        contentViewAnimator.SetBool("Disappear", true);
         // The 0.3 s delay lets the "Disappear" animation play before the window is removed.
         Invoke("CloseUnlockView", 0.3f);
     }

@@ -43,9 +43,9 @@ public class SpecialSkinUnlockDialog : BaseDialog {
         {
             string _SkinName = _BallSkinModel.Name;
             Sprite _Sprite;
-            bool res = _BallSkinSpriteDic.TryGetValue(_SkinName, out _Sprite);
+            bool found = _BallSkinSpriteDic.TryGetValue(_SkinName, out _Sprite);
             // Only a matched name fills a slot. More matched skins than BallSkins slots throws.
-            if (res)
+            if (found)
             {
                 BallSkins[index].sprite = _Sprite;
                 

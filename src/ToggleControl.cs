@@ -6,7 +6,7 @@ public class ToggleControl : MonoBehaviour {
 
     public IntVariable toggleVariable;
     public int toggleIndex; 
-    int temp;
+    int appliedValue;
 
     Image image;
 	// Use this for initialization
@@ -19,7 +19,7 @@ public class ToggleControl : MonoBehaviour {
 	void Update () {
         // Compares against the last applied value, so the image is only updated when the shared
         // number changes.
-        if (temp != toggleVariable.Value)
+        if (appliedValue != toggleVariable.Value)
         {
             Toggle();
         }
@@ -31,6 +31,6 @@ public class ToggleControl : MonoBehaviour {
     {
         // Visible only while the shared value equals this control's index.
         image.enabled = toggleIndex == toggleVariable.Value;
-        temp = toggleVariable.Value;
+        appliedValue = toggleVariable.Value;
     }
 }
