@@ -22,7 +22,7 @@ public class BaseDialog : MonoBehaviour
     public event UnityEngine.Events.UnityAction onDismiss;
 
     [SerializeField]
-    float closeAnimatioLength = 0.3f;
+    float closeAnimationLength = 0.3f;
 
     protected virtual void Start()
     {
@@ -86,7 +86,7 @@ public class BaseDialog : MonoBehaviour
         Singleton<SoundController>.Instance.PlayButtonPress();
         // Real time is used, so the close still finishes while Time.timeScale is 0, for example
         // when paused.
-        yield return new WaitForSecondsRealtime(closeAnimatioLength);
+        yield return new WaitForSecondsRealtime(closeAnimationLength);
         if(onDismiss != null)
         {
             onDismiss();

@@ -13,7 +13,7 @@ public class ClassicScoreView : BaseScoreView
 {
     private const float ANIMATION_DURATION = 2f;
 
-    public bool Destoried = false;
+    public bool Destroyed = false;
 
     protected override void BeforeCommonAction()
     {
@@ -76,8 +76,8 @@ public class ClassicScoreView : BaseScoreView
     private void ReturnToMenu()
     {
         // Both the chain's last step and the close button reach here; the menu loads once.
-        if (Destoried) return;
-        Destoried = true;
+        if (Destroyed) return;
+        Destroyed = true;
         BSKSceneManager.LoadMenuScene();
         WindowUtil.CloseWindow(gameObject);
     }

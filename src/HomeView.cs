@@ -65,7 +65,7 @@ public class HomeView : MonoBehaviour {
     public float speed = 1.0f;
     public int totalFrame = 20;
     public float targetSize = 32;
-    public float origintSize = 24;
+    public float originSize = 24;
 
     /// <summary>
     /// Collected in Awake so the name lookups in Start can rely on the dictionary.

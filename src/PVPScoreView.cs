@@ -38,7 +38,7 @@ public class PVPScoreView : BaseScoreView
 	public GoalSetting aiGoalSetting;
     #endregion
 
-    public bool Destoried = false;
+    public bool Destroyed = false;
 
     Animator[] anims;
 
@@ -187,8 +187,8 @@ public class PVPScoreView : BaseScoreView
     {
         // Both the queued action and the button path reach here; the flag makes the scene load and
         // window close happen once.
-        if (Destoried) return;
-        Destoried = true;
+        if (Destroyed) return;
+        Destroyed = true;
         BSKSceneManager.LoadMenuScene();
         WindowUtil.CloseWindow(gameObject);
     }
