@@ -254,8 +254,7 @@ public class HomeView : MonoBehaviour {
     }
 
     private void LoadLockPvPBtn(RemoteConfig.UnlockCondition unlockCondition) {
-        Vector3 unlockPos = new Vector3(0, 25, 0);
-        PvPPosition.localPosition = unlockPos;
+        PvPPosition.localPosition = new Vector3(0, 25, 0);
         PvPBg.sprite = PvPLockBg;
 
         PvPLockText.gameObject.SetActive(true);
@@ -266,8 +265,7 @@ public class HomeView : MonoBehaviour {
     }
 
     private void LoadUnLockPvpBtn() {
-        Vector3 unlockPos = new Vector3(0, 6, 0);
-        PvPPosition.localPosition = unlockPos;
+        PvPPosition.localPosition = new Vector3(0, 6, 0);
         PvPBg.sprite = PvPUnLockBg;
 
         PvPLockText.gameObject.SetActive(false);

@@ -284,7 +284,6 @@ public class SkinView : MonoBehaviour
         Dictionary<string, GameObject> _AllItemObjects = GameUIUtils.CollectAllGameObjects(_CurrentItem);
 
         Image _SkinImage = _AllItemObjects["ImgSkin"].GetComponent<Image>();
-        Sprite sprite = skinDic[skinName];
         _SkinImage.sprite = skinDic[skinName];
 
         Button _ChooseItemBtn = _AllItemObjects["Button"].GetComponent<Button>();
