@@ -58,7 +58,7 @@ public class CoinView : MonoBehaviour
         {
             StopCoroutine(coroutine);
         }
-        coroutine = StartCoroutine(AnimatorCoinNumber());
+        coroutine = StartCoroutine(AnimateCoinNumber());
     }
     
 
@@ -66,7 +66,7 @@ public class CoinView : MonoBehaviour
     /// Each frame moves 20% of the way to the total and always at least 1 coin, while the gap is
     /// over 10. The rest is set in one step. For 0 to 100: 20, 36, 48 and so on.
     /// </summary>
-    IEnumerator AnimatorCoinNumber()
+    IEnumerator AnimateCoinNumber()
     {
         int targetValue = CoinManager.Instance.CoinCount;
         // The loop only handles increases; for a decrease or a small gain it jumps straight to the
