@@ -6,7 +6,7 @@ using DorneTra;
 using BSKCore;
 
 /// <summary>
-/// Shows the coin count and counts it up to the new total when notification 43 arrives.
+/// Shows the coin count and counts it up to the new total when COIN_CHANGE arrives.
 /// </summary>
 public class CoinView : MonoBehaviour
 {
@@ -35,12 +35,12 @@ public class CoinView : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        Singleton<NotificationController>.Instance.AddNotificationListener(43u, UpdateCoin);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.COIN_CHANGE, UpdateCoin);
     }
 
     void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(43u, UpdateCoin);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.COIN_CHANGE, UpdateCoin);
     }
 
     private static UnityEngine.Events.UnityAction rb;
@@ -58,7 +58,7 @@ public class CoinView : MonoBehaviour
         {
             StopCoroutine(coroutine);
         }
-        coroutine = StartCoroutine(AnimatorCoinNumber());
+        coroutine = StartCoroutine(AnimateCoinNumber());
     }
     
 
@@ -66,7 +66,7 @@ public class CoinView : MonoBehaviour
     /// Each frame moves 20% of the way to the total and always at least 1 coin, while the gap is
     /// over 10. The rest is set in one step. For 0 to 100: 20, 36, 48 and so on.
     /// </summary>
-    IEnumerator AnimatorCoinNumber()
+    IEnumerator AnimateCoinNumber()
     {
         int targetValue = CoinManager.Instance.CoinCount;
         // The loop only handles increases; for a decrease or a small gain it jumps straight to the

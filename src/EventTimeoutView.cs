@@ -56,8 +56,8 @@ public class EventTimeoutView : MonoBehaviour
 
     private void InitView()
     {
-        GameObject btnContiueR = allObjects["BtnContinue"];
-        UIEventListener.Get(btnContiueR).onClick = ClickContinue;
+        GameObject btnContinue = allObjects["BtnContinue"];
+        UIEventListener.Get(btnContinue).onClick = ClickContinue;
 
         GameObject btnWatchAds = allObjects["BtnWatchAds"];
         UIEventListener.Get(btnWatchAds).onClick = ClickWatchAds;
@@ -87,7 +87,7 @@ public class EventTimeoutView : MonoBehaviour
         if (!isScoreViewShow)
         {
             isScoreViewShow = !isScoreViewShow;
-            Singleton<NotificationController>.Instance.SendNotification((UInt32)NotificationConst.ENTER_SCORE_VIEW_NOTIFIC);//显示分数面板
+            Singleton<NotificationController>.Instance.SendNotification(NotificationConst.ENTER_SCORE_VIEW_NOTIFIC);//显示分数面板
         }//防止重复打开
 
         // The window closes even when the score view was already requested.
@@ -132,8 +132,8 @@ public class EventTimeoutView : MonoBehaviour
                         EventLogger.Instance.LogEvent("watch_video",
                             "action",
                             "time_out-"+name);
-                        Singleton<NotificationController>.Instance.SendNotification((UInt32)NotificationConst.REVIVE);
-                        ResemuState(true);
+                        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.REVIVE);
+                        ResumeState(true);
                         WindowUtil.CloseWindow(this.gameObject);
                     }
                     break;
@@ -142,13 +142,13 @@ public class EventTimeoutView : MonoBehaviour
                         // Clearing the flag lets the next FixedUpdate end the run if the bar has
                         // already emptied.
                         isWatchingLifeVideo = false;
-                        ResemuState(false);
+                        ResumeState(false);
                     }
                     break;
                 case AdResult.AD_VIDEO_CANCEL:
                     {
                         isWatchingLifeVideo = false;
-                        ResemuState(false);
+                        ResumeState(false);
                     }
                     break;
                 // An interstitial completing revives the player the same way a rewarded video
@@ -158,14 +158,14 @@ public class EventTimeoutView : MonoBehaviour
                         EventLogger.Instance.LogEvent("interstitial_ad_show",
             "action",
             "time_out-" + name);
-                        Singleton<NotificationController>.Instance.SendNotification((UInt32)NotificationConst.REVIVE);
-                        ResemuState(true);
+                        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.REVIVE);
+                        ResumeState(true);
                         WindowUtil.CloseWindow(this.gameObject);
                     }
                     break;
                 default:
                     {
-                        ResemuState(false);
+                        ResumeState(false);
                         isWatchingLifeVideo = false;
                     }
                     break;
@@ -177,7 +177,7 @@ public class EventTimeoutView : MonoBehaviour
     }
 
     //当取消广告，广告播放失败的时候，将游戏重置显示
-    private void ResemuState(bool isAdSuccess)
+    private void ResumeState(bool isAdSuccess)
     {
         // The play state is always entered first. On failure the state then moves on to
         // wait-for-ad.

@@ -51,12 +51,12 @@ public class SkinDialog : BaseDialog
     {
         // This is paired with the removal in OnDisable, so escape events reach this dialog only
         // while it is active.
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.AddNotificationListener(EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
     }
 
     private void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.RemoveEventListener(EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
     }
 
     #endregion
@@ -83,16 +83,16 @@ public class SkinDialog : BaseDialog
         }
         if (ballSkinModel.CoinUnlockType == 1 || ballSkinModel.CoinUnlockType == 0)
         {
-            LoadCoinUnlcokView();
+            LoadCoinUnlockView();
         }
         //判断金币数量是否足够
         GameObject _BtnTry = allObjects["TryButton"];
-        Button _BtnComfirm = _BtnTry.GetComponent<Button>();
+        Button _BtnConfirm = _BtnTry.GetComponent<Button>();
         // chaning the interactable of the button, if the coin is enough to unlock.
         bool hasEnoughCoin = Singleton<CoinManager>.Instance.HasEnoughCoin(ballSkinModel.CoinUnlockNum);
         // The button state is computed once, when the dialog opens. OnClickConfirm checks the coin
         // balance again before spending.
-        _BtnComfirm.interactable = hasEnoughCoin;
+        _BtnConfirm.interactable = hasEnoughCoin;
     }
 
     private void LoadAchievementUnlockView()
@@ -116,7 +116,7 @@ public class SkinDialog : BaseDialog
 
     }
 
-    private void LoadCoinUnlcokView()
+    private void LoadCoinUnlockView()
     {
         GameObject _CoinCount = allObjects["CoinCount"];
         Text _CoinCountTxt = _CoinCount.GetComponent<Text>();
@@ -180,15 +180,15 @@ public class SkinDialog : BaseDialog
 
         // For example, 3 of 10 sets the slider to 0.3 and the text to "3/10" with the 3 coloured.
         // The Slider clamps to its range, so 12 of 10 shows a full bar with the text "12/10".
-        _UnlockProgress.value = (float)_ProgressValue / (float)(ballSkinModel.UnlockNum);
+        _UnlockProgress.value = (float)_ProgressValue / ballSkinModel.UnlockNum;
         _UnlockProgressTxt.text = string.Format("<color=#00C1EAFF>{0}</color>/{1}", _ProgressValue, ballSkinModel.UnlockNum);
     }
 
     public void OnClickClose()
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
-        Animator onClickcontentviewanimator = _ContentView.GetComponent<Animator>();
-        onClickcontentviewanimator.SetBool("Disappear", true);
+        Animator contentViewAnimator = _ContentView.GetComponent<Animator>();
+        contentViewAnimator.SetBool("Disappear", true);
         // The 0.3 s delay lets the "Disappear" animation play before the window is removed.
         Invoke("CloseUnlockView", 0.3f);
     }
@@ -228,9 +228,9 @@ public class SkinDialog : BaseDialog
 
             // Coins are taken before the skin is recorded as unlocked.
             Singleton<BallSkinManager>.Instance.AddUnlockedSkinName(ballSkinModel.Name, false);
-            NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+            NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
             // SkinView listens for EVENT_UNLOCK_BALL and refreshes its grid masks.
-            NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UNLOCK_BALL, new object[] { });
+            NotificationController.Instance.SendNotification(EventConst.EVENT_UNLOCK_BALL, new object[] { });
             OnClickClose();
         }
     }

@@ -47,7 +47,7 @@ public class SkinView : MonoBehaviour
 
     private Button _BtnReturn;
 
-    private string currentSelecedSkinName;
+    private string currentSelectedSkinName;
 
     private List<string> unlockedSkinList;
 
@@ -86,15 +86,15 @@ public class SkinView : MonoBehaviour
         exitGame = FindObjectOfType<ExitGame>().GetComponent<ExitGame>();
         // The flag is cleared in OnDestroy, not in OnDisable.
         exitGame.skinViewEnabled = true;
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
-        NotificationController.Instance.AddNotificationListener((uint)EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
+        NotificationController.Instance.AddNotificationListener(EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.AddNotificationListener(EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
         
     }
 
     private void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
-        NotificationController.Instance.RemoveEventListener((uint)EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
+        NotificationController.Instance.RemoveEventListener(EventConst.EVENT_ESCAPE, new NotificationController.NotificationDelegate(Escape));
+        NotificationController.Instance.RemoveEventListener(EventConst.EVENT_UNLOCK_BALL, new NotificationController.NotificationDelegate(CheckUnlockBall));
 
 
 
@@ -112,7 +112,7 @@ public class SkinView : MonoBehaviour
         skinDic = Singleton<BallSkinManager>.Instance.BallSkinSpriteDic;
         // The selection starts at the saved skin and changes only locally until OK or escape
         // stores it.
-        currentSelecedSkinName = Singleton<BallSkinManager>.Instance.CurrentBallSkinName;
+        currentSelectedSkinName = Singleton<BallSkinManager>.Instance.CurrentBallSkinName;
     }
 
     public void Normal()
@@ -284,7 +284,6 @@ public class SkinView : MonoBehaviour
         Dictionary<string, GameObject> _AllItemObjects = GameUIUtils.CollectAllGameObjects(_CurrentItem);
 
         Image _SkinImage = _AllItemObjects["ImgSkin"].GetComponent<Image>();
-        Sprite sprite = skinDic[skinName];
         _SkinImage.sprite = skinDic[skinName];
 
         Button _ChooseItemBtn = _AllItemObjects["Button"].GetComponent<Button>();
@@ -300,7 +299,7 @@ public class SkinView : MonoBehaviour
 
         GameObject _SelectedImageObject = _AllItemObjects["SelectedImg"];
         GameObject _HookImageObject = _AllItemObjects["ImgHook"];
-        if (skinName.Equals(currentSelecedSkinName))
+        if (skinName.Equals(currentSelectedSkinName))
         {
             _SelectedImageObject.SetActive(true);
             _HookImageObject.SetActive(true);
@@ -325,8 +324,8 @@ public class SkinView : MonoBehaviour
     private void OnClickOK(GameObject obj)
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
-        Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelecedSkinName;
-        NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+        Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelectedSkinName;
+        NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
         Out();
     }
 
@@ -336,8 +335,8 @@ public class SkinView : MonoBehaviour
         if (gameObj.transform.childCount >= 1 && gameObj.transform.GetChild(gameObj.transform.childCount - 1).name == this.gameObject.name)
         {
             // Escape stores the selection the same way OnClickOK does.
-            Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelecedSkinName;
-            NotificationController.Instance.SendNotification((uint)EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
+            Singleton<BallSkinManager>.Instance.CurrentBallSkinName = currentSelectedSkinName;
+            NotificationController.Instance.SendNotification(EventConst.EVENT_UPDATE_GRIDVIEW, new object[] { });
             Out();
         }
     }
@@ -361,24 +360,24 @@ public class SkinView : MonoBehaviour
         }
         else
         {
-            OpenUnlcokWindow(go);
+            OpenUnlockWindow(go);
         }
     }
 
     private void ChangeSelectedImageActive(string skinName)
     {
         // A non-empty current name must be a key in both mark dictionaries.
-        if (!string.IsNullOrEmpty(currentSelecedSkinName))
+        if (!string.IsNullOrEmpty(currentSelectedSkinName))
         {
-            this.selectedImgDic[currentSelecedSkinName].SetActive(false);
-            this.hookImgDic[currentSelecedSkinName].SetActive(false);
+            this.selectedImgDic[currentSelectedSkinName].SetActive(false);
+            this.hookImgDic[currentSelectedSkinName].SetActive(false);
         }
         this.selectedImgDic[skinName].SetActive(true);
         this.hookImgDic[skinName].SetActive(true);
-        this.currentSelecedSkinName = skinName;
+        this.currentSelectedSkinName = skinName;
     }
 
-    private void OpenUnlcokWindow(GameObject go)
+    private void OpenUnlockWindow(GameObject go)
     {
         // This must run before CurrentTriedBallModel is read. The opened dialog reads the same
         // model when it starts.
