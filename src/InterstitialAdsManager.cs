@@ -30,9 +30,9 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     private List<AdBase> interstitialAdList = new List<AdBase>();
     private Dictionary<string, AdResultReason> mFailedreason;
     private bool hasInited = false;
-    private bool isInitizing = false;
+    private bool isInitializing = false;
 
-    private float QUERY_TIME_INTNERVAL = 1f;
+    private float QUERY_TIME_INTERVAL = 1f;
 
     private string mCurPlacementId = string.Empty;
 
@@ -44,12 +44,12 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     public void Init()
     {
         // Repeat calls are ignored once initialization has started or finished.
-        if (hasInited || isInitizing)
+        if (hasInited || isInitializing)
         {
             return;
         }
 
-        isInitizing = true;
+        isInitializing = true;
         adConfig = new InterstitialAdConfig();
         interstitialAdList = adConfig.GetList();
         mShowPlacements = new List<string>();
@@ -60,7 +60,7 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
             interstitialAdList[i].RegisterGameobject(GameController.Instance.gameObject);
         }
         hasInited = true;
-        isInitizing = false;
+        isInitializing = false;
 
         Logger.I("InterstitialAdsManager 初始化完成");
     }
@@ -120,11 +120,11 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     {
         foreach (var ad in interstitialAdList)
         {
-            var hasChanged = HasShowChange(ad);
-            if (force || hasChanged == AdResultReason.eReady)
+            var playCountReason = CheckPlayCount(ad);
+            if (force || playCountReason == AdResultReason.eReady)
             {
-                var reasone = ad.CanShow();
-                if (reasone == AdResultReason.eReady)
+                var reason = ad.CanShow();
+                if (reason == AdResultReason.eReady)
                 {
                     mCurrentId = ad.GetId();
                     mCurPlacementId = ad.PlacementId;
@@ -133,11 +133,11 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
                 }
                 else
                 {
-                    mFailedreason[ad.PlacementId] = reasone;
+                    mFailedreason[ad.PlacementId] = reason;
                     Logger.I("RewardAdsManager ad not ready  : " + ad.PlacementId);  
                 }
             } else {
-                mFailedreason[ad.PlacementId] = hasChanged;
+                mFailedreason[ad.PlacementId] = playCountReason;
             }
         }
         return false;
@@ -156,7 +156,7 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     /// This check runs before the network is asked. An ad with a PlayCount of zero or less is
     /// skipped as eNocap_incap, and CanShow is never called for it.
     /// </summary>
-    private AdResultReason HasShowChange(AdBase ad)
+    private AdResultReason CheckPlayCount(AdBase ad)
     {
         AdResultReason ret;
         if (ad.PlayCount > 0)
@@ -167,36 +167,36 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     }
 
     /// <summary>
-    /// Logs a trace for the ad at _index and then for every earlier ad, going down to index 0. For
-    /// example, _index 2 outside the reset window gives
+    /// Logs a trace for the ad at index and then for every earlier ad, going down to index 0. For
+    /// example, index 2 outside the reset window gives
     /// "2/n/k/&lt;count&gt;-1/&lt;reason&gt;/&lt;count&gt;-0/&lt;reason&gt;/&lt;count&gt;". An
     /// earlier ad with no reason stored in mFailedreason logs "error". An index at or past the list
     /// end logs nothing.
     /// </summary>
-    private void reportAdFailReason(int _index, string name1, bool force = false)
+    private void reportAdFailReason(int index, string eventName, bool force = false)
     {
-        if (_index >= interstitialAdList.Count)
+        if (index >= interstitialAdList.Count)
         {
             return;
         }
         
         var sb = new StringBuilder();
-        string t = interstitialAdList[_index].PlacementId;
+        string placementId = interstitialAdList[index].PlacementId;
         var inQueueTime = isInQueueResetTime() ? "y" : "n";
-        sb.Append(string.Format("{0}/{1}/k/{2}", _index.ToString(), inQueueTime, adConfig.GetPlaceMentCount(t)));
-        for (var i = _index-1; i >= 0; i--)
+        sb.Append(string.Format("{0}/{1}/k/{2}", index.ToString(), inQueueTime, adConfig.GetPlacementCount(placementId)));
+        for (var i = index-1; i >= 0; i--)
         {
-            t = interstitialAdList[i].PlacementId;
-            if (mFailedreason.ContainsKey(t))
+            placementId = interstitialAdList[i].PlacementId;
+            if (mFailedreason.ContainsKey(placementId))
             {
-                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), mFailedreason[t], adConfig.GetPlaceMentCount(t)));
+                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), mFailedreason[placementId], adConfig.GetPlacementCount(placementId)));
             }
             else
             {
-                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), "error", adConfig.GetPlaceMentCount(t)));
+                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), "error", adConfig.GetPlacementCount(placementId)));
             }
         }
-        Singleton<EventLogger>.Instance.LogEvent(name1, _index.ToString(), sb.ToString());
+        Singleton<EventLogger>.Instance.LogEvent(eventName, index.ToString(), sb.ToString());
     }
 
     public void ShowAd(string places, SendResult sender = null, WillStart willStartCallback = null)
@@ -215,13 +215,13 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
             var ad = interstitialAdList[i];
             Logger.I("IsPlayed check " + ad.GetName());
 
-            var reason = HasShowChange(ad);
-            Logger.I("IsPlayed reason1 " + reason + ad.GetName());
-            if (force || reason == AdResultReason.eReady)
+            var playCountReason = CheckPlayCount(ad);
+            Logger.I("IsPlayed reason1 " + playCountReason + ad.GetName());
+            if (force || playCountReason == AdResultReason.eReady)
             {
-                var reasone = ad.CanShow();
-                Logger.I("IsPlayed reason2 "+ reasone + ad.GetName());
-                if (reasone == AdResultReason.eReady)
+                var reason = ad.CanShow();
+                Logger.I("IsPlayed reason2 "+ reason + ad.GetName());
+                if (reason == AdResultReason.eReady)
                 {
                     // Stored before ShowAds so that a result delivered during ShowAds still
                     // reaches this caller.
@@ -255,11 +255,11 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
                 
                     return true;
                 }
-                mFailedreason[ad.PlacementId] = reasone;
+                mFailedreason[ad.PlacementId] = reason;
             }
             else
             {
-                mFailedreason[ad.PlacementId] = reason;
+                mFailedreason[ad.PlacementId] = playCountReason;
             }
         }
 
@@ -271,11 +271,11 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     /// Delivers the result once and then clears mSender, so a later result with no new show reaches
     /// no one. mCurrentId is reset either way.
     /// </summary>
-    void HandleAdResult(AdResult pResult, string name, string placementId)
+    void HandleAdResult(AdResult result, string name, string placementId)
     {
         if (mSender != null)
         {
-            mSender(pResult, name);
+            mSender(result, name);
             mSender = null;
         }
 

@@ -29,7 +29,7 @@ public class InterstitialAdConfig
     /// The configured count of a placement, found by its full id or by the part before the colon
     /// (the ads keep only that part as their PlacementId); 0 for an unknown id.
     /// </summary>
-    public int GetPlaceMentCount(string placementId)
+    public int GetPlacementCount(string placementId)
     {
         return AdConfigUtil.GetCount(new[] { chartboost, ironSource, facebook }, placementId);
     }

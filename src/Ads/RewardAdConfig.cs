@@ -29,7 +29,7 @@ public class RewardAdConfig
         };
     }
 
-    public int GetPlaceMentCount(string placementId)
+    public int GetPlacementCount(string placementId)
     {
         return AdConfigUtil.GetCount(new[] { admob, appLovin, chartboost, facebook, ironSource }, placementId);
     }

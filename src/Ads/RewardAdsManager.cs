@@ -71,21 +71,21 @@ public class RewardAdsManager : Singleton<RewardAdsManager>
     {
         foreach (var ad in rewardAdList)
         {
-            var hasChanged = HasShowChange(ad);
-            if (force || hasChanged == AdResultReason.eReady)
+            var playCountReason = CheckPlayCount(ad);
+            if (force || playCountReason == AdResultReason.eReady)
             {
-                var reasone = ad.CanShow();
-                if (reasone == AdResultReason.eReady)
+                var reason = ad.CanShow();
+                if (reason == AdResultReason.eReady)
                 {
                     Logger.I("RewardAdsManager ad ready  : " + ad.PlacementId);
                     return true;
                 }
-                mFailedreason[ad.PlacementId] = reasone;
+                mFailedreason[ad.PlacementId] = reason;
                 Logger.I("RewardAdsManager ad not ready  : " + ad.PlacementId);
             }
             else
             {
-                mFailedreason[ad.PlacementId] = hasChanged;
+                mFailedreason[ad.PlacementId] = playCountReason;
             }
         }
         return false;
@@ -100,7 +100,7 @@ public class RewardAdsManager : Singleton<RewardAdsManager>
     /// An ad with a PlayCount of zero or less is skipped as eNocap_incap before the network is
     /// asked.
     /// </summary>
-    private AdResultReason HasShowChange(AdBase ad)
+    private AdResultReason CheckPlayCount(AdBase ad)
     {
         return ad.PlayCount > 0 ? AdResultReason.eReady : AdResultReason.eNocap_incap;
     }
@@ -109,30 +109,30 @@ public class RewardAdsManager : Singleton<RewardAdsManager>
     /// Logs the same trace as InterstitialAdsManager: the shown ad's index, then each earlier ad's
     /// reason, going down to index 0.
     /// </summary>
-    private void reportAdFailReason(int _index, string name1)
+    private void reportAdFailReason(int index, string eventName)
     {
-        if (_index >= rewardAdList.Count)
+        if (index >= rewardAdList.Count)
         {
             return;
         }
 
         var sb = new StringBuilder();
-        string t = rewardAdList[_index].PlacementId;
+        string placementId = rewardAdList[index].PlacementId;
         var inQueueTime = isInQueueResetTime() ? "y" : "n";
-        sb.Append(string.Format("{0}/{1}/k/{2}", _index.ToString(), inQueueTime, adConfig.GetPlaceMentCount(t)));
-        for (var i = _index - 1; i >= 0; i--)
+        sb.Append(string.Format("{0}/{1}/k/{2}", index.ToString(), inQueueTime, adConfig.GetPlacementCount(placementId)));
+        for (var i = index - 1; i >= 0; i--)
         {
-            t = rewardAdList[i].PlacementId;
-            if (mFailedreason.ContainsKey(t))
+            placementId = rewardAdList[i].PlacementId;
+            if (mFailedreason.ContainsKey(placementId))
             {
-                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), mFailedreason[t], adConfig.GetPlaceMentCount(t)));
+                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), mFailedreason[placementId], adConfig.GetPlacementCount(placementId)));
             }
             else
             {
-                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), "error", adConfig.GetPlaceMentCount(t)));
+                sb.Append(string.Format("-{0}/{1}/{2}", i.ToString(), "error", adConfig.GetPlacementCount(placementId)));
             }
         }
-        Singleton<EventLogger>.Instance.LogEvent(name1, _index.ToString(), sb.ToString());
+        Singleton<EventLogger>.Instance.LogEvent(eventName, index.ToString(), sb.ToString());
     }
 
     /// <summary>
@@ -143,15 +143,15 @@ public class RewardAdsManager : Singleton<RewardAdsManager>
         for (int i = 0; i < rewardAdList.Count; i++)
         {
             var ad = rewardAdList[i];
-            if (HasShowChange(ad) != AdResultReason.eReady)
+            if (CheckPlayCount(ad) != AdResultReason.eReady)
             {
                 continue;
             }
-            var reasone = ad.CanShow();
-            Logger.I("RewardAdsManager ShowAd " + reasone + " " + ad.GetName());
-            if (reasone != AdResultReason.eReady)
+            var reason = ad.CanShow();
+            Logger.I("RewardAdsManager ShowAd " + reason + " " + ad.GetName());
+            if (reason != AdResultReason.eReady)
             {
-                mFailedreason[ad.PlacementId] = reasone;
+                mFailedreason[ad.PlacementId] = reason;
                 continue;
             }
 
@@ -174,11 +174,11 @@ public class RewardAdsManager : Singleton<RewardAdsManager>
     /// <summary>
     /// Delivers the result once and then clears mSender.
     /// </summary>
-    void HandleAdResult(AdResult pResult, string name, string placementId)
+    void HandleAdResult(AdResult result, string name, string placementId)
     {
         if (mSender != null)
         {
-            mSender(pResult, name);
+            mSender(result, name);
             mSender = null;
         }
     }
