@@ -79,18 +79,18 @@ public sealed class AdmobAds : AdBase
     /// </summary>
     public static string GetTestDevice()
     {
-        var up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        var activity = up.GetStatic<AndroidJavaObject>("currentActivity");
+        var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         var resolver = activity.Call<AndroidJavaObject>("getContentResolver");
         var secure = new AndroidJavaObject("android.provider.Settings$Secure");
         var deviceId = secure.CallStatic<string>("getString", resolver, "android_id");
         return Md5Sum(deviceId).ToUpper();
     }
 
-    private static string Md5Sum(string strToEncrypt)
+    private static string Md5Sum(string text)
     {
-        var ue = new UTF8Encoding();
-        var bytes = ue.GetBytes(strToEncrypt);
+        var utf8 = new UTF8Encoding();
+        var bytes = utf8.GetBytes(text);
         // hash bytes
         var md5 = new MD5CryptoServiceProvider();
         var hashBytes = md5.ComputeHash(bytes);

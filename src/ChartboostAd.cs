@@ -62,9 +62,9 @@ public sealed class ChartboostAd : AdBase
 		return AdResultReason.eIsloading;
 	}
 
-	public override void ShowAds(HandleResult mResult,OnAdStarted onAdStarted = null)
+	public override void ShowAds(HandleResult result, OnAdStarted onAdStarted = null)
 	{
-		this.mResult = mResult;
+		this.mResult = result;
         this.onAdStarted = onAdStarted;
 		Chartboost.showRewardedVideo(CBLocation.GameOver);
 		Singleton<RewardAdsManager>.Instance.RemoveReadyAd();

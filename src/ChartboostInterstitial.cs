@@ -4,7 +4,7 @@ using PRIROLIOCore;
 using UnityEngine;
 
 /// <summary>
-/// I'ts a interstitial ad managed by PlayCount.
+/// An interstitial ad managed by PlayCount.
 /// </summary>
 public sealed class ChartboostInterstitial : AdBase
 {
@@ -33,18 +33,18 @@ public sealed class ChartboostInterstitial : AdBase
 
     public override void Init()
     {
-        // The placement string must hold at least two colon-separated parts, or arry[1] throws;
+        // The placement string must hold at least two colon-separated parts, or ids[1] throws;
         // extra parts are ignored.
-        string[] arry = mPlacementConfig.PlacementId.Split(':');
+        string[] ids = mPlacementConfig.PlacementId.Split(':');
         PlayCount = mPlacementConfig.Count;
-        PlacementId = arry[0];
-        AdsId = arry[1];
+        PlacementId = ids[0];
+        AdsId = ids[1];
 
         if (!Chartboost.isInitialized())
         {
             // The two placement parts are passed as the Chartboost app id and signature; caching
             // then starts from didInitialize once the SDK reports success.
-            CBExternal.initWithAppId(arry[0], arry[1]);
+            CBExternal.initWithAppId(ids[0], ids[1]);
             CBExternal.setGameObjectName(Chartboost.instance.name);
         }
         else
@@ -82,9 +82,9 @@ public sealed class ChartboostInterstitial : AdBase
         return AdResultReason.eIsloading;
     }
 
-    public override void ShowAds(HandleResult mResult, OnAdStarted onAdStarted = null)
+    public override void ShowAds(HandleResult result, OnAdStarted onAdStarted = null)
     {
-        this.mResult = mResult;
+        this.mResult = result;
 		this.onAdStarted = onAdStarted;
         Chartboost.showInterstitial(CBLocation.LevelComplete);
         // The ready count and the play count drop as soon as the show is requested, before any

@@ -38,10 +38,10 @@ public sealed class FacebookInterstitial : AdBase
     {
         // Same "a:b" format as the other networks; only the first part is used as the Audience
         // Network placement.
-        string[] arry = mPlacementConfig.PlacementId.Split(':');
+        string[] ids = mPlacementConfig.PlacementId.Split(':');
         PlayCount = mPlacementConfig.Count;
-        PlacementId = arry[0];
-        AdsId = arry[1];
+        PlacementId = ids[0];
+        AdsId = ids[1];
 
         interstitialAd = new InterstitialAd(PlacementId);
         // Called again on every reload, because PreloadAd runs Init to build a new ad object.
@@ -172,8 +172,7 @@ public sealed class FacebookInterstitial : AdBase
     long GetCurrentUTSeconds()
     {
         TimeSpan timeSpan = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1));
-        long result = (long)timeSpan.TotalSeconds;
-        return result;
+        return (long)timeSpan.TotalSeconds;
     }
 
     #endregion

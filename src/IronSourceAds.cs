@@ -18,7 +18,7 @@ public class IronSourceAds : AdBase
     private bool isLoaded;
     private bool isDebug;
 	private int maxRetryTime = 3;
-	private string appid = "";
+	private string appKey = "";
         
     public override AdId GetId()
 	{
@@ -32,18 +32,18 @@ public class IronSourceAds : AdBase
 
 	public override void Init()
 	{
-		// Config id must be "placement:appKey"; without a colon, sp[1] throws.
-		string[] sp = mPlacementConfig.PlacementId.Split(':');
+		// Config id must be "placement:appKey"; without a colon, ids[1] throws.
+		string[] ids = mPlacementConfig.PlacementId.Split(':');
 		PlayCount = mPlacementConfig.Count;
-		PlacementId = sp[0];
-		appid = sp[1];
+		PlacementId = ids[0];
+		appKey = ids[1];
 
 		if (isDebug)
 		{
             PlacementId = "DefaultRewardedVideo";
 		}
 
-		IronSource.Agent.init(appid, IronSourceAdUnits.REWARDED_VIDEO);
+		IronSource.Agent.init(appKey, IronSourceAdUnits.REWARDED_VIDEO);
 		IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += onRewardedVideoAvailabilityChangedEvent;
 		IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoAdStartedEvent;
 		IronSourceEvents.onRewardedVideoAdEndedEvent += RewardedVideoAdEndedEvent;
@@ -51,7 +51,7 @@ public class IronSourceAds : AdBase
 		IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
 		IronSourceEvents.onRewardedVideoAdClickedEvent += RewardedVideoAdClickedEvent;
 		IronSourceEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdCloseEvent;
-	    Logger.I("IronSourceAds init  PlacementId " + PlacementId + " appid " + appid);
+	    Logger.I("IronSourceAds init  PlacementId " + PlacementId + " appid " + appKey);
     }
 
     public override AdResultReason CanShow()
@@ -63,9 +63,9 @@ public class IronSourceAds : AdBase
 		return AdResultReason.eIsloading;
 	}
 
-	public override void ShowAds(HandleResult mResult, OnAdStarted onAdStarted = null)
+	public override void ShowAds(HandleResult result, OnAdStarted onAdStarted = null)
 	{
-		this.mResult = mResult;
+		this.mResult = result;
 	    this.onAdStarted = onAdStarted;
 		IronSource.Agent.showRewardedVideo(PlacementId);
 		ReducePlayCount();
@@ -76,26 +76,26 @@ public class IronSourceAds : AdBase
 	/// Polls once a second for up to 20 seconds, then marks the ad ready even if it is still
 	/// unavailable.
 	/// </summary>
-	private IEnumerator WhenAdsLoaded(float delaytime = 0)
+	private IEnumerator WhenAdsLoaded(float delay = 0)
 	{
-		yield return new WaitForSeconds(delaytime);
+		yield return new WaitForSeconds(delay);
 		int maxTime = 20;
-		int tryTIme = 0;
+		int tryCount = 0;
 	
-		while (!IronSource.Agent.isRewardedVideoAvailable() && tryTIme < maxTime)
+		while (!IronSource.Agent.isRewardedVideoAvailable() && tryCount < maxTime)
 		{
 			yield return new WaitForSeconds(1f);
-			tryTIme++;
+			tryCount++;
 		}
 		
 		Logger.I("IronSource Ads was Loaded ");
 		Singleton<RewardAdsManager>.Instance.AddReadyAd(this);
 	}
 
-	void RewardedVideoAdRewardedEvent(IronSourcePlacement ssp)
+	void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
 	{
-		Logger.I("unity-script: I got RewardedVideoAdRewardedEvent, amount = " + ssp.getRewardAmount() + " name = " +
-		          ssp.getRewardName());
+		Logger.I("unity-script: I got RewardedVideoAdRewardedEvent, amount = " + placement.getRewardAmount() + " name = " +
+		          placement.getRewardName());
 		HandleAdResult(AdResult.AD_VIDEO_SUCCESS);
 	}
 	void onRewardedVideoAvailabilityChangedEvent(bool available)
@@ -138,9 +138,9 @@ public class IronSourceAds : AdBase
 		HandleAdResult(AdResult.AD_VIDEO_FAILED);
 	}
 
-	void RewardedVideoAdClickedEvent(IronSourcePlacement ssp)
+	void RewardedVideoAdClickedEvent(IronSourcePlacement placement)
 	{
-		Logger.I("unity-script: I got RewardedVideoAdClickedEvent, name = " + ssp.getRewardName());
+		Logger.I("unity-script: I got RewardedVideoAdClickedEvent, name = " + placement.getRewardName());
 	}
 
 	

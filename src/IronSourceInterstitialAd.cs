@@ -36,10 +36,10 @@ public class IronSourceInterstitialAd : AdBase
     {
         // The second colon-separated part is the app key given to IronSource.Agent.init; the first
         // is the placement passed to showInterstitial.
-        string[] arry = mPlacementConfig.PlacementId.Split(':');
+        string[] ids = mPlacementConfig.PlacementId.Split(':');
         PlayCount = mPlacementConfig.Count;
-        PlacementId = arry[0];
-        AdsId = arry[1];
+        PlacementId = ids[0];
+        AdsId = ids[1];
 
         if (isDebug)
         {
@@ -62,9 +62,9 @@ public class IronSourceInterstitialAd : AdBase
         Logger.I("IronSourceInterstitialAd init  PlacementId " + PlacementId + " appid " + AdsId);
     }
 
-    IEnumerator RequestAd(float waitInSecond)
+    IEnumerator RequestAd(float delay)
     {
-        yield return new WaitForSeconds(waitInSecond);
+        yield return new WaitForSeconds(delay);
         // retrytime is never incremented in this class and is only reset on ready, so this check
         // passes while retrytime stays below maxRetryTime; loading is skipped when an ad is
         // already ready.
@@ -90,10 +90,10 @@ public class IronSourceInterstitialAd : AdBase
         return AdResultReason.eIsloading;
     }
 
-    public override void ShowAds(HandleResult mResult, OnAdStarted onAdStarted = null)
+    public override void ShowAds(HandleResult result, OnAdStarted onAdStarted = null)
     {
         Logger.I("ironsource Interstitial show ad ");
-        this.mResult = mResult;
+        this.mResult = result;
         this.onAdStarted = onAdStarted;
         IronSource.Agent.showInterstitial(PlacementId);
         ReducePlayCount();
