@@ -79,8 +79,8 @@ public class BigwinComponent : MonoBehaviour
     {
         if (MopubMediation.Instance.IsCanShow()) {
             // The reward is doubled only when the video reports that it was watched.
-            MopubMediation.Instance.ShowRewardVideo (VideoAdConst.AD_Location_Double, delegate(AdResult state, string msg) {
-                if (state == AdResult.AD_VIDEO_SUCCESS) {
+            MopubMediation.Instance.ShowRewardVideo (VideoAdConst.AD_Location_Double, delegate(AdResult result, string adName) {
+                if (result == AdResult.AD_VIDEO_SUCCESS) {
                     changeToDouble();
                 }
             });
@@ -250,7 +250,7 @@ public class BigwinComponent : MonoBehaviour
         // OK has two roles: in Open it closes the popup, and in any other state it credits the
         // reward and starts opening.
         if (this.state == BigwinState.Open) {
-            PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification(40u);
+            PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification(BSKNotification.NOTIFICATION_FREE_CHEST_WINDOW_CLOSE);
             WindowUtil.CloseWindow (this.gameObject);
             // No interstitial is shown after a watched double video or once a native ad has been
             // shown.
@@ -280,7 +280,7 @@ public class BigwinComponent : MonoBehaviour
     {
         VideoAdReportHelper.ReportVideoAdImpresstionFail(VideoAdConst.FAIL_Cancel);
 
-        PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification(40u);
+        PRIROLIOCore.Singleton<NotificationController>.Instance.SendNotification(BSKNotification.NOTIFICATION_FREE_CHEST_WINDOW_CLOSE);
         WindowUtil.CloseWindow (this.gameObject);
         if (!isDouble && Singleton<InterstitialAdsManager>.Instance.IsCanShow () && !this.nativeAdShown) {
             Singleton<InterstitialAdsManager>.Instance.ShowAd ("Bigwin");
@@ -317,9 +317,9 @@ public class BigwinComponent : MonoBehaviour
 
             this.bigWinAdView.SetActive(true);
             chest.SetActive(false);
-            BigwinAdComponent adComonent = this.bigWinAdView.GetComponent<BigwinAdComponent>();
-            adComonent.loadNativeAd(this.nativeAd);
-            adComonent.showAd(true);
+            BigwinAdComponent adComponent = this.bigWinAdView.GetComponent<BigwinAdComponent>();
+            adComponent.loadNativeAd(this.nativeAd);
+            adComponent.showAd(true);
             SoundController.Instance.PlayBigwinCard();
 
             // On this path the counter is refreshed at once, with no coin-flight delay.

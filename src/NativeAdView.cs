@@ -61,8 +61,6 @@ public class NativeAdView : BaseDialog
         callToAction.text = ssNativeAd.fbNativeAd.CallToAction;
 
         ChoicesImg.sprite = ssNativeAd.adChoicesImage;
-        string AdChoicesText = ssNativeAd.fbNativeAd.AdChoicesText;
-        string AdChoicesLinkURL = ssNativeAd.fbNativeAd.AdChoicesLinkURL;
     }
 
     protected override void OnClickConfirm()
@@ -85,7 +83,7 @@ public class NativeAdView : BaseDialog
         // Requires LoadAd to have run first; with ssNativeAd still null this throws.
         actionName = actionName + (CommonDataManager.Instance.IsGoodUser ? "-good" : "-money");
         Singleton<EventLogger>.Instance.LogEvent("native_ad_action", "action", actionName);
-        NotificationController.Instance.SendNotification((uint)BSKNotification.NOTIFICATION_FREE_CHEST_WINDOW_CLOSE);
+        NotificationController.Instance.SendNotification(BSKNotification.NOTIFICATION_FREE_CHEST_WINDOW_CLOSE);
     }
 
     public void ssOnAdClicked()
