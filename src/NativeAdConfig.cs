@@ -40,14 +40,14 @@ public class NativeAdConfig : ScriptableObject
             }
             if (JsonDataContainsKey(jsonData, "native_ad") )
             {
-                JsonData tempJson = (JsonData)jsonData["native_ad"];
+                JsonData nativeAdJson = jsonData["native_ad"];
                 try
                 {
                     // The list is parsed before Clear, so a parse failure leaves the previous list
                     // intact.
-                    List<NativeAds> tempConfig = JsonMapper.ToObject<List<NativeAds>>(tempJson.ToJson());
+                    List<NativeAds> remoteNativeAds = JsonMapper.ToObject<List<NativeAds>>(nativeAdJson.ToJson());
                     NativeAds.Clear();
-                    NativeAds.AddRange(tempConfig);
+                    NativeAds.AddRange(remoteNativeAds);
                 }
                 catch (System.Exception)
                 {

@@ -17,7 +17,7 @@ public class SSNativeAdsInitializer
         Log("Native ad remote config: " + remoteConfig);
 
         List<SSPlacementModel> placementModels = new List<SSPlacementModel>();
-        List<string> _keys = new List<string>
+        List<string> placementKeys = new List<string>
         {
             "big_win",
             "so_game_result",
@@ -30,24 +30,24 @@ public class SSNativeAdsInitializer
             var json = LitJson.JsonMapper.ToObject(remoteConfig);
             if (json.Keys.Contains("fb"))
             {
-                var key = json["fb"];
+                var fbConfig = json["fb"];
                 // The cast throws if "enable" is missing or not a boolean.
-                if ((bool) key["enable"])
+                if ((bool) fbConfig["enable"])
                 {
                     var platform = SSNativeAdsPlatform.Facebook;
-                    var placedOrders = key["placement"];
+                    var placementIdsByKey = fbConfig["placement"];
                     
                     // Only the four fixed keys are looked up; other keys in the config are
-                    // ignored, and list order follows _keys.
-                    foreach (var placement in _keys)
+                    // ignored, and list order follows placementKeys.
+                    foreach (var placementKey in placementKeys)
                     {
-                        if(placedOrders.ContainsKey(placement))
+                        if(placementIdsByKey.ContainsKey(placementKey))
                         {
-                            var strPlacementIds = placedOrders[placement].ToString();
+                            var placementIdsText = placementIdsByKey[placementKey].ToString();
                             // A comma-separated value becomes several ids; "a,b" gives ["a","b"],
                             // and spaces around commas are kept.
-                            var placements = new List<string>(strPlacementIds.Split(','));
-                            var placementModel = new SSPlacementModel(placement, placements, SSNativeAdsLoadImageOption.All, platform);
+                            var placementIds = new List<string>(placementIdsText.Split(','));
+                            var placementModel = new SSPlacementModel(placementKey, placementIds, SSNativeAdsLoadImageOption.All, platform);
                             placementModels.Add(placementModel);
                         }
                     }
@@ -59,9 +59,9 @@ public class SSNativeAdsInitializer
             MonoSingleton<SSNativeAdsManager>.Instance.ConfigurePlacementModels(placementModels);
             MonoSingleton<SSNativeAdsManager>.Instance.SetPriority(new List<SSNativeAdsPlatform>() { SSNativeAdsPlatform.Facebook});
             // Preloads every fixed key, including ones the config did not contain.
-            foreach (var placement in _keys)
+            foreach (var placementKey in placementKeys)
             {
-                MonoSingleton<SSNativeAdsManager>.Instance.PreloadNativeAds(placement, 1);
+                MonoSingleton<SSNativeAdsManager>.Instance.PreloadNativeAds(placementKey, 1);
             }
         }
     }

@@ -14,11 +14,11 @@ namespace SSNativeAdsManagerNameSpace {
 				if (MonoSingleton<T>.instance == null) {
 					MonoSingleton<T>.instance = UnityEngine.Object.FindObjectOfType<T>();
 					
-					T[] _instances = UnityEngine.Object.FindObjectsOfType<T>();
+					T[] instances = UnityEngine.Object.FindObjectsOfType<T>();
 					
 					// With several instances, the first one found is kept and no new one is
 					// created.
-					if (_instances.Length > 1) {
+					if (instances.Length > 1) {
 						return MonoSingleton<T>.instance;
 					}
 					

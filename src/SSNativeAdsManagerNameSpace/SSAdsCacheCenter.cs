@@ -41,7 +41,7 @@ namespace SSNativeAdsManagerNameSpace
         {
             // Six platform slots all start at rank 6, which means disabled; a platform counts as
             // enabled only while its rank is below 6.
-            int total = 6;
+            int total = (int)SSNativeAdsPlatform.Count;
             for (int i = 0; i < total; i++) {
                 priorityIndicator.Add (total);
             }
@@ -56,7 +56,7 @@ namespace SSNativeAdsManagerNameSpace
         public void SetPriority(List<SSNativeAdsPlatform> priorityArray){
             // A list longer than 6 is ignored as a whole. Platforms left out keep their earlier
             // rank, so they stay enabled. For a duplicate, its last position wins.
-            if (priorityArray.Count > 6) {
+            if (priorityArray.Count > (int)SSNativeAdsPlatform.Count) {
                 return;
             }
 
@@ -83,7 +83,7 @@ namespace SSNativeAdsManagerNameSpace
         /// </summary>
         public List<SSNativeAdsPlatform> GetAllAvailablePlatforms() {
             List<SSNativeAdsPlatform> platforms = new List<SSNativeAdsPlatform> ();
-            int total = 6;
+            int total = (int)SSNativeAdsPlatform.Count;
             for (int i = 0; i < total; i++) {
                 SSNativeAdsPlatform platform = (SSNativeAdsPlatform)i;
                 if (priorityIndicator [i] < total) {
@@ -155,16 +155,16 @@ namespace SSNativeAdsManagerNameSpace
                 int platformPriority = priorityIndicator [(int)platform];
                 SSReformedNativeAd lastPriorityNativeAd = cachedAds [cachedAds.Count - 1];
                 int lastPriority = priorityIndicator [(int)lastPriorityNativeAd.platform];
-                bool result = false;
+                bool newAdWins = false;
                 if (platformPriority < lastPriority) {
-                    result = true;
+                    newAdWins = true;
                 } else if (platformPriority == lastPriority) {
                     int newAdInsidePriority = nativeAd.placementInsidePriority;
                     int lastInsidePriority = lastPriorityNativeAd.placementInsidePriority;
-                    result = newAdInsidePriority < lastInsidePriority;
+                    newAdWins = newAdInsidePriority < lastInsidePriority;
                 }
 
-                if (result) {
+                if (newAdWins) {
                     secondaryCachedAds.Add (lastPriorityNativeAd);
                     cachedAds.Remove (lastPriorityNativeAd);
                     cachedAds.Add (nativeAd);

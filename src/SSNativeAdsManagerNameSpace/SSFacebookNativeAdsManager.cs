@@ -58,8 +58,7 @@ namespace SSNativeAdsManagerNameSpace
 
                 // Key example: placement "123" gives "Facebook-123-good" for a good user and
                 // "Facebook-123-money" otherwise.
-                string inner = "Facebook-";
-                string key = inner + placementId;
+                string key = "Facebook-" + placementId;
                 key += Singleton<RenveVel.CommonDataManager>.Instance.IsGoodUser ? "-good" : "-money";
                 global::Singleton<EventLogger>.Instance.LogEvent("native_ad_impression", "idinfo", key);
                 AppsFlyerLogger.trackEvent("native_ad_impression", "idinfo", key);
