@@ -77,8 +77,8 @@ public class NativeAdView : BaseDialog
 
     public void ssOnAdClosed()
     {
-        // Example: placement "p1" on "fb" for a good user logs
-        // "close-freechestgoodstyle-p1-fb-good".
+        // Example: placement "p1" on Facebook for a good user logs
+        // "close-freechestgoodstyle-p1-Facebook-good".
         var actionName = "close-freechestgoodstyle-" + ssNativeAd.placementId + "-" + ssNativeAd.platform;
         // Requires LoadAd to have run first; with ssNativeAd still null this throws.
         actionName = actionName + (CommonDataManager.Instance.IsGoodUser ? "-good" : "-money");

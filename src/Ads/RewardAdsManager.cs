@@ -64,7 +64,7 @@ public class RewardAdsManager : Singleton<RewardAdsManager>
     }
 
     /// <summary>
-    /// Uses the same selection as IsPlayed but shows nothing; stores each skipped ad's reason for
+    /// Uses the same selection as ShowAd but shows nothing; stores each skipped ad's reason for
     /// the trace.
     /// </summary>
     private bool queryAdStatus(bool force)
