@@ -113,7 +113,7 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
 
 
     /// <summary>
-    /// Uses the same selection as IsPlayed but shows nothing. It records the ready ad's id and
+    /// Uses the same selection as TryPlayAd but shows nothing. It records the ready ad's id and
     /// placement, and stores each skipped ad's reason for the trace.
     /// </summary>
     private bool queryAdStatus(bool force)
@@ -201,14 +201,14 @@ public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
 
     public void ShowAd(string places, SendResult sender = null, WillStart willStartCallback = null)
     {
-        IsPlayed(places, sender, willStartCallback);
+        TryPlayAd(places, sender, willStartCallback);
     }
 
     /// <summary>
     /// Returns whether an ad was shown. force skips only the PlayCount gate, and CanShow must still
     /// report eReady. When no ad qualifies, sender is never called.
     /// </summary>
-    private bool IsPlayed(string places, SendResult sender, WillStart willStartCallback, bool force=false)
+    private bool TryPlayAd(string places, SendResult sender, WillStart willStartCallback, bool force=false)
     {
         for (int i = 0; i < interstitialAdList.Count; i++)
         {
