@@ -103,7 +103,7 @@ public class AdventureBgView : MonoBehaviour
     {
         InitData();
         RegisterListener();
-        Singleton<NotificationController>.Instance.AddNotificationListener(46u, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
     }
 
     private void Start()
@@ -162,7 +162,7 @@ public class AdventureBgView : MonoBehaviour
     {
         RemoveEventListener();
         StopAllCoroutines();
-        Singleton<NotificationController>.Instance.RemoveEventListener(46u, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
     }
 
     private void OnSavemeDialogDistory(Notification notification)

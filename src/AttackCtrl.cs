@@ -45,7 +45,7 @@ public class AttackCtrl : MonoBehaviour {
     /// </summary>
     private void ThrowBall() {
         // Notification 16 carries the attack message; the throw time is recorded after it is sent.
-        NotificationController.Instance.SendNotification(16u, new object[] { AIConst.MSG_ATK });
+        NotificationController.Instance.SendNotification(NotificationConst.AI_SHOOT, new object[] { AIConst.MSG_ATK });
         lastThrowTime.Value = Time.time;
     }
 }

@@ -159,20 +159,20 @@ public class Ball : MonoBehaviour
     private void OnEnable()
     {
         // CheckIsComplete listens on channel 11 only while the ball is enabled.
-        Singleton<NotificationController>.Instance.AddNotificationListener(11,
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.CHECK_TIME_OUT,
             new NotificationController.NotificationDelegate(CheckIsComplete));
     }
 
     private void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(11,
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.CHECK_TIME_OUT,
             new NotificationController.NotificationDelegate(CheckIsComplete));
     }
 
     void OnDestroy()
     {
         // On destroy, every listener on channel 11 is removed, not only this ball's.
-        Singleton<NotificationController>.Instance.RemoveEventListener(11);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.CHECK_TIME_OUT);
     }
 
     public void Init()
@@ -329,7 +329,7 @@ public class Ball : MonoBehaviour
         // speed is kept.
         _BallRigidbody2D.velocity = new Vector2(0f, _BallRigidbody2D.velocity.y);
 
-        Singleton<NotificationController>.Instance.SendNotification(7u, gameObject, new object[0]);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.GOAL, gameObject, new object[0]);
         ResetGoalState();
     }
 
@@ -423,7 +423,7 @@ public class Ball : MonoBehaviour
                     if (Singleton<UserDataManager>.Instance.CurrentPattern == BSKGameModel.Guide ||
                         Singleton<UserDataManager>.Instance.CurrentPattern == BSKGameModel.PvP)
                     {
-                        Singleton<NotificationController>.Instance.SendNotification(8u, new object[0]);
+                        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.TIME_OUT, new object[0]);
                     }
                 }
                 break;
@@ -444,8 +444,8 @@ public class Ball : MonoBehaviour
     IEnumerator SwitchSide()
     {
         // Wrapping across the screen sends the same goal message to both listeners.
-        Singleton<NotificationController>.Instance.SendNotification(18u, new object[] { AIConst.MSG_GOAL });
-        Singleton<NotificationController>.Instance.SendNotification(19u, new object[] { AIConst.MSG_GOAL });
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_IfDetectBarrier, new object[] { AIConst.MSG_GOAL });
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_IfDetectGoal, new object[] { AIConst.MSG_GOAL });
 
         if (aiHitBarrierCount != null)
         {
@@ -542,7 +542,7 @@ public class Ball : MonoBehaviour
         {
             if (_BallRigidbody2D.velocity.magnitude < 0.05f)
             {
-                Singleton<NotificationController>.Instance.SendNotification(8u, new object[0]);
+                Singleton<NotificationController>.Instance.SendNotification(NotificationConst.TIME_OUT, new object[0]);
             }
         }
     }

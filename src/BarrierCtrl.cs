@@ -48,13 +48,13 @@ public class BarrierCtrl : MonoBehaviour
 
     void OnEnable()
     {
-        Singleton<NotificationController>.Instance.AddNotificationListener(18,
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.AI_IfDetectBarrier,
             BarrierDetectOnOff);
     }
 
     void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(18,
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.AI_IfDetectBarrier,
             BarrierDetectOnOff);
     }
 
@@ -185,7 +185,7 @@ public class BarrierCtrl : MonoBehaviour
 
     void ThrowBall()
     {
-        Singleton<NotificationController>.Instance.SendNotification(16, AIConst.MSG_GOAL);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_SHOOT, AIConst.MSG_GOAL);
     }
 
     void BarrierDetectOnOff(Notification notific)

@@ -241,22 +241,22 @@ public class EventView : MonoBehaviour
     private void RegisterListener()
     {
 
-        Singleton<NotificationController>.Instance.AddNotificationListener(46u, OnSavemeDialogDistory);
-        Singleton<NotificationController>.Instance.AddNotificationListener(48u, UpdateScore);
-        Singleton<NotificationController>.Instance.AddNotificationListener(8u, TimeOut);
-        Singleton<NotificationController>.Instance.AddNotificationListener(12u, ContinueToPlay);
-        Singleton<NotificationController>.Instance.AddNotificationListener(27u, OnGoal);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.SCORE_UPDATE, UpdateScore);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.OnFailed, TimeOut);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.OnContinueToPlay, ContinueToPlay);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.AddScore, OnGoal);
         EventManager.Instance.OnEventRankUpdate += OnEventRankUpdate;
     }
 
     private void RemoveEventListener()
     {
 
-        Singleton<NotificationController>.Instance.RemoveEventListener(8u, TimeOut);
-        Singleton<NotificationController>.Instance.RemoveEventListener(12u, ContinueToPlay);
-        Singleton<NotificationController>.Instance.RemoveEventListener(27u, OnGoal);
-        Singleton<NotificationController>.Instance.RemoveEventListener(46u, OnSavemeDialogDistory);
-        Singleton<NotificationController>.Instance.RemoveEventListener(48u, UpdateScore);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.OnFailed, TimeOut);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.OnContinueToPlay, ContinueToPlay);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.AddScore, OnGoal);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.SCORE_UPDATE, UpdateScore);
         EventManager.Instance.OnEventRankUpdate -= OnEventRankUpdate;
     }
 
@@ -392,7 +392,7 @@ public class EventView : MonoBehaviour
         if (countTime - countTimedTime <= Time.deltaTime)
         {
             MonoSingleton<GameController>.Instance.ChangeStateToComplete();
-            Singleton<NotificationController>.Instance.SendNotification(11u);
+            Singleton<NotificationController>.Instance.SendNotification(NotificationDefine.OnAttemptsRunOut);
         }
     }
 

@@ -183,14 +183,14 @@ public class GuideShootView : MonoBehaviour
 
     private void OnEnable()
     {
-        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(7u, OnGoal);
-        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(34u, Explode);
+        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.GOAL, OnGoal);
+        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.EXPLODE, Explode);
     }
 
     private void OnDisable()
     {
-        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(7u, OnGoal);
-        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(34u, Explode);
+        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.GOAL, OnGoal);
+        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.EXPLODE, Explode);
     }
 
     private void OnGoal(Notification notific)

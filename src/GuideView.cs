@@ -73,7 +73,7 @@ public class GuideView : MonoBehaviour {
 
     private void OnEnable()
     {
-        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(7u, OnGoal);
+        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.GOAL, OnGoal);
         BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(21u, CloseHand);
 
 
@@ -81,7 +81,7 @@ public class GuideView : MonoBehaviour {
 
     private void OnDisable()
     {
-        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(7u, OnGoal);
+        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.GOAL, OnGoal);
         BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(21u, CloseHand);
     }
 
@@ -132,7 +132,7 @@ public class GuideView : MonoBehaviour {
         Singleton<EventLogger>.Instance.LogEvent("show_guide", "pass", "cool");
 
         // Notification 34 makes GuideShootView blow up the boards and the ball.
-        BSKCore.Singleton<NotificationController>.Instance.SendNotification(34u);
+        BSKCore.Singleton<NotificationController>.Instance.SendNotification(NotificationConst.EXPLODE);
         Singleton<CommonDataManager>.Instance.HadShowGuide = true;
 
 

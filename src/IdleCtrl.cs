@@ -65,7 +65,7 @@ public class IdleCtrl : MonoBehaviour
 
     void ThrowBall()
     {
-        Singleton<NotificationController>.Instance.SendNotification(16, AIConst.MSG_IDLE);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_SHOOT, AIConst.MSG_IDLE);
         lastThrowTime.Value = Time.time;
     }
 }

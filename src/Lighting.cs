@@ -15,7 +15,7 @@ public class Lighting : MonoBehaviour
     void Start()
     {
         _Lighting = WindowUtil.ShowThreeDWindow("Lightning_Animation");
-        NotificationController.Instance.AddNotificationListener(7u, Goal);
+        NotificationController.Instance.AddNotificationListener(NotificationConst.GOAL, Goal);
     }
 
     private void Goal(Notification notification)
@@ -41,7 +41,7 @@ public class Lighting : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        PRIROLIOCore.NotificationController.Instance.RemoveEventListener(7u, Goal);
+        PRIROLIOCore.NotificationController.Instance.RemoveEventListener(NotificationConst.GOAL, Goal);
         StopAllCoroutines();
     }
 }

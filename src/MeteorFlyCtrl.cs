@@ -13,7 +13,7 @@ public class MeteorFlyCtrl : MonoBehaviour
     void Start()
     {
         _MeteorFly = WindowUtil.ShowThreeDWindow("MeteorFly");
-        NotificationController.Instance.AddNotificationListener(7u, Goal);
+        NotificationController.Instance.AddNotificationListener(NotificationConst.GOAL, Goal);
     }
 
     private void Goal(Notification notification)
@@ -34,7 +34,7 @@ public class MeteorFlyCtrl : MonoBehaviour
 
     void OnDestroy()
     {
-        PRIROLIOCore.NotificationController.Instance.RemoveEventListener(7u, Goal);
+        PRIROLIOCore.NotificationController.Instance.RemoveEventListener(NotificationConst.GOAL, Goal);
         StopAllCoroutines();
     }
 }

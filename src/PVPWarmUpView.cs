@@ -74,7 +74,7 @@ public class PVPWarmUpView : MonoBehaviour
     private void EndCountDown()
     {
         WindowUtil.CloseWindow(gameObject);
-        PRIROLIOCore.NotificationController.Instance.SendNotification(22u);
+        PRIROLIOCore.NotificationController.Instance.SendNotification(NotificationConst.END_WARM_UP);
         SoundController.Instance.StopEnvrionmentAudio();
     }
 }

@@ -128,7 +128,7 @@ public class ProbeCtrl : MonoBehaviour
 
     void ThrowBall()
     {
-        Singleton<NotificationController>.Instance.SendNotification(16, AIConst.MSG_GOAL);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_SHOOT, AIConst.MSG_GOAL);
     }
 
     void GoalDetectOnOff(Notification notific)

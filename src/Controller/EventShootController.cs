@@ -48,9 +48,9 @@ namespace Controller
         protected override void WithGoal(Notification notific)
         {
             // Sends notifications 27, 28 and 48 on every goal, in that order.
-            BSKCore.Singleton<NotificationController>.Instance.SendNotification(27u);
-            BSKCore.Singleton<NotificationController>.Instance.SendNotification(28u);
-            BSKCore.Singleton<NotificationController>.Instance.SendNotification(48u);
+            BSKCore.Singleton<NotificationController>.Instance.SendNotification(NotificationDefine.AddScore);
+            BSKCore.Singleton<NotificationController>.Instance.SendNotification(NotificationConst.GenerateStar);
+            BSKCore.Singleton<NotificationController>.Instance.SendNotification(NotificationConst.SCORE_UPDATE);
         }
 
         protected override void LogEvent()

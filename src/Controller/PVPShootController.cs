@@ -110,8 +110,8 @@ namespace Controller
         {
             base.OnEnable ();
             Singleton<NotificationController>.Instance.AddNotificationListener ((uint)EventEnum.Play_Speak_AI, ThrowBallAI);
-            Singleton<NotificationController>.Instance.AddNotificationListener (20, OnPlayerGoal);
-            Singleton<NotificationController>.Instance.AddNotificationListener (22, WarmUpOver);
+            Singleton<NotificationController>.Instance.AddNotificationListener (NotificationConst.PLAYER_GOAL, OnPlayerGoal);
+            Singleton<NotificationController>.Instance.AddNotificationListener (NotificationConst.END_WARM_UP, WarmUpOver);
         }
 
         protected override void OnDisable ()
@@ -120,8 +120,8 @@ namespace Controller
             // These must mirror the listeners added in OnEnable, or a disabled controller would
             // still receive throw and goal messages.
             Singleton<NotificationController>.Instance.RemoveEventListener ((uint)EventEnum.Play_Speak_AI, ThrowBallAI);
-            Singleton<NotificationController>.Instance.RemoveEventListener (20, OnPlayerGoal);
-            Singleton<NotificationController>.Instance.RemoveEventListener (22, WarmUpOver);
+            Singleton<NotificationController>.Instance.RemoveEventListener (NotificationConst.PLAYER_GOAL, OnPlayerGoal);
+            Singleton<NotificationController>.Instance.RemoveEventListener (NotificationConst.END_WARM_UP, WarmUpOver);
         }
 
         void WarmUpOver (Notification notific)
