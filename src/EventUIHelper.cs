@@ -360,13 +360,13 @@ public class EventUIHelper
     public void Init(int type)
     {
         // star
-        if (type == 2)
+        if (type == EventType.StarEater)
         {
             _PreImageHolder.SetActive(true);
         }
         
 
-        if(type == 3)
+        if(type == EventType.Combo)
         {
             _SelfComboTxt.gameObject.SetActive(true);
             

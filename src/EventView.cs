@@ -201,7 +201,7 @@ public class EventView : MonoBehaviour
         shootViewControl.PlusTxt = allObjects["TextPlus"];
         shootViewControl.InitView();
         // Event type 2 scores collected stars, not goals, so the goal UI is hidden.
-        if (EventManager.Instance.CurrentEvent.config.eventType == 2)
+        if (EventManager.Instance.CurrentEvent.config.eventType == EventType.StarEater)
         {
             shootViewControl.ShouldShowGoalUI = false;
         }
@@ -408,13 +408,13 @@ public class EventView : MonoBehaviour
         {
             switch (EventManager.Instance.CurrentEvent.config.eventType)
             {
-                case 1:
+                case EventType.Classic:
                     return 0;
-                case 0:
+                case EventType.CrazyHoops:
                     return 0;
-                case 2:
+                case EventType.StarEater:
                     return -1;
-                case 3:
+                case EventType.Combo:
                     return 1;
                 default:
 
@@ -436,7 +436,7 @@ public class EventView : MonoBehaviour
         bool updated = false;
         switch (EventManager.Instance.CurrentEvent.config.eventType)
         {
-            case 1:
+            case EventType.Classic:
                 if (gameRecord.PlayScore != playerGoalSetting.currentScore)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
@@ -445,7 +445,7 @@ public class EventView : MonoBehaviour
                     updated = true;
                 }
                 break;
-            case 0:
+            case EventType.CrazyHoops:
                 if (gameRecord.PlayScore != playerGoalSetting.currentScore)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
@@ -454,7 +454,7 @@ public class EventView : MonoBehaviour
                     updated = true;
                 }
                 break;
-            case 2:
+            case EventType.StarEater:
                 if (gameRecord.PlayScore != collectStarNum.Value)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(1);
@@ -464,7 +464,7 @@ public class EventView : MonoBehaviour
                     updated = true;
                 }
                 break;
-            case 3:
+            case EventType.Combo:
                 if (gameRecord.PlayScore != playerGoalSetting.MaxCleanCount)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(1);

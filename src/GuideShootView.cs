@@ -91,7 +91,7 @@ public class GuideShootView : MonoBehaviour
         leftRingboardView.Enter(false);
         
         // Index 2 is the "figure" image, the third entry added in InitViews.
-        PlayerBallFigureIndex.Value = 2;
+        PlayerBallFigureIndex.Value = (int)GlobalConst.BallIndex.Normal;
         
     }
 
@@ -315,7 +315,7 @@ public class GuideShootView : MonoBehaviour
         {
             StartCoroutine(PostEnter());
 
-            var index = 2;
+            var index = (int)GlobalConst.BallIndex.Normal;
             OnBallIndexChanged(index);
         }
         else

@@ -23,11 +23,11 @@ namespace Controller
             base.StartGame();
             // Level type 7 gets a StarController and type 8 gets net transition animations. Other
             // types keep only the base behaviour.
-            if (Singleton<AdventureManager>.Instance.CurrentLevel.AdventureSetting.Type == 7)
+            if (Singleton<AdventureManager>.Instance.CurrentLevel.AdventureSetting.Type == AdventureType.Star)
             {
                 gameObject.AddComponent<StarController>();
             }
-            else if (Singleton<AdventureManager>.Instance.CurrentLevel.AdventureSetting.Type == 8)
+            else if (Singleton<AdventureManager>.Instance.CurrentLevel.AdventureSetting.Type == AdventureType.Basketful)
             {
                 leftRingboardView.AddNetTransitionAnimation();
                 rightRingboardView.AddNetTransitionAnimation();
