@@ -226,8 +226,8 @@ public class AdventureUIHelper : MonoBehaviour
         _Guide.GetComponentInParent<Animator>().SetTrigger("Disappear");
         _PlayerScoreBlock.SetActive(true);
         // Block-number, star and break-ring levels do not show the time block.
-        if (currentLevel.AdventureSetting.Type != (int)AdventureType.BLOCK_NUMBER && currentLevel.AdventureSetting.Type != (int)AdventureType.STAR
-            && currentLevel.AdventureSetting.Type != (int)AdventureType.BREAK_RING)
+        if (currentLevel.AdventureSetting.Type != AdventureType.BLOCK_NUMBER && currentLevel.AdventureSetting.Type != AdventureType.STAR
+            && currentLevel.AdventureSetting.Type != AdventureType.BREAK_RING)
         {
             _TimeBlock.SetActive(true);
         }

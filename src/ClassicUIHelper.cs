@@ -264,8 +264,6 @@ public class ClassicUIHelper
 
     public void AddScore(int deltaScore)
     {
-        RectTransform rect = _DeltaTxt.rectTransform;
-        Vector3 oriPosition = rect.position;
         Color originFade = _DeltaTxt.color;
 
         // Puts back the colour read just above, before the sequence fades it.

@@ -171,8 +171,7 @@ public class ClassicView : MonoBehaviour
             _ShootView.name = "ShootView";
         }
 
-        Controller.SingleShootController shootController = null;
-        shootController = _ShootView.AddComponent<Controller.SingleShootController>();
+        Controller.SingleShootController shootController = _ShootView.AddComponent<Controller.SingleShootController>();
         shootController.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
         shootController.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
         shootController.PlusTxt = allObjects["TextPlus"];

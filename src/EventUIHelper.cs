@@ -183,7 +183,7 @@ public class EventUIHelper
             _CountDown.SetActive(true);
         }
         // Minutes and seconds, two digits each: 125 shows "02:05".
-        _CountDownTxt.text = string.Format("{0:00}:{1:00}", (int)timeInSecond / 60, (int)timeInSecond % 60);
+        _CountDownTxt.text = string.Format("{0:00}:{1:00}", timeInSecond / 60, timeInSecond % 60);
     }
 
     public void ShowPluse()
@@ -247,8 +247,6 @@ public class EventUIHelper
 
     public void AddScore(int deltaScore)
     {
-        var r = _DeltaTxt.rectTransform;
-        var p = r.position;
         var color = _DeltaTxt.color;
         _DeltaTxt.color = color;
 
@@ -293,7 +291,6 @@ public class EventUIHelper
     {
         _Description.text = "classic";
         _PreImageHolder.SetActive(false);
-        bool isGreatThanOne = playerGoalSetting.CleanCount > 0;
         RefreshCombo();
         _SelfScoreTxt.GetComponent<Text>().text = string.Format("<color=#00C1EA>{0}</color>", score);
 
@@ -303,7 +300,6 @@ public class EventUIHelper
     {
         _Description.text = "Crazy Hoops";
         _PreImageHolder.SetActive(false);
-        bool isGreatThanOne = playerGoalSetting.CleanCount > 0;
         RefreshCombo();
         _SelfScoreTxt.GetComponent<Text>().text = string.Format("<color=#00C1EA>{0}</color>", score);
 

@@ -194,8 +194,7 @@ public class EventView : MonoBehaviour
             _ShootView = WindowUtil.ShowThreeDWindow("ShootView", -1);
             _ShootView.name = "ShootView";
         }
-        EventShootController shootViewControl = null;
-        shootViewControl = _ShootView.AddComponent<EventShootController>();
+        EventShootController shootViewControl = _ShootView.AddComponent<EventShootController>();
         shootViewControl.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
         shootViewControl.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
         shootViewControl.PlusTxt = allObjects["TextPlus"];

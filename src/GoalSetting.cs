@@ -303,8 +303,7 @@ public class GoalSetting : ScriptableObject
 
     public bool isGoalBeyondNormal()
     {
-        var goalStatu = LastBonusState(goalState);
-        return goalStatu >= STATE_CLEAN;
+        return LastBonusState(goalState) >= STATE_CLEAN;
     }
 }
 

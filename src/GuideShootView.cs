@@ -315,8 +315,7 @@ public class GuideShootView : MonoBehaviour
         {
             StartCoroutine(PostEnter());
 
-            var index = (int)GlobalConst.BallIndex.Normal;
-            OnBallIndexChanged(index);
+            OnBallIndexChanged((int)GlobalConst.BallIndex.Normal);
         }
         else
         {
@@ -324,8 +323,7 @@ public class GuideShootView : MonoBehaviour
 
             // 0 and 1 pick figure_left or figure_right by the side that currentSide has just been
             // switched to.
-            var index = (currentSide == Controller.RingBoardSide.Left) ? 0 : 1;
-            OnBallIndexChanged(index);
+            OnBallIndexChanged((currentSide == Controller.RingBoardSide.Left) ? 0 : 1);
         }
     }
 

@@ -203,9 +203,6 @@ public class PvPUIHelper
 
     public void AddScore(int deltaScore)
     {
-        RectTransform deltaScoreTransform = _DeltaTxt.rectTransform;
-        // startPos is unused; the position is reset in OnDeltaTxtComplete instead.
-        Vector3 startPos = deltaScoreTransform.position;
         Color textColor = _DeltaTxt.color;
         _DeltaTxt.color = textColor;
         _DeltaTxt.text = string.Format(DELTA_SCORE_TXT, deltaScore);
@@ -237,7 +234,6 @@ public class PvPUIHelper
 
     public void RefreshScore()
     {
-        int singleShotScore = playerGoalSetting.SingleShotScore;
         _SelfComboTxt.text = "Combo  x" + playerGoalSetting.CleanCount;
         // The combo label is hidden while CleanCount is zero.
         _SelfComboTxt.gameObject.SetActive(playerGoalSetting.CleanCount > 0);

@@ -199,11 +199,9 @@ public class PvPView : MonoBehaviour
 	    if(!isCountingTime){
 		    isCountingTime = true;
 	    }
-	    GameObject go = notific.sender;
-	    string goName = go.gameObject.name;
 	    // Only the sender named "ball_2D" counts as the player; every other sender is scored as
 	    // the AI.
-	    if (goName == "ball_2D")
+	    if (notific.sender.name == "ball_2D")
 	    {
 		    // 用户命中
 		    Singleton<UserDataManager>.Instance.AddGoalsNum();
@@ -300,7 +298,7 @@ public class PvPView : MonoBehaviour
 				}
 				else
 				{
-					uiHelper.ShowTimeText((int)currentTime);
+					uiHelper.ShowTimeText(currentTime);
 				}
 			}
 		}

@@ -8,13 +8,13 @@ public class SelfDestory : MonoBehaviour
     {
         // Any ENEMY_DESTORY notification destroys this object. The listener is removed in
         // OnDestroy so the controller keeps no handler for it.
-        Singleton<NotificationController>.Instance.AddNotificationListener((uint)NotificationConst.ENEMY_DESTORY_NOTIFIC, Destory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.ENEMY_DESTORY_NOTIFIC, Destory);
     }
 
     private void OnDestroy()
     {
         Singleton<NotificationController>.Instance.RemoveEventListener(
-       (uint)NotificationConst.ENEMY_DESTORY_NOTIFIC,
+       NotificationConst.ENEMY_DESTORY_NOTIFIC,
        Destory);
     }
 

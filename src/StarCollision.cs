@@ -13,11 +13,11 @@ public class StarCollision : MonoBehaviour {
 			// 关卡分数增加
 			collectStarNum.Value++;
 			// 产生粒子效果
-			GameObject explore = GameObject.Instantiate(ExploreEffect, this.transform.position,Quaternion.identity) as GameObject;
+			GameObject explore = GameObject.Instantiate(ExploreEffect, this.transform.position,Quaternion.identity);
 			explore.GetComponent<ParticleSystem>().Play();
 			// 播放音效
             Singleton<SoundController>.Instance.PlayStar();
-			BSKCore.Singleton<BSKCore.NotificationController>.Instance.SendNotification((uint)NotificationConst.CollectStar);
+			BSKCore.Singleton<BSKCore.NotificationController>.Instance.SendNotification(NotificationConst.CollectStar);
 			// Deactivating rather than destroying keeps the same star object for StarController to
 			// reposition and reuse.
 			Disappear();

@@ -15,14 +15,14 @@ public class StarController : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		BSKCore.Singleton<BSKCore.NotificationController>.Instance.AddNotificationListener((uint)NotificationConst.GenerateStar, CreateStar);
-        BSKCore.Singleton<BSKCore.NotificationController>.Instance.AddNotificationListener((uint)NotificationConst.GameOverSuccess, StopCreating);
+		BSKCore.Singleton<BSKCore.NotificationController>.Instance.AddNotificationListener(NotificationConst.GenerateStar, CreateStar);
+        BSKCore.Singleton<BSKCore.NotificationController>.Instance.AddNotificationListener(NotificationConst.GameOverSuccess, StopCreating);
 	}
 	
 	void OnDisable()
 	{
-		BSKCore.Singleton<BSKCore.NotificationController>.Instance.RemoveEventListener((uint)NotificationConst.GenerateStar, CreateStar);
-		BSKCore.Singleton<BSKCore.NotificationController>.Instance.RemoveEventListener((uint)NotificationConst.GameOverSuccess, StopCreating);
+		BSKCore.Singleton<BSKCore.NotificationController>.Instance.RemoveEventListener(NotificationConst.GenerateStar, CreateStar);
+		BSKCore.Singleton<BSKCore.NotificationController>.Instance.RemoveEventListener(NotificationConst.GameOverSuccess, StopCreating);
 	}
 	
 	
@@ -55,7 +55,7 @@ public class StarController : MonoBehaviour {
         if (star == null)
         {
             star = GameObject.Instantiate(StarPrefab, RandomStarPosition(),
-                                              Quaternion.identity) as GameObject;
+                                              Quaternion.identity);
             star.AddComponent<SelfHide>();
         }
 

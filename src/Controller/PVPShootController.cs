@@ -320,8 +320,7 @@ namespace Controller
             GameObject ballAIPrefab = Resources.Load ("Prefabs/ball_2DAI") as GameObject;
             CurrentBallAi = GameUIUtils.AddViewByPrefab (ballAIPrefab, gameObject, 1);
             CurrentBallAi.transform.localPosition = AiBallInitPosition;
-            Ball b = CurrentBallAi.GetComponent<Ball> ();
-            b.TAG = Ball.TAG_AI;
+            CurrentBallAi.GetComponent<Ball> ().TAG = Ball.TAG_AI;
 
             GameObject figureLeftAIPrefab = Resources.Load ("Prefabs/ai_figure_left") as GameObject;
             FigureLeftAi = GameUIUtils.AddViewByPrefab (figureLeftAIPrefab, ringL, 3);
@@ -341,8 +340,7 @@ namespace Controller
             FigureLeftAi.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
             FigureRightAi.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
 
-            Image ballShadowAI = CurrentBallAi.transform.Find ("figure (1)").gameObject.GetComponent<Image> ();
-            ballShadowAI.sprite = BallSkinManager.Instance.AIBallSkin;
+            CurrentBallAi.transform.Find ("figure (1)").gameObject.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
 
             CurrentBallScriptAi.EnterNormalStatus ();
 
