@@ -184,12 +184,12 @@ public class AdventureBgView : MonoBehaviour
         int newestCountableBall = 0;
         // Read before the loop; reading TimeSliderValue also caches the current count so the
         // lookups below stay within stored keys.
-        float minuteole = TimeSliderValue;
+        float currentSliderValue = TimeSliderValue;
         for (int i = 1; i < countableBallCount; i++)
         {
             // Every count from 1 up to the current one was cached by earlier reads, so this lookup
             // assumes no gaps in countDic.
-            if (countDic[i.ToString()] < minuteole * 2)
+            if (countDic[i.ToString()] < currentSliderValue * 2)
             {
                 newestCountableBall = i;
                 break;
@@ -583,15 +583,15 @@ public class AdventureBgView : MonoBehaviour
         else if (intervalTime > 0)
         {
             // Truncated to whole seconds: 2.9 seconds away costs 2.
-            int count = (int)(Time.realtimeSinceStartup - intervalTime);
+            int secondsAway = (int)(Time.realtimeSinceStartup - intervalTime);
             intervalTime = 0;
             if (isLongTimer)
             {
-                longStartTime -= count;
+                longStartTime -= secondsAway;
                 return;
             }
-            currentTime -= count;
-            deltaTime += count;
+            currentTime -= secondsAway;
+            deltaTime += secondsAway;
             if (currentTime < 0)
             {
                 TimeOut(null);

@@ -18,14 +18,14 @@ public class BallShadow : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var shadofPos = shadowImg.transform.position;
+        var shadowPos = shadowImg.transform.position;
         var ballPos = ball.transform.position;
-        shadofPos.x = ballPos.x;
-        shadowImg.transform.position = shadofPos;
+        shadowPos.x = ballPos.x;
+        shadowImg.transform.position = shadowPos;
         // The scale is 2.5 divided by the height above the shadow raised to 0.55, clamped between
         // minScale and 1. For example, a height of 10 gives about 0.71. A height at or below zero
         // counts as zero, whose raw value is infinite: the full scale 1.
-        float scale = Mathf.Min(1, Mathf.Max(minScale, 2.5f / Mathf.Pow(Mathf.Max(0, ballPos.y - shadofPos.y), 0.55f)));
+        float scale = Mathf.Min(1, Mathf.Max(minScale, 2.5f / Mathf.Pow(Mathf.Max(0, ballPos.y - shadowPos.y), 0.55f)));
         shadowImg.transform.localScale = Vector3.one * scale;
     }
 }

@@ -54,29 +54,29 @@ public class ClassicView : MonoBehaviour
     {
         get
         {
-            float ts = 0f;
+            float sliderValue = 0f;
 
             if (countableBallCount < 16)//只有到第17个球才有变化
             {
-                ts = 300 - (10) * countableBallCount;
+                sliderValue = 300 - (10) * countableBallCount;
             }
             else if (countableBallCount <67)//最多67
             {
-                ts = 330f - 68f * Mathf.Log(countableBallCount);
+                sliderValue = 330f - 68f * Mathf.Log(countableBallCount);
             }
             else
             {
-                ts = 330f - 68f * Mathf.Log(66f);
+                sliderValue = 330f - 68f * Mathf.Log(66f);
             }
 
             // Each budget up to ball 60 is recorded the first time it is read, so
             // ResetCountableBallCount can look back at earlier values.
             if(countableBallCount < 61 && !countDic.ContainsKey(countableBallCount.ToString()))
             {
-                countDic.Add(countableBallCount.ToString(), ts);
+                countDic.Add(countableBallCount.ToString(), sliderValue);
             }
 
-            return ts;
+            return sliderValue;
         }
     }
     /// <summary>
@@ -86,10 +86,10 @@ public class ClassicView : MonoBehaviour
     private void ResetCountableBallCount()
     {
         int resetIndex = 0;
-        float timesSliderValue = TimeSliderValue;
+        float currentSliderValue = TimeSliderValue;
         for(int i = 1;i<countableBallCount;i++)
         {
-            if(countDic[i.ToString()] < 2 * timesSliderValue)
+            if(countDic[i.ToString()] < 2 * currentSliderValue)
             {
                 resetIndex = i;
                 break;

@@ -318,8 +318,8 @@ public class EventUIHelper
     public void RefreshCombo()
     {
         // Combo text appears only when CleanCount is above zero; otherwise it is hidden.
-        bool isGreatThanOne = playerGoalSetting.CleanCount > 0;
-        if (isGreatThanOne)
+        bool hasCombo = playerGoalSetting.CleanCount > 0;
+        if (hasCombo)
         {
             _SelfComboTxt.gameObject.SetActive(true);
             _SelfComboTxt.text = string.Format("<color=#00C1EA>{0}</color>" + "<color=#00C1EA>{1}</color>",

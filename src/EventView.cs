@@ -42,27 +42,27 @@ public class EventView : MonoBehaviour
     {
         get
         {
-            float tempCountTime = 0;
+            float sliderValue = 0;
             if (countableBallCount < 16)
             {
-                tempCountTime = 300 - 10 * countableBallCount;
+                sliderValue = 300 - 10 * countableBallCount;
             }
             else if (countableBallCount < 67)
             {
-                tempCountTime = 330 - 68 * Mathf.Log(countableBallCount);
+                sliderValue = 330 - 68 * Mathf.Log(countableBallCount);
             }
             else
             {
-                tempCountTime = 330 - 68 * Mathf.Log(66);
+                sliderValue = 330 - 68 * Mathf.Log(66);
             }
 
             // Caches each count's value under its decimal string, up to 112, so
             // ResetCountableBallCount can look back at earlier ones.
             if (countableBallCount < 113 && !countDic.ContainsKey(countableBallCount.ToString()))
             {
-                countDic.Add(countableBallCount.ToString(), tempCountTime);
+                countDic.Add(countableBallCount.ToString(), sliderValue);
             }
-            return tempCountTime;
+            return sliderValue;
         }
     }
 
@@ -73,20 +73,20 @@ public class EventView : MonoBehaviour
     /// </summary>
     private void ResetCountableBallCount()
     {
-        int tempCount = 0;
-        float tempTime = TimeSliderValue;
+        int resetIndex = 0;
+        float currentSliderValue = TimeSliderValue;
         // Reads keys 1..count-1, which exist only if the getter ran for each of those counts;
         // every goal calls ResetTime, which runs it.
         for (int i = 1; i < countableBallCount; i++)
         {
-            if (countDic[(i).ToString()] < tempTime * 2)
+            if (countDic[(i).ToString()] < currentSliderValue * 2)
             {
-                tempCount = i;
+                resetIndex = i;
                 break;
             }
         }
-        // If no earlier count qualifies, tempCount stays 0 and the count falls back to 1.
-        countableBallCount = (short)Math.Max(1, tempCount - 1);
+        // If no earlier count qualifies, resetIndex stays 0 and the count falls back to 1.
+        countableBallCount = (short)Math.Max(1, resetIndex - 1);
     }
     private short countableBallCount;
     private int currentTime;
@@ -295,7 +295,7 @@ public class EventView : MonoBehaviour
         ResetTime();
     }
 
-    private void UpdateScore(Notification notificatio = null)
+    private void UpdateScore(Notification notification = null)
     {
         bool updated = UpdateGameRecord(EventManager.Instance.CurrentGameRecord);
         Logger.I("event score: " + EventManager.Instance.CurrentGameRecord.PlayScore, "Logger");
@@ -375,20 +375,20 @@ public class EventView : MonoBehaviour
         {
             startTime = Time.time;
         }
-        float countTimedTime = Time.time - startTime;
-        if (countTimedTime > countTime / 2)
+        float passTime = Time.time - startTime;
+        if (passTime > countTime / 2)
         {
             uiHelper.DOTimeSliderShake();
             uiHelper.SetImgFillToRed();
         }
-        if (countTimedTime <= countTime)
+        if (passTime <= countTime)
         {
             // Truncated to whole seconds for display, and left unchanged once the elapsed time
             // passes countTime.
             currentTime = (int)(countTime - Time.time + startTime);
         }
 
-        if (countTime - countTimedTime <= Time.deltaTime)
+        if (countTime - passTime <= Time.deltaTime)
         {
             MonoSingleton<GameController>.Instance.ChangeStateToComplete();
             Singleton<NotificationController>.Instance.SendNotification(NotificationDefine.OnAttemptsRunOut);
@@ -400,7 +400,7 @@ public class EventView : MonoBehaviour
         uiHelper.NotifyRankChange();
     }
 
-    private int tempCombo = -1;
+    private int shownCombo = -1;
     private int ShowComboText
     {
         get
@@ -473,9 +473,9 @@ public class EventView : MonoBehaviour
                 }
                 // The combo display refreshes whenever the running clean count changes, even if
                 // the best count does not.
-                if (playerGoalSetting.CleanCount != tempCombo)
+                if (playerGoalSetting.CleanCount != shownCombo)
                 {
-                    tempCombo = playerGoalSetting.CleanCount;
+                    shownCombo = playerGoalSetting.CleanCount;
                     uiHelper.RefreshCombo();
                 }
                 break;

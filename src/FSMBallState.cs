@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FSMBallState
 {
-    public static Dictionary<int, string> windowKeyClass = new Dictionary<int, string>{
+    public static Dictionary<int, string> stateNames = new Dictionary<int, string>{
         { 1, "Normal" },
         {2, "LittleSmoke" },
         {3, "BigSmoke" },

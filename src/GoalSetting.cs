@@ -149,13 +149,13 @@ public class GoalSetting : ScriptableObject
     void CaculateGoalStatus()
     {
         // The initial capacity of 1 only sizes the list; it grows as statuses are added.
-        List<int> statu = new List<int>(1);
-        statu.Add(STATE_NORMAL);
+        List<int> statuses = new List<int>(1);
+        statuses.Add(STATE_NORMAL);
 
         //add clean status
         if (goalState.collideCount <= environmentConfig.MaxCollideCount)
         {
-            statu.Add(STATE_CLEAN);
+            statuses.Add(STATE_CLEAN);
             // The run-level CleanCount and the state counters only grow together on clean goals,
             // and MaxCleanCount keeps the best run.
             CleanCount++;
@@ -174,24 +174,24 @@ public class GoalSetting : ScriptableObject
         //add long ball status
         if (goalState.maxHeight >= environmentConfig.HeightLimit)
         {
-            statu.Add(STATE_LONG);
+            statuses.Add(STATE_LONG);
             HighDropCount++;
         }
 
         //add combo status
         if (goalState.CleanCount >= environmentConfig.ComboLimit)
         {
-            statu.Add(STATE_COMBO);
+            statuses.Add(STATE_COMBO);
         }
 
         //注意 放在这个位置 add buzzer status
         if (BSKCore.MonoSingleton<GameController>.Instance.IsCompelete())
         {
-            statu.Add(STATE_BUZZER);
+            statuses.Add(STATE_BUZZER);
         }
         TotalGoalCount++;
-        goalBounsState = statu;
-        SingleShotScore = GoalScore(statu);
+        goalBounsState = statuses;
+        SingleShotScore = GoalScore(statuses);
         currentScore += SingleShotScore;
         goalTimeModel.AddRecord(SingleShotScore);
         isDirty = false;
@@ -199,10 +199,10 @@ public class GoalSetting : ScriptableObject
 
     public int LastBonusState(GoalState state)
     {
-        List<int> GoalStatu = GoalBounsState(state);
+        List<int> statuses = GoalBounsState(state);
         // Reads the last entry, which is the highest status earned because statuses are added in
         // rising order.
-        return GoalStatu[GoalStatu.Count - 1];
+        return statuses[statuses.Count - 1];
     }
 
     public void ResetGoalBonusState()
@@ -217,17 +217,17 @@ public class GoalSetting : ScriptableObject
     /// Adds the configured score for each status, plus EffectScore if the ball is in the Utilmate
     /// state. Returns 0 for a null list.
     /// </summary>
-    int GoalScore(List<int> statuStack)
+    int GoalScore(List<int> statuses)
     {
         int score = 0;
 
-        if (statuStack == null)
+        if (statuses == null)
             return score;
 
         //求和
-        for (int i = statuStack.Count - 1; i >= 0; i--)
+        for (int i = statuses.Count - 1; i >= 0; i--)
         {
-            switch (statuStack[i])
+            switch (statuses[i])
             {
                 case STATE_NORMAL:
                     score += environmentConfig.NormalScore;

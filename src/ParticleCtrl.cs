@@ -10,8 +10,8 @@ public class ParticleCtrl : MonoBehaviour
         int _minRepeat = 1;
         // The emission module is a struct view onto the system, so assigning through the local
         // copy still changes the particle system.
-        var particle = this.gameObject.GetComponent<ParticleSystem>().emission;
-        particle.rateOverTime = _minRepeat;
+        var emission = this.gameObject.GetComponent<ParticleSystem>().emission;
+        emission.rateOverTime = _minRepeat;
 
         // One second after Start the rate jumps from 1 to 100 per second.
         Invoke("Bigger", 1);
@@ -20,7 +20,7 @@ public class ParticleCtrl : MonoBehaviour
     private void Bigger()
     {
         int _maxRepeat = 100;
-        var particle = this.gameObject.GetComponent<ParticleSystem>().emission;
-        particle.rateOverTime = _maxRepeat;
+        var emission = this.gameObject.GetComponent<ParticleSystem>().emission;
+        emission.rateOverTime = _maxRepeat;
     }
 }

@@ -283,13 +283,13 @@ public class PvPView : MonoBehaviour
 			{
 				// Example: 10s away removes 10 from the clock and adds between 5 and 20 to the AI
 				// score.
-				var totalTime = (int)(Time.realtimeSinceStartup - intervalTime);
+				var secondsAway = (int)(Time.realtimeSinceStartup - intervalTime);
 				this.intervalTime = 0;
-				currentTime -= totalTime;
+				currentTime -= secondsAway;
 				// deltaTime is subtracted in UpdateTime, so the absence keeps counting against the
 				// timer after resuming.
-				deltaTime += totalTime;
-				var goalNumber = RandomUtil.GetRandomNumber(totalTime / 2, totalTime * 2);
+				deltaTime += secondsAway;
+				var goalNumber = RandomUtil.GetRandomNumber(secondsAway / 2, secondsAway * 2);
 				aiGoalSetting.currentScore += goalNumber;
 				this.AINumText.text = this.aiGoalSetting.currentScore + string.Empty;
 				if (currentTime < 0)

@@ -265,17 +265,17 @@ namespace Controller
         {
             // SetParent keeps the world position by default, so local position and scale are reset
             // afterwards.
-            GameObject AIOb = Instantiate (prefab);
-            AIOb.transform.SetParent (parentTransform);
-            AIOb.transform.localPosition = Vector3.zero;
-            AIOb.transform.localScale = Vector3.one;
-            FollowUpPosition fp = AIOb.GetComponent<FollowUpPosition> ();
-            if (fp) {
-                fp.target = CurrentBallAi.transform;
-                fp.Offset = Vector3.zero;
+            GameObject aiObject = Instantiate (prefab);
+            aiObject.transform.SetParent (parentTransform);
+            aiObject.transform.localPosition = Vector3.zero;
+            aiObject.transform.localScale = Vector3.one;
+            FollowUpPosition followUp = aiObject.GetComponent<FollowUpPosition> ();
+            if (followUp) {
+                followUp.target = CurrentBallAi.transform;
+                followUp.Offset = Vector3.zero;
             }
 
-            return AIOb;
+            return aiObject;
         }
         #endregion
 
