@@ -32,7 +32,7 @@ public class AILevelCtrl : MonoBehaviour {
                 // Random levels skip dynamic adjustment, so the level stays fixed for the match.
                 aiLevel = RandomLevel(aiConfig.random_range);
                 isDynamicLevel = false;
-                ChageAILevel(aiLevel);
+                ChangeAILevel(aiLevel);
                 return;
             }
             else {
@@ -48,7 +48,7 @@ public class AILevelCtrl : MonoBehaviour {
         else {
             aiLevel = 1;
         }
-        ChageAILevel(aiLevel);
+        ChangeAILevel(aiLevel);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class AILevelCtrl : MonoBehaviour {
             if (aiLevel >= 10) {
                 aiLevel = 10;
             }
-            ChageAILevel(aiLevel);
+            ChangeAILevel(aiLevel);
             lastChangeAILevelTime = Time.time;
         }
     }
@@ -87,7 +87,7 @@ public class AILevelCtrl : MonoBehaviour {
     /// 切换AI等级
     /// </summary>
     /// <param name="levelIndex">从1到10</param>
-    private void ChageAILevel(int levelIndex) {
+    private void ChangeAILevel(int levelIndex) {
         // The setter only applies the level table in PvP; in Challenge it just stores the number.
         aiMode.AIChallengeLevel = levelIndex;
     }

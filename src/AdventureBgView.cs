@@ -103,7 +103,7 @@ public class AdventureBgView : MonoBehaviour
     {
         InitData();
         RegisterListener();
-        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
     }
 
     private void Start()
@@ -162,10 +162,10 @@ public class AdventureBgView : MonoBehaviour
     {
         RemoveEventListener();
         StopAllCoroutines();
-        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
     }
 
-    private void OnSavemeDialogDistory(Notification notification)
+    private void OnSaveMeDialogDestroy(Notification notification)
     {
         Destroy(gameObject);
     }
@@ -234,12 +234,12 @@ public class AdventureBgView : MonoBehaviour
             isLongTimer = true;
             isCountingTime = true;
         }
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
     }
 
     private void RefillTime()
     {
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
         uiHelper.SetImgFillToNormal();
         uiHelper.ScaleNormalEnd();
         countTime = TimeSliderValue / timerSpeed;
@@ -276,7 +276,7 @@ public class AdventureBgView : MonoBehaviour
     /// </summary>
     private void OnTimeFilled(object sender, EventArgs args)
     {
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
         MonoSingleton<GameController>.Instance.ChangeStateToPlay();
         Logger.I("OnTimeFilled " + MonoSingleton<GameController>.Instance.IsPlaying
             , "Logger"
@@ -395,7 +395,7 @@ public class AdventureBgView : MonoBehaviour
     {
         if (goalSetting.goalState.ballEffect == BallEffectState.Bonus || goalSetting.goalState.ballEffect == BallEffectState.Utilmate)
         {
-            uiHelper.DOSpeacialBGColorTransition();
+            uiHelper.DOSpecialBGColorTransition();
         }
         else
         {
@@ -405,7 +405,7 @@ public class AdventureBgView : MonoBehaviour
 
     private void TimeOut(Notification notific)
     {
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
         ShowScoreView(true);
         uiHelper.ScaleNormalEnd();
     }

@@ -135,10 +135,10 @@ public class AdventureUIHelper : MonoBehaviour
         // object is inactive.
         _ImgFill.fillAmount = 0;
         maxtime = time;
-        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSilder(time, onTimeFilled));
+        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSlider(time, onTimeFilled));
     }
 
-    private IEnumerator FillTimeSilder(float maxTime, EventHandler<EventArgs> onTimeFilled)
+    private IEnumerator FillTimeSlider(float maxTime, EventHandler<EventArgs> onTimeFilled)
     {
         _ImgFill.fillAmount = 0;
         float beginTime = Time.unscaledTime;
@@ -276,7 +276,7 @@ public class AdventureUIHelper : MonoBehaviour
         unlockTweenSequence.Restart();
     }
 
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         if (specialcolorTween == null)
         {

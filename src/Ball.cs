@@ -123,7 +123,7 @@ public class Ball : MonoBehaviour
             }
         }
 
-        if (MonoSingleton<GameController>.Instance.IsCompelete())
+        if (MonoSingleton<GameController>.Instance.IsComplete())
         {
             // PvP and Guide never slow time or offer a revive. They end through notification 8
             // from the floor collision or from CheckIsComplete.
@@ -189,7 +189,7 @@ public class Ball : MonoBehaviour
     }
 
     //设置玩家使用的球，和动画效果
-    public void SetupBallPerfmence()
+    public void SetupBallPerformance()
     {
         //设置球的图片
         BallFigureImage.sprite = Singleton<BallSkinManager>.Instance.CurrentBallSkin;
@@ -223,7 +223,7 @@ public class Ball : MonoBehaviour
     }
 
     //设置AI球效果
-    public void SetupAIBallPerfmence()
+    public void SetupAIBallPerformance()
     {
         //设置球的图片
         BallFigureImage.sprite = Singleton<BallSkinManager>.Instance.AIBallSkin;
@@ -296,7 +296,7 @@ public class Ball : MonoBehaviour
 
 
     //进入终极状态
-    public void EnterUtilmateStatus()
+    public void EnterUltimateStatus()
     {
         goalSetting.goalState.ballEffect = Controller.BallEffectState.Utilmate;
         goalSetting.goalState.StateCleanCount = 0;
@@ -386,7 +386,7 @@ public class Ball : MonoBehaviour
                         {
                             // A basket after the round was marked complete is recorded as such
                             // (a buzzer beater), then puts the game back into play.
-                            bool buzzer = MonoSingleton<GameController>.Instance.IsCompelete();
+                            bool buzzer = MonoSingleton<GameController>.Instance.IsComplete();
 
                             SetGoaled();
 
@@ -418,7 +418,7 @@ public class Ball : MonoBehaviour
                 }
 
                 //下落过程中碰到地面，游戏则进入了结束状态
-                if (MonoSingleton<GameController>.Instance.IsCompelete())
+                if (MonoSingleton<GameController>.Instance.IsComplete())
                 {
                     if (Singleton<UserDataManager>.Instance.CurrentPattern == BSKGameModel.Guide ||
                         Singleton<UserDataManager>.Instance.CurrentPattern == BSKGameModel.PvP)
@@ -538,7 +538,7 @@ public class Ball : MonoBehaviour
             return;
         }
 
-        if (MonoSingleton<GameController>.Instance.IsCompelete())
+        if (MonoSingleton<GameController>.Instance.IsComplete())
         {
             if (_BallRigidbody2D.velocity.magnitude < 0.05f)
             {

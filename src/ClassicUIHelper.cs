@@ -111,9 +111,9 @@ public class ClassicUIHelper
     {
 
         maxtime = time;
-        GameController.Instance.StartCoroutine(FillTimeSilder(onTimeFilled));
+        GameController.Instance.StartCoroutine(FillTimeSlider(onTimeFilled));
     }
-    IEnumerator FillTimeSilder(System.EventHandler<System.EventArgs> onTimeFilled)
+    IEnumerator FillTimeSlider(System.EventHandler<System.EventArgs> onTimeFilled)
     {
         float beginTime = Time.unscaledTime;
         // Stops once the bar is within 0.01 of full; the last fraction is snapped to 1 after the
@@ -224,7 +224,7 @@ public class ClassicUIHelper
     /// Each flash first snaps the background to a start colour, then tweens it back to the
     /// environment's normal colour over ANIM_FLASH_TIME.
     /// </summary>
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         if (specialcolorTween == null)
         {

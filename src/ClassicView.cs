@@ -105,7 +105,7 @@ public class ClassicView : MonoBehaviour
         InitView(); 
         RegisterListener();
 
-        NotificationController.Instance.AddNotificationListener((uint)MessageType.SaveMeDialogForDestory, OnSavemeDialogDistory);
+        NotificationController.Instance.AddNotificationListener((uint)MessageType.SaveMeDialogForDestory, OnSaveMeDialogDestroy);
     }
     void Start()
     {
@@ -135,7 +135,7 @@ public class ClassicView : MonoBehaviour
             UpdateTime();
         }
     }
-    private void OnSavemeDialogDistory(Notification notification)
+    private void OnSaveMeDialogDestroy(Notification notification)
     {
         GameObject.Destroy(this.gameObject);
     }
@@ -148,7 +148,7 @@ public class ClassicView : MonoBehaviour
         // A new coroutine made here has never started, so the banner coroutine already running is
         // not stopped by this call.
         StopCoroutine(NotifyUnlock());
-        NotificationController.Instance.RemoveEventListener((uint)MessageType.SaveMeDialogForDestory, OnSavemeDialogDistory);
+        NotificationController.Instance.RemoveEventListener((uint)MessageType.SaveMeDialogForDestory, OnSaveMeDialogDestroy);
     }
     private void InitView()
     {
@@ -231,7 +231,7 @@ public class ClassicView : MonoBehaviour
     }
     private void OnTimeFilled(object sender, System.EventArgs args)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         GameController.Instance.ChangeStateToPlay();
         Logger.I("OnTimeFilled " + GameController.Instance.IsPlaying, "Logger");
     }
@@ -308,7 +308,7 @@ public class ClassicView : MonoBehaviour
         {
             if (goalSetting.goalState.ballEffect == Controller.BallEffectState.Bonus||goalSetting.goalState.ballEffect  == Controller.BallEffectState.Utilmate)
             {
-                classicUIHelper.DOSpeacialBGColorTransition();
+                classicUIHelper.DOSpecialBGColorTransition();
             }
             else
             {
@@ -319,7 +319,7 @@ public class ClassicView : MonoBehaviour
     }
     private void TimeOut(Notification notific)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         ShowScoreView(false);
         NotificationController.Instance.SendNotification((uint)MessageType.GameOverAnimComplete);
     }

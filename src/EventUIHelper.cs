@@ -90,10 +90,10 @@ public class EventUIHelper
         this.maxtime = time;
         // This only starts the coroutine, so the callback fires frames later, once the bar reaches
         // 1.
-        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSilder(onTimeFilled));
+        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSlider(onTimeFilled));
     }
 
-    IEnumerator FillTimeSilder(EventHandler<EventArgs> onTimeFilled)
+    IEnumerator FillTimeSlider(EventHandler<EventArgs> onTimeFilled)
     {
         var beginTime = Time.unscaledTime;
         // Stops once within 0.01 of full, then snaps to exactly 1 below.
@@ -195,7 +195,7 @@ public class EventUIHelper
 
     #region --------------Score------------
 
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         // Built once, paused and kept alive so later calls only restart it instead of making a new
         // tween each flash.
@@ -296,7 +296,7 @@ public class EventUIHelper
 
         _SelfScoreTxt.GetComponent<DOTweenAnimation>().DORestart();
     }
-    public void RefreshCraryHoopsScore(int score)
+    public void RefreshCrazyHoopsScore(int score)
     {
         _Description.text = "Crazy Hoops";
         _PreImageHolder.SetActive(false);

@@ -156,7 +156,7 @@ public class EventView : MonoBehaviour
         }
     }
 
-    private void OnSavemeDialogDistory(Notification notification)
+    private void OnSaveMeDialogDestroy(Notification notification)
     {
 
         Destroy(gameObject);
@@ -240,7 +240,7 @@ public class EventView : MonoBehaviour
     private void RegisterListener()
     {
 
-        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
         Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.SCORE_UPDATE, UpdateScore);
         Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.OnFailed, TimeOut);
         Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.OnContinueToPlay, ContinueToPlay);
@@ -254,7 +254,7 @@ public class EventView : MonoBehaviour
         Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.OnFailed, TimeOut);
         Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.OnContinueToPlay, ContinueToPlay);
         Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.AddScore, OnGoal);
-        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
         Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.SCORE_UPDATE, UpdateScore);
         EventManager.Instance.OnEventRankUpdate -= OnEventRankUpdate;
     }
@@ -274,7 +274,7 @@ public class EventView : MonoBehaviour
 
     private void OnTimeFilled(object sender, EventArgs args)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         MonoSingleton<GameController>.Instance.ChangeStateToPlay();
         Logger.I("OnTimeFilled " + MonoSingleton<GameController>.Instance.IsPlaying, "Logger");
     }
@@ -318,7 +318,7 @@ public class EventView : MonoBehaviour
             if (goalSetting.goalState.ballEffect == BallEffectState.Bonus ||
                 goalSetting.goalState.ballEffect == BallEffectState.Utilmate)
             {
-                uiHelper.DOSpeacialBGColorTransition();
+                uiHelper.DOSpecialBGColorTransition();
             }
             else
             {
@@ -330,7 +330,7 @@ public class EventView : MonoBehaviour
 
     private void TimeOut(Notification notific)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         ShowScoreView();
         Singleton<NotificationController>.Instance.SendNotification(31u);
     }
@@ -449,7 +449,7 @@ public class EventView : MonoBehaviour
                 {
                     gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
                     gameRecord.PlayScore = playerGoalSetting.currentScore;
-                    uiHelper.RefreshCraryHoopsScore(gameRecord.PlayScore);
+                    uiHelper.RefreshCrazyHoopsScore(gameRecord.PlayScore);
                     updated = true;
                 }
                 break;

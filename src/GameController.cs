@@ -204,7 +204,7 @@ public class GameController : MonoSingleton<GameController>
 	/// 判断游戏是否结束
 	/// </summary> 
 	/// <returns> bool  </returns>
-	public bool IsCompelete ()
+	public bool IsComplete ()
 	{
 		return GameState == State.Complete;
 	}

@@ -45,7 +45,7 @@ public class GoalSetting : ScriptableObject
     /// Status codes for the last goal, in the order they were earned; always starts with
     /// STATE_NORMAL, so it is never empty once computed.
     /// </summary>
-    List<int> goalBounsState;
+    List<int> goalBonusState;
 
     public GoalState goalState;
 
@@ -89,7 +89,7 @@ public class GoalSetting : ScriptableObject
         goalState.CleanCount = Singleton<ScoreController>.Instance.CleanCount;
         // Must run before the switch, because it updates StateCleanCount, which the effect
         // transitions read.
-        CaculateGoalStatus();
+        CalculateGoalStatus();
 
         switch (goalState.ballEffect)
         {
@@ -106,7 +106,7 @@ public class GoalSetting : ScriptableObject
                 if (goalState.StateCleanCount >= 1)
                 {
                     //variable状态进一个球 变为火球特效状态
-                    ball.EnterUtilmateStatus();
+                    ball.EnterUltimateStatus();
                     isOnFire = true;
                 }
                 else
@@ -136,17 +136,17 @@ public class GoalSetting : ScriptableObject
         return (localHeight + 541f) * Height_Convert_Coefficient;
     }
 
-    List<int> GoalBounsState(GoalState state)
+    List<int> GoalBonusState(GoalState state)
     {
         // Recomputing here also adds score, bumps TotalGoalCount and adds a time record, so each
         // dirty read counts as another goal.
-        if (isDirty || goalBounsState == null)
+        if (isDirty || goalBonusState == null)
         {
-            CaculateGoalStatus();
+            CalculateGoalStatus();
         }
-        return goalBounsState;
+        return goalBonusState;
     }
-    void CaculateGoalStatus()
+    void CalculateGoalStatus()
     {
         // The initial capacity of 1 only sizes the list; it grows as statuses are added.
         List<int> statuses = new List<int>(1);
@@ -185,12 +185,12 @@ public class GoalSetting : ScriptableObject
         }
 
         //注意 放在这个位置 add buzzer status
-        if (BSKCore.MonoSingleton<GameController>.Instance.IsCompelete())
+        if (BSKCore.MonoSingleton<GameController>.Instance.IsComplete())
         {
             statuses.Add(STATE_BUZZER);
         }
         TotalGoalCount++;
-        goalBounsState = statuses;
+        goalBonusState = statuses;
         SingleShotScore = GoalScore(statuses);
         currentScore += SingleShotScore;
         goalTimeModel.AddRecord(SingleShotScore);
@@ -199,7 +199,7 @@ public class GoalSetting : ScriptableObject
 
     public int LastBonusState(GoalState state)
     {
-        List<int> statuses = GoalBounsState(state);
+        List<int> statuses = GoalBonusState(state);
         // Reads the last entry, which is the highest status earned because statuses are added in
         // rising order.
         return statuses[statuses.Count - 1];
@@ -209,7 +209,7 @@ public class GoalSetting : ScriptableObject
     {
         // Forces the next bonus-state read to recompute the goal; isOnFire is cleared as well.
         isDirty = true;
-        goalBounsState = null;
+        goalBonusState = null;
         isOnFire = false;
     }
 
@@ -261,7 +261,7 @@ public class GoalSetting : ScriptableObject
     }
 
 
-    public string GoalPoupText()
+    public string GoalPopupText()
     {
         switch (LastBonusState(goalState))
         {

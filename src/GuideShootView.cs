@@ -259,7 +259,7 @@ public class GuideShootView : MonoBehaviour
         {
             ballImages[i].sprite = Singleton<BallSkinManager>.Instance.CurrentBallSkin;
         }
-        CurrentBallScript.SetupBallPerfmence();
+        CurrentBallScript.SetupBallPerformance();
 
         CurrentBallScript.EnterNormalStatus();
     }

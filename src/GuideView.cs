@@ -175,7 +175,7 @@ public class GuideView : MonoBehaviour {
 
     private void CloseHand(Notification notific)
     {
-        TapState();
+        HideTapHint();
         // A new enumerator again, so a hint cycle already running is not stopped; the
         // isTimeCloseHand flag is what cuts it short.
         StopCoroutine(GuideAnimation());
@@ -183,7 +183,7 @@ public class GuideView : MonoBehaviour {
     }
 
 
-    private void TapState()
+    private void HideTapHint()
     {
         _TapHand.SetActive(false);
         _TapText.SetActive(false);
@@ -224,7 +224,7 @@ public class GuideView : MonoBehaviour {
     {
         if (isTimeCloseHand)
         {
-            TapState();
+            HideTapHint();
             isTimeCloseHand = false;
             yield return new WaitForSeconds(0.2f);
         }
@@ -256,7 +256,7 @@ public class GuideView : MonoBehaviour {
         }
         else
         {
-            TapState();
+            HideTapHint();
         }
     }
 

@@ -75,6 +75,6 @@ public class PVPWarmUpView : MonoBehaviour
     {
         WindowUtil.CloseWindow(gameObject);
         PRIROLIOCore.NotificationController.Instance.SendNotification(NotificationConst.END_WARM_UP);
-        SoundController.Instance.StopEnvrionmentAudio();
+        SoundController.Instance.StopEnvironmentAudio();
     }
 }

@@ -175,7 +175,7 @@ public class PvPUIHelper
         unlockTweenSequence.Restart(true);
     }
 
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         if (specialcolorTween == null)
         {

@@ -84,7 +84,7 @@ public class PvPView : MonoBehaviour
 		RemoveEventListener ();
 	}
 
-	void OnSavemeDialogDistory(Notification notification)
+	void OnSaveMeDialogDestroy(Notification notification)
 	{
 		Destroy(this.gameObject);
 	}
@@ -172,7 +172,7 @@ public class PvPView : MonoBehaviour
 		//解锁皮肤通知
 	    NotificationController.Instance.AddNotificationListener((uint)BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
 	    
-	    NotificationController.Instance.AddNotificationListener((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSavemeDialogDistory);
+	    NotificationController.Instance.AddNotificationListener((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
     }
 	
 	void RemoveEventListener(){
@@ -184,7 +184,7 @@ public class PvPView : MonoBehaviour
 
 		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
 
-		NotificationController.Instance.RemoveEventListener ((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSavemeDialogDistory);
+		NotificationController.Instance.RemoveEventListener ((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
 	}
 	
 	void ContinueToPlay(Notification notification){
@@ -246,14 +246,14 @@ public class PvPView : MonoBehaviour
 	void OnOverCleanShot(GoalSetting goalSetting)
 	{
 		if (goalSetting.goalState.ballEffect == BallEffectState.Bonus || goalSetting.goalState.ballEffect == BallEffectState.Utilmate) {
-			uiHelper.DOSpeacialBGColorTransition();
+			uiHelper.DOSpecialBGColorTransition();
 		} else {
             uiHelper.DONormalBGColorTransition();
 		}
 	}
 
 	void TimeOut(Notification notific){
-		Singleton<SoundController>.Instance.StopEnvrionmentAudio ();
+		Singleton<SoundController>.Instance.StopEnvironmentAudio ();
 		WindowUtil.CloseWindow (_ShootView);
 		_EnterCount.SetActive(false);
 		WindowUtil.ShowPopUpWindow ("PVPScoreView");

@@ -18,7 +18,7 @@ public class ScoreController :  Singleton<ScoreController>
 
     private bool isDirty;
 
-    private List<int> goalBounsState;
+    private List<int> goalBonusState;
 
     /// <summary>
     /// GameController must already exist, since the goal settings are read once here.

@@ -11,13 +11,13 @@ public class SoundController : Singleton<SoundController>
     // Ball speed is capped at 15 by Ball, so an impact at that speed plays at full volume.
     private const float MAX_IMPACT_SPEED = 15f;
 
-    private AudioSource envrionmentAudio;
+    private AudioSource environmentAudio;
     private AudioSource playerAudio;
     private AudioSource aiAudio;
 
-    public void SetupAudioResource(AudioSource envrionment, AudioSource player, AudioSource ai)
+    public void SetupAudioResource(AudioSource environment, AudioSource player, AudioSource ai)
     {
-        envrionmentAudio = envrionment;
+        environmentAudio = environment;
         playerAudio = player;
         aiAudio = ai;
 
@@ -71,44 +71,44 @@ public class SoundController : Singleton<SoundController>
     #region environment
     public void PlayCountDown()
     {
-        Play(envrionmentAudio, "count_down");
+        Play(environmentAudio, "count_down");
     }
 
     public void PlayLastCountDown()
     {
-        Play(envrionmentAudio, "last_count_down");
+        Play(environmentAudio, "last_count_down");
     }
 
     /// <summary> Called every frame while time runs out; it keeps looping until stopped. </summary>
     public void PlayTimeOutCountDown()
     {
-        PlayLoop(envrionmentAudio, "time_out_count_down");
+        PlayLoop(environmentAudio, "time_out_count_down");
     }
 
     public void playRefill()
     {
-        Play(envrionmentAudio, "refill");
+        Play(environmentAudio, "refill");
     }
 
     public void PlayWin()
     {
-        Play(envrionmentAudio, "win");
+        Play(environmentAudio, "win");
     }
 
     public void PlayLose()
     {
-        Play(envrionmentAudio, "lose");
+        Play(environmentAudio, "lose");
     }
 
-    public void StopEnvrionmentAudio()
+    public void StopEnvironmentAudio()
     {
-        envrionmentAudio.Stop();
+        environmentAudio.Stop();
     }
 
     public void Stop()
     {
         MusicAudio.Stop();
-        envrionmentAudio.Stop();
+        environmentAudio.Stop();
         playerAudio.Stop();
         aiAudio.Stop();
     }

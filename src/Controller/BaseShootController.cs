@@ -131,7 +131,7 @@ namespace Controller
             {
                 ballImages[i].sprite = Singleton<BallSkinManager>.Instance.CurrentBallSkin;
             }
-            playerBallScript.SetupBallPerfmence();
+            playerBallScript.SetupBallPerformance();
             playerBallScript.EnterNormalStatus();
         }
 
@@ -228,7 +228,7 @@ namespace Controller
         }
 
         /// <summary> Puts the "+ n" texts beside the board in play. </summary>
-        protected void MirrowUI()
+        protected void MirrorUI()
         {
             if (PlusTxt == null)
             {
@@ -253,12 +253,12 @@ namespace Controller
         /// <summary> The goal's score and name rise from beside the board, then fade. </summary>
         private void ShowGoalUI()
         {
-            MirrowUI();
+            MirrorUI();
             if (!BallPluseTxt || !ScorePluseTxt)
             {
                 return;
             }
-            BallPluseTxt.text = playerGoalSetting.GoalPoupText();
+            BallPluseTxt.text = playerGoalSetting.GoalPopupText();
             ScorePluseTxt.text = string.Format("+ {0}", playerGoalSetting.SingleShotScore);
             foreach (Text text in new[] { ScorePluseTxt, BallPluseTxt })
             {

@@ -137,7 +137,7 @@ namespace Controller
             // name. A player goal skips this block but still sends the notifications below.
             if (ball.gameObject.name == CurrentBallAi.name) {
                 // The integer overload of Random.Range excludes its upper bound, so the offset is
-                // 163 to 285. BlockBall puts it back to 163 after 0.5 s.
+                // 163 to 285. ResetIdleHeightOffset puts it back to 163 after 0.5 s.
                 AiMode.IdleHeightOffset = Random.Range (163, 286);
                 
                 AiGoalSetting.OnGoal (ball.GetComponent<Ball> ());
@@ -159,10 +159,10 @@ namespace Controller
             
             // This runs on every goal, including player goals, so any goal resets IdleHeightOffset
             // to 163 after half a second.
-            StartCoroutine (BlockBall ());
+            StartCoroutine (ResetIdleHeightOffset ());
         }
 
-        IEnumerator BlockBall ()
+        IEnumerator ResetIdleHeightOffset ()
         {
             yield return new WaitForSeconds (0.5f);
             AiMode.IdleHeightOffset = 163;
@@ -189,11 +189,11 @@ namespace Controller
             // A chance to counter-throw right after the player scores. An AISmartProb of 0 never
             // throws.
             if (Random.Range (0f, 1f) < AiMode.AISmartProb) {
-                IFThrowAI ();
+                TryThrowAI ();
             }
         }
 
-        void IFThrowAI ()
+        void TryThrowAI ()
         {
             if (currentSide == RingBoardSide.Left) {
                 // The AI throws only when its ball is more than 2.5 world units horizontally from
@@ -336,7 +336,7 @@ namespace Controller
             BallRigidbodyAi = CurrentBallAi.GetComponent<Rigidbody2D> ();
             CurrentBallScriptAi = CurrentBallAi.GetComponent<Ball> ();
             CurrentBallScriptAi.Init ();
-            CurrentBallScriptAi.SetupAIBallPerfmence ();
+            CurrentBallScriptAi.SetupAIBallPerformance ();
             FigureLeftAi.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
             FigureRightAi.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
 
@@ -363,13 +363,13 @@ namespace Controller
 
         void ShowAIGoalUI ()
         {
-            MirrowUI ();
+            MirrorUI ();
 
             if (BallPluseTxt && ScorePluseTxt) {
                 // The same value in each channel gives a grey that marks the pop-up as the
                 // opponent's score.
                 BallPluseTxt.color = ScorePluseTxt.color = new Color (0.76862746f, 0.76862746f, 0.76862746f);
-                BallPluseTxt.text = AiGoalSetting.GoalPoupText ();
+                BallPluseTxt.text = AiGoalSetting.GoalPopupText ();
                 ScorePluseTxt.text = string.Format ("+ {0}", AiGoalSetting.SingleShotScore);
 
                 ScorePluseTxt.gameObject.SetActive (true);

@@ -103,7 +103,7 @@ public class ClassicTests
 		Player.Run(6.9f);
 		Assert.True(GameController.Instance.IsPlaying);
 		Player.Run(0.5f);
-		Assert.True(GameController.Instance.IsCompelete());
+		Assert.True(GameController.Instance.IsComplete());
 
 		// Nobody answers the save-me dialog: after its five seconds the result opens, and offline
 		// the result asks for the network before it goes on to the menu.
