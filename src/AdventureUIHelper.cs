@@ -286,7 +286,7 @@ public class AdventureUIHelper : MonoBehaviour
         }
         // The background jumps to the tone colour and then fades to the normal colour over 1.6
         // seconds.
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
     }

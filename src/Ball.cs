@@ -202,7 +202,7 @@ public class Ball : MonoBehaviour
         }
 
         //设置球的特效
-        StartBallEffect = Instantiate(Singleton<BallParticlenManager>.Instance.SmokeLittle);
+        StartBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.SmokeLittle);
         InitEffect(StartBallEffect);
 
         if (BonusBallEffect != null)
@@ -210,7 +210,7 @@ public class Ball : MonoBehaviour
             Destroy(BonusBallEffect);
         }
 
-        BonusBallEffect = Instantiate(Singleton<BallParticlenManager>.Instance.SmokeBig);
+        BonusBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.SmokeBig);
         InitEffect(BonusBallEffect);
 
         if (UltimateBallEffect != null)
@@ -218,7 +218,7 @@ public class Ball : MonoBehaviour
             Destroy(UltimateBallEffect);
         }
 
-        UltimateBallEffect = Instantiate(Singleton<BallParticlenManager>.Instance.Particlen);
+        UltimateBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.Particlen);
         InitEffect(UltimateBallEffect);
     }
 
@@ -274,7 +274,7 @@ public class Ball : MonoBehaviour
         goalSetting.goalState.ballEffect = Controller.BallEffectState.Bonus;
         goalSetting.goalState.StateCleanCount = 0;
 
-        BallEffectImage.sprite = Singleton<BallParticlenManager>.Instance.LightingBallSprite;
+        BallEffectImage.sprite = Singleton<BallParticleManager>.Instance.LightingBallSprite;
 
         BallEffectImage.gameObject.SetActive(true);
         BonusBallEffect.SetActive(true);
@@ -301,7 +301,7 @@ public class Ball : MonoBehaviour
         goalSetting.goalState.ballEffect = Controller.BallEffectState.Utilmate;
         goalSetting.goalState.StateCleanCount = 0;
 
-        BallEffectImage.sprite = Singleton<BallParticlenManager>.Instance.LightingBallSprite;
+        BallEffectImage.sprite = Singleton<BallParticleManager>.Instance.LightingBallSprite;
 
         BallEffectImage.gameObject.SetActive(true);
         BonusBallEffect.SetActive(false);

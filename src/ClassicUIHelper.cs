@@ -232,7 +232,7 @@ public class ClassicUIHelper
             specialcolorTween.SetAutoKill(false);
             specialcolorTween.Pause();
         }
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
 

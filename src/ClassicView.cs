@@ -182,13 +182,13 @@ public class ClassicView : MonoBehaviour
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
         DorneTra.WindowUtil.ShowPopUpWindow("PauseView");
-        if (!this.gameObject.HasComponent<SelfDestory>())
+        if (!this.gameObject.HasComponent<SelfDestroy>())
         {
-            this.gameObject.AddComponent<SelfDestory>();
+            this.gameObject.AddComponent<SelfDestroy>();
         }
-        if (!_ShootView.HasComponent<SelfDestory>())
+        if (!_ShootView.HasComponent<SelfDestroy>())
         {
-            _ShootView.AddComponent<SelfDestory>();
+            _ShootView.AddComponent<SelfDestroy>();
         }
         TogglePause();
     }

@@ -207,7 +207,7 @@ public class EventUIHelper
         }
         // The start colour is set just before the restart, and made the tween's start, so each
         // flash fades from the current tone colour toward the normal background.
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
     }

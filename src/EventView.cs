@@ -211,20 +211,20 @@ public class EventView : MonoBehaviour
     }
 
     /// <summary>
-    /// The pause window may lead away from this scene. SelfDestory is added to both views once, so
+    /// The pause window may lead away from this scene. SelfDestroy is added to both views once, so
     /// they can be torn down from there.
     /// </summary>
     private void OnClickPause(GameObject go)
     {
         SoundController.Instance.PlayButtonPress();
         WindowUtil.ShowPopUpWindow("PauseView", -1, false);
-        if (!gameObject.HasComponent<SelfDestory>())
+        if (!gameObject.HasComponent<SelfDestroy>())
         {
-            gameObject.AddComponent<SelfDestory>();
+            gameObject.AddComponent<SelfDestroy>();
         }
-        if (!_ShootView.HasComponent<SelfDestory>())
+        if (!_ShootView.HasComponent<SelfDestroy>())
         {
-            _ShootView.AddComponent<SelfDestory>();
+            _ShootView.AddComponent<SelfDestroy>();
         }
         TogglePause();
     }

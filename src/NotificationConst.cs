@@ -87,7 +87,7 @@ public class NotificationConst
     public const uint EVENT_GUIDE_FINISH = 49u;
     /// <summary> 皮肤预览 </summary>
     public const uint SKIN_PREVIEW = 50u;
-    /// <summary> Destroys the objects that carry SelfDestory: the same id as DESTORY. </summary>
+    /// <summary> Destroys the objects that carry SelfDestroy: the same id as DESTORY. </summary>
     public const uint ENEMY_DESTORY_NOTIFIC = DESTORY;
     /// <summary> The save-me dialogs' names: revive continues the game, the score view ends it. </summary>
     public const uint REVIVE = CONTINUE_TO_PLAY;

@@ -186,7 +186,7 @@ public class PvPUIHelper
         }
         // The start colour is set before Restart so the tween fades from the tone colour back to
         // the normal colour.
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart(true);
     }

@@ -251,7 +251,7 @@ namespace RenveVel
             {
                 onceSkinName = value;
                 Singleton<CommonDataManager>.Instance.TrySkinTimes += 1;
-                Singleton<BallParticlenManager>.Instance.UpdateParticle();
+                Singleton<BallParticleManager>.Instance.UpdateParticle();
             }
         }
 
@@ -260,7 +260,7 @@ namespace RenveVel
             if (!string.IsNullOrEmpty(onceSkinName))
             {
                 onceSkinName = null;
-                Singleton<BallParticlenManager>.Instance.UpdateParticle();
+                Singleton<BallParticleManager>.Instance.UpdateParticle();
             }
         }
         #endregion
@@ -284,7 +284,7 @@ namespace RenveVel
             {
                 currentBallSkinName = value;
                 LocalPlayPrefs.Instance.Save(CURRENT_BALL_SKIN_NAME_KEY, value);
-                Singleton<BallParticlenManager>.Instance.UpdateParticle();
+                Singleton<BallParticleManager>.Instance.UpdateParticle();
             }
         }
 

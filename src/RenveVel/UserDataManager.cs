@@ -19,7 +19,7 @@ namespace RenveVel
           
             Singleton<BallSkinManager>.Instance.Init();
             Singleton<TeamManager>.Instance.Init();
-            Singleton<BallParticlenManager>.Instance.Init();
+            Singleton<BallParticleManager>.Instance.Init();
             Singleton<AIParticleManager>.Instance.Init();
         }
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Destroys its own GameObject delayTime seconds after a DESTROY_ALL_BALLS notification.
 /// </summary>
-public class DelayDestoryCtrl : MonoBehaviour
+public class DelayDestroyCtrl : MonoBehaviour
 {
     public float delayTime = 5;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using RenveVel;
 using DorneTra;
 
-public class BallParticlenManager : Singleton<BallParticlenManager>
+public class BallParticleManager : Singleton<BallParticleManager>
 {
     /// <summary>
     /// Skin names with their own burning sprite; any other skin uses the default Ball_Burning

@@ -1,24 +1,24 @@
 using UnityEngine;
 using PRIROLIOCore;
 
-public class SelfDestory : MonoBehaviour
+public class SelfDestroy : MonoBehaviour
 {
 
     private void Start()
     {
         // Any ENEMY_DESTORY notification destroys this object. The listener is removed in
         // OnDestroy so the controller keeps no handler for it.
-        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.ENEMY_DESTORY_NOTIFIC, Destory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.ENEMY_DESTORY_NOTIFIC, DestroySelf);
     }
 
     private void OnDestroy()
     {
         Singleton<NotificationController>.Instance.RemoveEventListener(
        NotificationConst.ENEMY_DESTORY_NOTIFIC,
-       Destory);
+       DestroySelf);
     }
 
-    private void Destory(Notification notific)
+    private void DestroySelf(Notification notific)
     {
         DestroyObject(this.gameObject);
     }
