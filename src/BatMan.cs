@@ -15,7 +15,7 @@ public class BatMan : MonoBehaviour {
 
 		// Listens for goals from both players; any goal plays the effect while this object is
 		// active.
-		NotificationController.Instance.AddNotificationListener ((uint)BSKNotification.NOTIFICATION_GOAL, Goal);
+		NotificationController.Instance.AddNotificationListener (BSKNotification.NOTIFICATION_GOAL, Goal);
 	}
 	
 	private void Goal(Notification notification)
@@ -37,7 +37,7 @@ public class BatMan : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_GOAL, Goal);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_GOAL, Goal);
 		// Stops a pending effect so it cannot toggle the child after destruction begins.
 		base.StopAllCoroutines ();
 	}

@@ -163,28 +163,28 @@ public class PvPView : MonoBehaviour
 
     void RegisterListener()
     {
-	    NotificationController.Instance.AddNotificationListener((uint)BSKNotification.NOTIFICATION_GOAL, OnGoal);
+	    NotificationController.Instance.AddNotificationListener(BSKNotification.NOTIFICATION_GOAL, OnGoal);
 
-	    NotificationController.Instance.AddNotificationListener ((uint)BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
+	    NotificationController.Instance.AddNotificationListener (BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
 
-		NotificationController.Instance.AddNotificationListener ((uint)BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
+		NotificationController.Instance.AddNotificationListener (BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
 
 		//解锁皮肤通知
-	    NotificationController.Instance.AddNotificationListener((uint)BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
+	    NotificationController.Instance.AddNotificationListener(BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
 	    
-	    NotificationController.Instance.AddNotificationListener((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
+	    NotificationController.Instance.AddNotificationListener(BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
     }
 	
 	void RemoveEventListener(){
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_GOAL, OnGoal);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_GOAL, OnGoal);
 
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
 
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
 
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
 
-		NotificationController.Instance.RemoveEventListener ((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
 	}
 	
 	void ContinueToPlay(Notification notification){
@@ -325,7 +325,7 @@ public class PvPView : MonoBehaviour
 		// frames until the controller leaves the playing state.
 		if(currentTime < 0 || countTime - timer <= Time.deltaTime){
 			GameController.Instance.ChangeStateToComplete();
-			NotificationController.Instance.SendNotification((uint)BSKNotification.NOTIFICATION_COMPLETE_SHOOTING);
+			NotificationController.Instance.SendNotification(BSKNotification.NOTIFICATION_COMPLETE_SHOOTING);
 		}
 
 		// Below six seconds the warning plays; hasShowScore is never set here, so it repeats each
