@@ -45,7 +45,7 @@ public class GuideShootView : MonoBehaviour
 
     
     public Controller.RingBoardSide currentSide;
-    private Controller.figuresPostion currentFigurePos;
+    private Controller.FiguresPosition currentFigurePos;
 
 
     public IntVariable PlayerBallFigureIndex;

@@ -20,7 +20,7 @@ namespace Controller
 
 
         }
-        public AIMode returnAI(int aiNum)
+        public AIMode GetAI(int aiNum)
         {
             // aiNum must be a valid index into aiMode; otherwise this throws
             // IndexOutOfRangeException.

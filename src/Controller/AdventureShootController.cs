@@ -117,13 +117,13 @@ namespace Controller
                 Singleton<EventLogger>.Instance.LogEvent("play_game_mode", "action", "challenge");
                 AppsFlyerLogger.trackEvent("play_game_mode", "action", "challenge");
 
-                int LifetimeAdventurCount = Singleton<CommonDataManager>.Instance.AdventurePlayCount;
+                int lifetimeAdventureCount = Singleton<CommonDataManager>.Instance.AdventurePlayCount;
                 int lifetimeTotalPlayCount = Singleton<CommonDataManager>.Instance.TotalPlayCount;
                 // A lifetime event is sent only when the filter returns the count unchanged, so
                 // only the counts it lets through are reported.
-                if (EventCountFilter.LifeTimeEventCount(LifetimeAdventurCount) == LifetimeAdventurCount)
+                if (EventCountFilter.LifeTimeEventCount(lifetimeAdventureCount) == lifetimeAdventureCount)
                 {
-                    Singleton<EventLogger>.Instance.LogEvent("lifetime_play_adventure", "action", LifetimeAdventurCount.ToString());
+                    Singleton<EventLogger>.Instance.LogEvent("lifetime_play_adventure", "action", lifetimeAdventureCount.ToString());
                 }
                 if (EventCountFilter.LifeTimeEventCount(lifetimeTotalPlayCount) == lifetimeTotalPlayCount)
                 {

@@ -8,7 +8,7 @@ namespace Controller
 	}
 
 	/// <summary> Where the ball's figure stands. </summary>
-	public enum figuresPostion
+	public enum FiguresPosition
 	{
 		Left,
 		Right,
