@@ -306,8 +306,8 @@ public class AdventureBgView : MonoBehaviour
         if (shootController)
         {
             shootController.InitView();
-            shootController.ScorePluseTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
-            shootController.BallPluseTxt = GameObject.Find("TextPlusBall").GetComponent<Text>();
+            shootController.ScorePlusTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
+            shootController.BallPlusTxt = GameObject.Find("TextPlusBall").GetComponent<Text>();
             shootController.PlusTxt = GameObject.Find("TextPlus");
 
             if (adventureLevel.AdventureSetting.Type == AdventureType.Star || adventureLevel.AdventureSetting.Type == AdventureType.Basketful)

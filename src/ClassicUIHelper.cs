@@ -198,7 +198,7 @@ public class ClassicUIHelper
         // Shows minutes and seconds with two digits each: 75 seconds gives "01:15".
         _CountDownTxt.text = string.Format("{0:00}:{1:00}", timeInSecond / 60, timeInSecond % 60);
     }
-    public void ShowPluse()
+    public void ShowPlus()
     {
 
     }

@@ -172,8 +172,8 @@ public class ClassicView : MonoBehaviour
         }
 
         Controller.SingleShootController shootController = _ShootView.AddComponent<Controller.SingleShootController>();
-        shootController.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
-        shootController.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
+        shootController.ScorePlusTxt = allObjects["TextPlusScore"].GetComponent<Text>();
+        shootController.BallPlusTxt = allObjects["TextPlusBall"].GetComponent<Text>();
         shootController.PlusTxt = allObjects["TextPlus"];
 
         shootController.InitView();

@@ -186,7 +186,7 @@ public class EventUIHelper
         _CountDownTxt.text = string.Format("{0:00}:{1:00}", timeInSecond / 60, timeInSecond % 60);
     }
 
-    public void ShowPluse()
+    public void ShowPlus()
     {
         
     }

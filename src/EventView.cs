@@ -195,8 +195,8 @@ public class EventView : MonoBehaviour
             _ShootView.name = "ShootView";
         }
         EventShootController shootViewControl = _ShootView.AddComponent<EventShootController>();
-        shootViewControl.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
-        shootViewControl.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
+        shootViewControl.ScorePlusTxt = allObjects["TextPlusScore"].GetComponent<Text>();
+        shootViewControl.BallPlusTxt = allObjects["TextPlusBall"].GetComponent<Text>();
         shootViewControl.PlusTxt = allObjects["TextPlus"];
         shootViewControl.InitView();
         // Event type 2 scores collected stars, not goals, so the goal UI is hidden.

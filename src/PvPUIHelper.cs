@@ -150,7 +150,7 @@ public class PvPUIHelper
     }
 
 
-    public void ShowPluse()
+    public void ShowPlus()
     {
         
     }

@@ -137,8 +137,8 @@ public class PvPView : MonoBehaviour
         if (pvpController)
         {
             pvpController.InitView();
-	        pvpController.ScorePluseTxt = allObjects ["TextPlusScore"].GetComponent<Text>();
-	        pvpController.BallPluseTxt = allObjects ["TextPlusBall"].GetComponent<Text>();
+	        pvpController.ScorePlusTxt = allObjects ["TextPlusScore"].GetComponent<Text>();
+	        pvpController.BallPlusTxt = allObjects ["TextPlusBall"].GetComponent<Text>();
 	        pvpController.PlusTxt = allObjects ["TextPlus"];
         }
 

@@ -28,8 +28,8 @@ namespace Controller
         public Vector2 ForceVector = new Vector2(-4.7f, 18);
 
         /// <summary> Texts of the view that holds this court: the goal's score and its name. </summary>
-        public Text ScorePluseTxt;
-        public Text BallPluseTxt;
+        public Text ScorePlusTxt;
+        public Text BallPlusTxt;
         public GameObject PlusTxt;
         public bool ShouldShowGoalUI = true;
 
@@ -237,16 +237,16 @@ namespace Controller
             Vector3 pos = PlusTxt.transform.localPosition;
             pos.x = currentSide == RingBoardSide.Left ? -Mathf.Abs(pos.x) : Mathf.Abs(pos.x);
             PlusTxt.transform.localPosition = pos;
-            if (!plusPlaced && ScorePluseTxt && BallPluseTxt)
+            if (!plusPlaced && ScorePlusTxt && BallPlusTxt)
             {
-                scorePlusY = ScorePluseTxt.transform.localPosition.y;
-                ballPlusY = BallPluseTxt.transform.localPosition.y;
+                scorePlusY = ScorePlusTxt.transform.localPosition.y;
+                ballPlusY = BallPlusTxt.transform.localPosition.y;
                 plusPlaced = true;
             }
             if (plusPlaced)
             {
-                ScorePluseTxt.transform.localPosition = new Vector3(ScorePluseTxt.transform.localPosition.x, scorePlusY, 0);
-                BallPluseTxt.transform.localPosition = new Vector3(BallPluseTxt.transform.localPosition.x, ballPlusY, 0);
+                ScorePlusTxt.transform.localPosition = new Vector3(ScorePlusTxt.transform.localPosition.x, scorePlusY, 0);
+                BallPlusTxt.transform.localPosition = new Vector3(BallPlusTxt.transform.localPosition.x, ballPlusY, 0);
             }
         }
 
@@ -254,13 +254,13 @@ namespace Controller
         private void ShowGoalUI()
         {
             MirrorUI();
-            if (!BallPluseTxt || !ScorePluseTxt)
+            if (!BallPlusTxt || !ScorePlusTxt)
             {
                 return;
             }
-            BallPluseTxt.text = playerGoalSetting.GoalPopupText();
-            ScorePluseTxt.text = string.Format("+ {0}", playerGoalSetting.SingleShotScore);
-            foreach (Text text in new[] { ScorePluseTxt, BallPluseTxt })
+            BallPlusTxt.text = playerGoalSetting.GoalPopupText();
+            ScorePlusTxt.text = string.Format("+ {0}", playerGoalSetting.SingleShotScore);
+            foreach (Text text in new[] { ScorePlusTxt, BallPlusTxt })
             {
                 Color color = text.color;
                 text.color = new Color(color.r, color.g, color.b, 1);

@@ -365,23 +365,23 @@ namespace Controller
         {
             MirrorUI ();
 
-            if (BallPluseTxt && ScorePluseTxt) {
+            if (BallPlusTxt && ScorePlusTxt) {
                 // The same value in each channel gives a grey that marks the pop-up as the
                 // opponent's score.
-                BallPluseTxt.color = ScorePluseTxt.color = new Color (0.76862746f, 0.76862746f, 0.76862746f);
-                BallPluseTxt.text = AiGoalSetting.GoalPopupText ();
-                ScorePluseTxt.text = string.Format ("+ {0}", AiGoalSetting.SingleShotScore);
+                BallPlusTxt.color = ScorePlusTxt.color = new Color (0.76862746f, 0.76862746f, 0.76862746f);
+                BallPlusTxt.text = AiGoalSetting.GoalPopupText ();
+                ScorePlusTxt.text = string.Format ("+ {0}", AiGoalSetting.SingleShotScore);
 
-                ScorePluseTxt.gameObject.SetActive (true);
-                BallPluseTxt.gameObject.SetActive (true);
+                ScorePlusTxt.gameObject.SetActive (true);
+                BallPlusTxt.gameObject.SetActive (true);
 
                 // Each text rises 90 units over 0.6 s. It then fades from 1 s to 1.4 s. The ids
                 // let these tweens be addressed by id.
-                ScorePluseTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("score");
-                ScorePluseTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("score");
+                ScorePlusTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("score");
+                ScorePlusTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("score");
 
-                BallPluseTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("ball");
-                BallPluseTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("ball");
+                BallPlusTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("ball");
+                BallPlusTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("ball");
 
             }
         }
