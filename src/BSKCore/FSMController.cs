@@ -21,16 +21,16 @@ namespace BSKCore
             stateDict.Add (state.Name, state);
         }
 
-        public void AddTranslation(FSMTranslation translation)
+        public void AddTransition(FSMTransition transition)
         {
             // Throws if the from-state was never added, or if that state already has a transition
             // for this event.
-            stateDict[translation.FromState.Name].TranslationDict.Add(translation.EventName, translation);
+            stateDict[transition.FromState.Name].TransitionDict.Add(transition.EventName, transition);
         }
 
-        public void AddTranslation(FSMState fromState,ushort eventName,FSMState toState)
+        public void AddTransition(FSMState fromState,ushort eventName,FSMState toState)
         {
-            stateDict[fromState.Name].TranslationDict.Add (eventName, new FSMTranslation(fromState,eventName,toState));
+            stateDict[fromState.Name].TransitionDict.Add (eventName, new FSMTransition(fromState,eventName,toState));
         }
 
         public void Start(FSMState startState)
@@ -45,12 +45,12 @@ namespace BSKCore
         {
             // Events with no transition from the current state are ignored; otherwise exit runs
             // before the switch and enter after it.
-            if (mCurState != null && stateDict[mCurState.Name].TranslationDict.ContainsKey(eventName))
+            if (mCurState != null && stateDict[mCurState.Name].TransitionDict.ContainsKey(eventName))
             {
-                FSMTranslation translation = stateDict[mCurState.Name].TranslationDict[eventName];
-                translation.FromState.OnExit();
-                mCurState = translation.ToState;
-                translation.ToState.OnEnter();
+                FSMTransition transition = stateDict[mCurState.Name].TransitionDict[eventName];
+                transition.FromState.OnExit();
+                mCurState = transition.ToState;
+                transition.ToState.OnEnter();
             }
         }
 

@@ -18,7 +18,7 @@ namespace BSKCore
         /// <summary>
         /// Keyed by event, so a state holds at most one transition per event.
         /// </summary>
-        public Dictionary<UInt16, FSMTranslation> TranslationDict = new Dictionary<UInt16, FSMTranslation>();
+        public Dictionary<UInt16, FSMTransition> TransitionDict = new Dictionary<UInt16, FSMTransition>();
 
         public virtual void OnEnter()
         {
