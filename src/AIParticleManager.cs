@@ -12,13 +12,13 @@ public class AIParticleManager : Singleton<AIParticleManager> {
     /// <summary>
     /// Effect for the current AI ball skin; it stays unchanged when the skin has no entry.
     /// </summary>
-    public GameObject Particlen { get; private set; }
+    public GameObject Particle { get; private set; }
 
     public GameObject SmokeLittle { get; private set; }
 
     public GameObject SmokeBig { get; private set; }
 
-    private Dictionary<string, Color> particlenModelDic = new Dictionary<string, Color>();
+    private Dictionary<string, Color> skinTones = new Dictionary<string, Color>();
 
     public Sprite LightingBallSprite { get; private set; }
 
@@ -48,16 +48,16 @@ public class AIParticleManager : Singleton<AIParticleManager> {
         foreach (TBallSkinResModel model in list) {
             // Dictionary.Add throws on a duplicate skin name, and Init run twice repeats every
             // name.
-            particlenModelDic.Add(model.BallSkinName.ToString(), model.Tone);
+            skinTones.Add(model.BallSkinName.ToString(), model.Tone);
         }
     }
 
     private void SelectParticleSystem() {
         string currentBallSkinName = BallSkinManager.Instance.CurrentAISkinName;
-        // Unknown skins keep the previous Particlen and ToneColor rather than clearing them.
-        if (particlenModelDic.ContainsKey(currentBallSkinName)) {
-            Particlen = ResourceUtils.GetParticle(currentBallSkinName);
-            ToneColor = particlenModelDic[currentBallSkinName];
+        // Unknown skins keep the previous Particle and ToneColor rather than clearing them.
+        if (skinTones.ContainsKey(currentBallSkinName)) {
+            Particle = ResourceUtils.GetParticle(currentBallSkinName);
+            ToneColor = skinTones[currentBallSkinName];
         }
     }
 

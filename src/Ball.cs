@@ -218,7 +218,7 @@ public class Ball : MonoBehaviour
             Destroy(UltimateBallEffect);
         }
 
-        UltimateBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.Particlen);
+        UltimateBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.Particle);
         InitEffect(UltimateBallEffect);
     }
 
@@ -252,7 +252,7 @@ public class Ball : MonoBehaviour
             Destroy(UltimateBallEffect);
         }
 
-        UltimateBallEffect = Instantiate(Singleton<AIParticleManager>.Instance.Particlen);
+        UltimateBallEffect = Instantiate(Singleton<AIParticleManager>.Instance.Particle);
         InitEffect(UltimateBallEffect);
     }
 

@@ -13,13 +13,13 @@ public class BallParticleManager : Singleton<BallParticleManager>
     const string LOVE_BALL = "love";
     const string NINJA_BALL = "ninja";
     const string SPINNER_BALL = "spinner";
-    GameObject _Particlen;
+    GameObject _Particle;
     GameObject _SmokeLittle;
     GameObject _SmokeBig;
     Sprite lightingBallSprite;
     Sprite blackBallSprite;
     Color toneColor;
-    Dictionary<string, Color> particlenModelDic = new Dictionary<string, Color>();
+    Dictionary<string, Color> skinTones = new Dictionary<string, Color>();
 
 
     public void Init()
@@ -28,9 +28,9 @@ public class BallParticleManager : Singleton<BallParticleManager>
         UpdateParticle();
     }
 
-    public GameObject Particlen
+    public GameObject Particle
     {
-        get { return _Particlen; }
+        get { return _Particle; }
     }
 
     public GameObject SmokeLittle
@@ -110,7 +110,7 @@ public class BallParticleManager : Singleton<BallParticleManager>
         {
             // Dictionary.Add throws on duplicate skin names, so Init must run only once and the
             // skin table must not repeat a name.
-            particlenModelDic.Add(model.BallSkinName.ToString(), model.Tone);
+            skinTones.Add(model.BallSkinName.ToString(), model.Tone);
         }
     }
 
@@ -119,11 +119,11 @@ public class BallParticleManager : Singleton<BallParticleManager>
         //获取当前的皮肤名
         string skinName = BallSkinManager.Instance.CurrentBallSkinName;
 
-        // If the skin is not listed, _Particlen and toneColor keep their previous values.
-        if (particlenModelDic.ContainsKey(skinName))
+        // If the skin is not listed, _Particle and toneColor keep their previous values.
+        if (skinTones.ContainsKey(skinName))
         {
-            _Particlen = DorneTra.ResourceUtils.GetParticle(skinName);
-            toneColor = particlenModelDic[skinName];
+            _Particle = DorneTra.ResourceUtils.GetParticle(skinName);
+            toneColor = skinTones[skinName];
         }
     }
 
@@ -133,7 +133,7 @@ public class BallParticleManager : Singleton<BallParticleManager>
     public GameObject GetBallParticleSystem(string skinName)
     {
         // Returns null for skins with no entry in the skin resource table.
-        if (particlenModelDic.ContainsKey(skinName))
+        if (skinTones.ContainsKey(skinName))
         {
             return DorneTra.ResourceUtils.GetParticle(skinName);
         }
