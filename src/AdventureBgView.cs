@@ -252,7 +252,7 @@ public class AdventureBgView : MonoBehaviour
         {
             uiHelper.RefillTime(TimeSliderValue, OnTimeFilled);
         }
-        SoundController.Instance.playRefill();
+        SoundController.Instance.PlayRefill();
 
     }
     /// <summary>

@@ -339,7 +339,7 @@ public class ClassicView : MonoBehaviour
     }
     private void RefillTime()
     {
-        Singleton<SoundController>.Instance.playRefill();
+        Singleton<SoundController>.Instance.PlayRefill();
         classicUIHelper.RefillTime(TimeSliderValue, OnTimeFilled);
         countTime = TimeSliderValue / (timerSpeed);
         startTime = 0;

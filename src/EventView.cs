@@ -360,7 +360,7 @@ public class EventView : MonoBehaviour
         countTime = TimeSliderValue / timerSpeed;
         startTime = 0;
         uiHelper.SetImgFillToNormal();        
-        Singleton<SoundController>.Instance.playRefill();
+        Singleton<SoundController>.Instance.PlayRefill();
     }
 
     /// <summary>

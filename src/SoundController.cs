@@ -85,7 +85,7 @@ public class SoundController : Singleton<SoundController>
         PlayLoop(environmentAudio, "time_out_count_down");
     }
 
-    public void playRefill()
+    public void PlayRefill()
     {
         Play(environmentAudio, "refill");
     }

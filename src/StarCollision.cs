@@ -13,8 +13,8 @@ public class StarCollision : MonoBehaviour {
 			// 关卡分数增加
 			collectStarNum.Value++;
 			// 产生粒子效果
-			GameObject explore = GameObject.Instantiate(ExploreEffect, this.transform.position,Quaternion.identity);
-			explore.GetComponent<ParticleSystem>().Play();
+			GameObject effect = GameObject.Instantiate(ExploreEffect, this.transform.position,Quaternion.identity);
+			effect.GetComponent<ParticleSystem>().Play();
 			// 播放音效
             Singleton<SoundController>.Instance.PlayStar();
 			BSKCore.Singleton<BSKCore.NotificationController>.Instance.SendNotification(NotificationConst.CollectStar);

@@ -19,7 +19,7 @@ namespace Controller
     {
         private const float Enter_Delay = 0.2f;
         private const float Stay_Duration = 0.2f;
-        private const float PLUS_TEXT_RISE = 90f;
+        protected const float PLUS_TEXT_RISE = 90f;
 
         /// <summary>
         /// Impulse of a throw; the sign of x is flipped by UpdateForce after each goal so the next

@@ -377,10 +377,10 @@ namespace Controller
 
                 // Each text rises 90 units over 0.6 s. It then fades from 1 s to 1.4 s. The ids
                 // let these tweens be addressed by id.
-                ScorePlusTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("score");
+                ScorePlusTxt.transform.DOLocalMoveY (PLUS_TEXT_RISE, 0.6f).SetRelative ().SetId ("score");
                 ScorePlusTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("score");
 
-                BallPlusTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("ball");
+                BallPlusTxt.transform.DOLocalMoveY (PLUS_TEXT_RISE, 0.6f).SetRelative ().SetId ("ball");
                 BallPlusTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("ball");
 
             }
