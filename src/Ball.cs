@@ -345,10 +345,10 @@ public class Ball : MonoBehaviour
     /// <summary>
     /// 碰撞检测
     /// </summary>
-    /// <param name="collideGO"></param>
-    void OnTriggerEnter2D(Collider2D collideGO)
+    /// <param name="other"></param>
+    void OnTriggerEnter2D(Collider2D other)
     {
-        String name = collideGO.gameObject.name;
+        String name = other.gameObject.name;
 
         switch (name)
         {

@@ -7,11 +7,11 @@ public class ParticleCtrl : MonoBehaviour
 {
     void Start ()
     {
-        int _minRepeat = 1;
+        int sparseRate = 1;
         // The emission module is a struct view onto the system, so assigning through the local
         // copy still changes the particle system.
         var emission = this.gameObject.GetComponent<ParticleSystem>().emission;
-        emission.rateOverTime = _minRepeat;
+        emission.rateOverTime = sparseRate;
 
         // One second after Start the rate jumps from 1 to 100 per second.
         Invoke("Bigger", 1);
@@ -19,8 +19,8 @@ public class ParticleCtrl : MonoBehaviour
 
     private void Bigger()
     {
-        int _maxRepeat = 100;
+        int denseRate = 100;
         var emission = this.gameObject.GetComponent<ParticleSystem>().emission;
-        emission.rateOverTime = _maxRepeat;
+        emission.rateOverTime = denseRate;
     }
 }

@@ -5,10 +5,10 @@ public class StarCollision : MonoBehaviour {
 	public IntVariable collectStarNum;
 	public GameObject ExploreEffect;
 	
-	void OnTriggerEnter2D(Collider2D collideGO) {
+	void OnTriggerEnter2D(Collider2D other) {
 		// Only the object named "ball_2D" collects the star; any other collider passing through is
 		// ignored.
-		if (collideGO.name == "ball_2D")
+		if (other.name == "ball_2D")
 		{
 			// 关卡分数增加
 			collectStarNum.Value++;
