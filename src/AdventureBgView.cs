@@ -103,7 +103,7 @@ public class AdventureBgView : MonoBehaviour
     {
         InitData();
         RegisterListener();
-        Singleton<NotificationController>.Instance.AddNotificationListener(46u, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
     }
 
     private void Start()
@@ -162,10 +162,10 @@ public class AdventureBgView : MonoBehaviour
     {
         RemoveEventListener();
         StopAllCoroutines();
-        Singleton<NotificationController>.Instance.RemoveEventListener(46u, OnSavemeDialogDistory);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
     }
 
-    private void OnSavemeDialogDistory(Notification notification)
+    private void OnSaveMeDialogDestroy(Notification notification)
     {
         Destroy(gameObject);
     }
@@ -184,12 +184,12 @@ public class AdventureBgView : MonoBehaviour
         int newestCountableBall = 0;
         // Read before the loop; reading TimeSliderValue also caches the current count so the
         // lookups below stay within stored keys.
-        float minuteole = TimeSliderValue;
+        float currentSliderValue = TimeSliderValue;
         for (int i = 1; i < countableBallCount; i++)
         {
             // Every count from 1 up to the current one was cached by earlier reads, so this lookup
             // assumes no gaps in countDic.
-            if (countDic[i.ToString()] < minuteole * 2)
+            if (countDic[i.ToString()] < currentSliderValue * 2)
             {
                 newestCountableBall = i;
                 break;
@@ -234,12 +234,12 @@ public class AdventureBgView : MonoBehaviour
             isLongTimer = true;
             isCountingTime = true;
         }
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
     }
 
     private void RefillTime()
     {
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
         uiHelper.SetImgFillToNormal();
         uiHelper.ScaleNormalEnd();
         countTime = TimeSliderValue / timerSpeed;
@@ -252,7 +252,7 @@ public class AdventureBgView : MonoBehaviour
         {
             uiHelper.RefillTime(TimeSliderValue, OnTimeFilled);
         }
-        SoundController.Instance.playRefill();
+        SoundController.Instance.PlayRefill();
 
     }
     /// <summary>
@@ -276,7 +276,7 @@ public class AdventureBgView : MonoBehaviour
     /// </summary>
     private void OnTimeFilled(object sender, EventArgs args)
     {
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
         MonoSingleton<GameController>.Instance.ChangeStateToPlay();
         Logger.I("OnTimeFilled " + MonoSingleton<GameController>.Instance.IsPlaying
             , "Logger"
@@ -306,8 +306,8 @@ public class AdventureBgView : MonoBehaviour
         if (shootController)
         {
             shootController.InitView();
-            shootController.ScorePluseTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
-            shootController.BallPluseTxt = GameObject.Find("TextPlusBall").GetComponent<Text>();
+            shootController.ScorePlusTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
+            shootController.BallPlusTxt = GameObject.Find("TextPlusBall").GetComponent<Text>();
             shootController.PlusTxt = GameObject.Find("TextPlus");
 
             if (adventureLevel.AdventureSetting.Type == AdventureType.Star || adventureLevel.AdventureSetting.Type == AdventureType.Basketful)
@@ -395,7 +395,7 @@ public class AdventureBgView : MonoBehaviour
     {
         if (goalSetting.goalState.ballEffect == BallEffectState.Bonus || goalSetting.goalState.ballEffect == BallEffectState.Utilmate)
         {
-            uiHelper.DOSpeacialBGColorTransition();
+            uiHelper.DOSpecialBGColorTransition();
         }
         else
         {
@@ -405,7 +405,7 @@ public class AdventureBgView : MonoBehaviour
 
     private void TimeOut(Notification notific)
     {
-		SoundController.Instance.StopEnvrionmentAudio ();
+		SoundController.Instance.StopEnvironmentAudio ();
         ShowScoreView(true);
         uiHelper.ScaleNormalEnd();
     }
@@ -583,15 +583,15 @@ public class AdventureBgView : MonoBehaviour
         else if (intervalTime > 0)
         {
             // Truncated to whole seconds: 2.9 seconds away costs 2.
-            int count = (int)(Time.realtimeSinceStartup - intervalTime);
+            int secondsAway = (int)(Time.realtimeSinceStartup - intervalTime);
             intervalTime = 0;
             if (isLongTimer)
             {
-                longStartTime -= count;
+                longStartTime -= secondsAway;
                 return;
             }
-            currentTime -= count;
-            deltaTime += count;
+            currentTime -= secondsAway;
+            deltaTime += secondsAway;
             if (currentTime < 0)
             {
                 TimeOut(null);

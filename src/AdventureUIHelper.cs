@@ -135,10 +135,10 @@ public class AdventureUIHelper : MonoBehaviour
         // object is inactive.
         _ImgFill.fillAmount = 0;
         maxtime = time;
-        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSilder(time, onTimeFilled));
+        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSlider(time, onTimeFilled));
     }
 
-    private IEnumerator FillTimeSilder(float maxTime, EventHandler<EventArgs> onTimeFilled)
+    private IEnumerator FillTimeSlider(float maxTime, EventHandler<EventArgs> onTimeFilled)
     {
         _ImgFill.fillAmount = 0;
         float beginTime = Time.unscaledTime;
@@ -226,8 +226,8 @@ public class AdventureUIHelper : MonoBehaviour
         _Guide.GetComponentInParent<Animator>().SetTrigger("Disappear");
         _PlayerScoreBlock.SetActive(true);
         // Block-number, star and break-ring levels do not show the time block.
-        if (currentLevel.AdventureSetting.Type != (int)AdventureType.BLOCK_NUMBER && currentLevel.AdventureSetting.Type != (int)AdventureType.STAR
-            && currentLevel.AdventureSetting.Type != (int)AdventureType.BREAK_RING)
+        if (currentLevel.AdventureSetting.Type != AdventureType.BLOCK_NUMBER && currentLevel.AdventureSetting.Type != AdventureType.STAR
+            && currentLevel.AdventureSetting.Type != AdventureType.BREAK_RING)
         {
             _TimeBlock.SetActive(true);
         }
@@ -276,7 +276,7 @@ public class AdventureUIHelper : MonoBehaviour
         unlockTweenSequence.Restart();
     }
 
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         if (specialcolorTween == null)
         {
@@ -286,7 +286,7 @@ public class AdventureUIHelper : MonoBehaviour
         }
         // The background jumps to the tone colour and then fades to the normal colour over 1.6
         // seconds.
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
     }

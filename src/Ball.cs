@@ -123,7 +123,7 @@ public class Ball : MonoBehaviour
             }
         }
 
-        if (MonoSingleton<GameController>.Instance.IsCompelete())
+        if (MonoSingleton<GameController>.Instance.IsComplete())
         {
             // PvP and Guide never slow time or offer a revive. They end through notification 8
             // from the floor collision or from CheckIsComplete.
@@ -159,20 +159,20 @@ public class Ball : MonoBehaviour
     private void OnEnable()
     {
         // CheckIsComplete listens on channel 11 only while the ball is enabled.
-        Singleton<NotificationController>.Instance.AddNotificationListener(11,
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.CHECK_TIME_OUT,
             new NotificationController.NotificationDelegate(CheckIsComplete));
     }
 
     private void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(11,
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.CHECK_TIME_OUT,
             new NotificationController.NotificationDelegate(CheckIsComplete));
     }
 
     void OnDestroy()
     {
         // On destroy, every listener on channel 11 is removed, not only this ball's.
-        Singleton<NotificationController>.Instance.RemoveEventListener(11);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.CHECK_TIME_OUT);
     }
 
     public void Init()
@@ -189,7 +189,7 @@ public class Ball : MonoBehaviour
     }
 
     //设置玩家使用的球，和动画效果
-    public void SetupBallPerfmence()
+    public void SetupBallPerformance()
     {
         //设置球的图片
         BallFigureImage.sprite = Singleton<BallSkinManager>.Instance.CurrentBallSkin;
@@ -202,7 +202,7 @@ public class Ball : MonoBehaviour
         }
 
         //设置球的特效
-        StartBallEffect = Instantiate(Singleton<BallParticlenManager>.Instance.SmokeLittle);
+        StartBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.SmokeLittle);
         InitEffect(StartBallEffect);
 
         if (BonusBallEffect != null)
@@ -210,7 +210,7 @@ public class Ball : MonoBehaviour
             Destroy(BonusBallEffect);
         }
 
-        BonusBallEffect = Instantiate(Singleton<BallParticlenManager>.Instance.SmokeBig);
+        BonusBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.SmokeBig);
         InitEffect(BonusBallEffect);
 
         if (UltimateBallEffect != null)
@@ -218,12 +218,12 @@ public class Ball : MonoBehaviour
             Destroy(UltimateBallEffect);
         }
 
-        UltimateBallEffect = Instantiate(Singleton<BallParticlenManager>.Instance.Particlen);
+        UltimateBallEffect = Instantiate(Singleton<BallParticleManager>.Instance.Particle);
         InitEffect(UltimateBallEffect);
     }
 
     //设置AI球效果
-    public void SetupAIBallPerfmence()
+    public void SetupAIBallPerformance()
     {
         //设置球的图片
         BallFigureImage.sprite = Singleton<BallSkinManager>.Instance.AIBallSkin;
@@ -252,7 +252,7 @@ public class Ball : MonoBehaviour
             Destroy(UltimateBallEffect);
         }
 
-        UltimateBallEffect = Instantiate(Singleton<AIParticleManager>.Instance.Particlen);
+        UltimateBallEffect = Instantiate(Singleton<AIParticleManager>.Instance.Particle);
         InitEffect(UltimateBallEffect);
     }
 
@@ -274,7 +274,7 @@ public class Ball : MonoBehaviour
         goalSetting.goalState.ballEffect = Controller.BallEffectState.Bonus;
         goalSetting.goalState.StateCleanCount = 0;
 
-        BallEffectImage.sprite = Singleton<BallParticlenManager>.Instance.LightingBallSprite;
+        BallEffectImage.sprite = Singleton<BallParticleManager>.Instance.LightingBallSprite;
 
         BallEffectImage.gameObject.SetActive(true);
         BonusBallEffect.SetActive(true);
@@ -296,12 +296,12 @@ public class Ball : MonoBehaviour
 
 
     //进入终极状态
-    public void EnterUtilmateStatus()
+    public void EnterUltimateStatus()
     {
         goalSetting.goalState.ballEffect = Controller.BallEffectState.Utilmate;
         goalSetting.goalState.StateCleanCount = 0;
 
-        BallEffectImage.sprite = Singleton<BallParticlenManager>.Instance.LightingBallSprite;
+        BallEffectImage.sprite = Singleton<BallParticleManager>.Instance.LightingBallSprite;
 
         BallEffectImage.gameObject.SetActive(true);
         BonusBallEffect.SetActive(false);
@@ -329,7 +329,7 @@ public class Ball : MonoBehaviour
         // speed is kept.
         _BallRigidbody2D.velocity = new Vector2(0f, _BallRigidbody2D.velocity.y);
 
-        Singleton<NotificationController>.Instance.SendNotification(7u, gameObject, new object[0]);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.GOAL, gameObject, new object[0]);
         ResetGoalState();
     }
 
@@ -345,10 +345,10 @@ public class Ball : MonoBehaviour
     /// <summary>
     /// 碰撞检测
     /// </summary>
-    /// <param name="collideGO"></param>
-    void OnTriggerEnter2D(Collider2D collideGO)
+    /// <param name="other"></param>
+    void OnTriggerEnter2D(Collider2D other)
     {
-        String name = collideGO.gameObject.name;
+        String name = other.gameObject.name;
 
         switch (name)
         {
@@ -386,7 +386,7 @@ public class Ball : MonoBehaviour
                         {
                             // A basket after the round was marked complete is recorded as such
                             // (a buzzer beater), then puts the game back into play.
-                            bool buzzer = MonoSingleton<GameController>.Instance.IsCompelete();
+                            bool buzzer = MonoSingleton<GameController>.Instance.IsComplete();
 
                             SetGoaled();
 
@@ -418,12 +418,12 @@ public class Ball : MonoBehaviour
                 }
 
                 //下落过程中碰到地面，游戏则进入了结束状态
-                if (MonoSingleton<GameController>.Instance.IsCompelete())
+                if (MonoSingleton<GameController>.Instance.IsComplete())
                 {
                     if (Singleton<UserDataManager>.Instance.CurrentPattern == BSKGameModel.Guide ||
                         Singleton<UserDataManager>.Instance.CurrentPattern == BSKGameModel.PvP)
                     {
-                        Singleton<NotificationController>.Instance.SendNotification(8u, new object[0]);
+                        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.TIME_OUT, new object[0]);
                     }
                 }
                 break;
@@ -444,8 +444,8 @@ public class Ball : MonoBehaviour
     IEnumerator SwitchSide()
     {
         // Wrapping across the screen sends the same goal message to both listeners.
-        Singleton<NotificationController>.Instance.SendNotification(18u, new object[] { AIConst.MSG_GOAL });
-        Singleton<NotificationController>.Instance.SendNotification(19u, new object[] { AIConst.MSG_GOAL });
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_IfDetectBarrier, new object[] { AIConst.MSG_GOAL });
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.AI_IfDetectGoal, new object[] { AIConst.MSG_GOAL });
 
         if (aiHitBarrierCount != null)
         {
@@ -538,11 +538,11 @@ public class Ball : MonoBehaviour
             return;
         }
 
-        if (MonoSingleton<GameController>.Instance.IsCompelete())
+        if (MonoSingleton<GameController>.Instance.IsComplete())
         {
             if (_BallRigidbody2D.velocity.magnitude < 0.05f)
             {
-                Singleton<NotificationController>.Instance.SendNotification(8u, new object[0]);
+                Singleton<NotificationController>.Instance.SendNotification(NotificationConst.TIME_OUT, new object[0]);
             }
         }
     }

@@ -111,9 +111,9 @@ public class ClassicUIHelper
     {
 
         maxtime = time;
-        GameController.Instance.StartCoroutine(FillTimeSilder(onTimeFilled));
+        GameController.Instance.StartCoroutine(FillTimeSlider(onTimeFilled));
     }
-    IEnumerator FillTimeSilder(System.EventHandler<System.EventArgs> onTimeFilled)
+    IEnumerator FillTimeSlider(System.EventHandler<System.EventArgs> onTimeFilled)
     {
         float beginTime = Time.unscaledTime;
         // Stops once the bar is within 0.01 of full; the last fraction is snapped to 1 after the
@@ -198,7 +198,7 @@ public class ClassicUIHelper
         // Shows minutes and seconds with two digits each: 75 seconds gives "01:15".
         _CountDownTxt.text = string.Format("{0:00}:{1:00}", timeInSecond / 60, timeInSecond % 60);
     }
-    public void ShowPluse()
+    public void ShowPlus()
     {
 
     }
@@ -224,7 +224,7 @@ public class ClassicUIHelper
     /// Each flash first snaps the background to a start colour, then tweens it back to the
     /// environment's normal colour over ANIM_FLASH_TIME.
     /// </summary>
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         if (specialcolorTween == null)
         {
@@ -232,7 +232,7 @@ public class ClassicUIHelper
             specialcolorTween.SetAutoKill(false);
             specialcolorTween.Pause();
         }
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
 
@@ -264,8 +264,6 @@ public class ClassicUIHelper
 
     public void AddScore(int deltaScore)
     {
-        RectTransform rect = _DeltaTxt.rectTransform;
-        Vector3 oriPosition = rect.position;
         Color originFade = _DeltaTxt.color;
 
         // Puts back the colour read just above, before the sequence fades it.

@@ -54,29 +54,29 @@ public class ClassicView : MonoBehaviour
     {
         get
         {
-            float ts = 0f;
+            float sliderValue = 0f;
 
             if (countableBallCount < 16)//只有到第17个球才有变化
             {
-                ts = 300 - (10) * countableBallCount;
+                sliderValue = 300 - (10) * countableBallCount;
             }
             else if (countableBallCount <67)//最多67
             {
-                ts = 330f - 68f * Mathf.Log(countableBallCount);
+                sliderValue = 330f - 68f * Mathf.Log(countableBallCount);
             }
             else
             {
-                ts = 330f - 68f * Mathf.Log(66f);
+                sliderValue = 330f - 68f * Mathf.Log(66f);
             }
 
             // Each budget up to ball 60 is recorded the first time it is read, so
             // ResetCountableBallCount can look back at earlier values.
             if(countableBallCount < 61 && !countDic.ContainsKey(countableBallCount.ToString()))
             {
-                countDic.Add(countableBallCount.ToString(), ts);
+                countDic.Add(countableBallCount.ToString(), sliderValue);
             }
 
-            return ts;
+            return sliderValue;
         }
     }
     /// <summary>
@@ -86,10 +86,10 @@ public class ClassicView : MonoBehaviour
     private void ResetCountableBallCount()
     {
         int resetIndex = 0;
-        float timesSliderValue = TimeSliderValue;
+        float currentSliderValue = TimeSliderValue;
         for(int i = 1;i<countableBallCount;i++)
         {
-            if(countDic[i.ToString()] < 2 * timesSliderValue)
+            if(countDic[i.ToString()] < 2 * currentSliderValue)
             {
                 resetIndex = i;
                 break;
@@ -105,7 +105,7 @@ public class ClassicView : MonoBehaviour
         InitView(); 
         RegisterListener();
 
-        NotificationController.Instance.AddNotificationListener((uint)MessageType.SaveMeDialogForDestory, OnSavemeDialogDistory);
+        NotificationController.Instance.AddNotificationListener((uint)MessageType.SaveMeDialogForDestory, OnSaveMeDialogDestroy);
     }
     void Start()
     {
@@ -135,7 +135,7 @@ public class ClassicView : MonoBehaviour
             UpdateTime();
         }
     }
-    private void OnSavemeDialogDistory(Notification notification)
+    private void OnSaveMeDialogDestroy(Notification notification)
     {
         GameObject.Destroy(this.gameObject);
     }
@@ -148,7 +148,7 @@ public class ClassicView : MonoBehaviour
         // A new coroutine made here has never started, so the banner coroutine already running is
         // not stopped by this call.
         StopCoroutine(NotifyUnlock());
-        NotificationController.Instance.RemoveEventListener((uint)MessageType.SaveMeDialogForDestory, OnSavemeDialogDistory);
+        NotificationController.Instance.RemoveEventListener((uint)MessageType.SaveMeDialogForDestory, OnSaveMeDialogDestroy);
     }
     private void InitView()
     {
@@ -171,10 +171,9 @@ public class ClassicView : MonoBehaviour
             _ShootView.name = "ShootView";
         }
 
-        Controller.SingleShootController shootController = null;
-        shootController = _ShootView.AddComponent<Controller.SingleShootController>();
-        shootController.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
-        shootController.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
+        Controller.SingleShootController shootController = _ShootView.AddComponent<Controller.SingleShootController>();
+        shootController.ScorePlusTxt = allObjects["TextPlusScore"].GetComponent<Text>();
+        shootController.BallPlusTxt = allObjects["TextPlusBall"].GetComponent<Text>();
         shootController.PlusTxt = allObjects["TextPlus"];
 
         shootController.InitView();
@@ -183,13 +182,13 @@ public class ClassicView : MonoBehaviour
     {
         Singleton<SoundController>.Instance.PlayButtonPress();
         DorneTra.WindowUtil.ShowPopUpWindow("PauseView");
-        if (!this.gameObject.HasComponent<SelfDestory>())
+        if (!this.gameObject.HasComponent<SelfDestroy>())
         {
-            this.gameObject.AddComponent<SelfDestory>();
+            this.gameObject.AddComponent<SelfDestroy>();
         }
-        if (!_ShootView.HasComponent<SelfDestory>())
+        if (!_ShootView.HasComponent<SelfDestroy>())
         {
-            _ShootView.AddComponent<SelfDestory>();
+            _ShootView.AddComponent<SelfDestroy>();
         }
         TogglePause();
     }
@@ -232,7 +231,7 @@ public class ClassicView : MonoBehaviour
     }
     private void OnTimeFilled(object sender, System.EventArgs args)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         GameController.Instance.ChangeStateToPlay();
         Logger.I("OnTimeFilled " + GameController.Instance.IsPlaying, "Logger");
     }
@@ -309,7 +308,7 @@ public class ClassicView : MonoBehaviour
         {
             if (goalSetting.goalState.ballEffect == Controller.BallEffectState.Bonus||goalSetting.goalState.ballEffect  == Controller.BallEffectState.Utilmate)
             {
-                classicUIHelper.DOSpeacialBGColorTransition();
+                classicUIHelper.DOSpecialBGColorTransition();
             }
             else
             {
@@ -320,7 +319,7 @@ public class ClassicView : MonoBehaviour
     }
     private void TimeOut(Notification notific)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         ShowScoreView(false);
         NotificationController.Instance.SendNotification((uint)MessageType.GameOverAnimComplete);
     }
@@ -340,7 +339,7 @@ public class ClassicView : MonoBehaviour
     }
     private void RefillTime()
     {
-        Singleton<SoundController>.Instance.playRefill();
+        Singleton<SoundController>.Instance.PlayRefill();
         classicUIHelper.RefillTime(TimeSliderValue, OnTimeFilled);
         countTime = TimeSliderValue / (timerSpeed);
         startTime = 0;

@@ -90,10 +90,10 @@ public class EventUIHelper
         this.maxtime = time;
         // This only starts the coroutine, so the callback fires frames later, once the bar reaches
         // 1.
-        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSilder(onTimeFilled));
+        MonoSingleton<GameController>.Instance.StartCoroutine(FillTimeSlider(onTimeFilled));
     }
 
-    IEnumerator FillTimeSilder(EventHandler<EventArgs> onTimeFilled)
+    IEnumerator FillTimeSlider(EventHandler<EventArgs> onTimeFilled)
     {
         var beginTime = Time.unscaledTime;
         // Stops once within 0.01 of full, then snaps to exactly 1 below.
@@ -183,10 +183,10 @@ public class EventUIHelper
             _CountDown.SetActive(true);
         }
         // Minutes and seconds, two digits each: 125 shows "02:05".
-        _CountDownTxt.text = string.Format("{0:00}:{1:00}", (int)timeInSecond / 60, (int)timeInSecond % 60);
+        _CountDownTxt.text = string.Format("{0:00}:{1:00}", timeInSecond / 60, timeInSecond % 60);
     }
 
-    public void ShowPluse()
+    public void ShowPlus()
     {
         
     }
@@ -195,7 +195,7 @@ public class EventUIHelper
 
     #region --------------Score------------
 
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         // Built once, paused and kept alive so later calls only restart it instead of making a new
         // tween each flash.
@@ -207,7 +207,7 @@ public class EventUIHelper
         }
         // The start colour is set just before the restart, and made the tween's start, so each
         // flash fades from the current tone colour toward the normal background.
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart();
     }
@@ -247,8 +247,6 @@ public class EventUIHelper
 
     public void AddScore(int deltaScore)
     {
-        var r = _DeltaTxt.rectTransform;
-        var p = r.position;
         var color = _DeltaTxt.color;
         _DeltaTxt.color = color;
 
@@ -293,17 +291,15 @@ public class EventUIHelper
     {
         _Description.text = "classic";
         _PreImageHolder.SetActive(false);
-        bool isGreatThanOne = playerGoalSetting.CleanCount > 0;
         RefreshCombo();
         _SelfScoreTxt.GetComponent<Text>().text = string.Format("<color=#00C1EA>{0}</color>", score);
 
         _SelfScoreTxt.GetComponent<DOTweenAnimation>().DORestart();
     }
-    public void RefreshCraryHoopsScore(int score)
+    public void RefreshCrazyHoopsScore(int score)
     {
         _Description.text = "Crazy Hoops";
         _PreImageHolder.SetActive(false);
-        bool isGreatThanOne = playerGoalSetting.CleanCount > 0;
         RefreshCombo();
         _SelfScoreTxt.GetComponent<Text>().text = string.Format("<color=#00C1EA>{0}</color>", score);
 
@@ -322,8 +318,8 @@ public class EventUIHelper
     public void RefreshCombo()
     {
         // Combo text appears only when CleanCount is above zero; otherwise it is hidden.
-        bool isGreatThanOne = playerGoalSetting.CleanCount > 0;
-        if (isGreatThanOne)
+        bool hasCombo = playerGoalSetting.CleanCount > 0;
+        if (hasCombo)
         {
             _SelfComboTxt.gameObject.SetActive(true);
             _SelfComboTxt.text = string.Format("<color=#00C1EA>{0}</color>" + "<color=#00C1EA>{1}</color>",
@@ -360,13 +356,13 @@ public class EventUIHelper
     public void Init(int type)
     {
         // star
-        if (type == 2)
+        if (type == EventType.StarEater)
         {
             _PreImageHolder.SetActive(true);
         }
         
 
-        if(type == 3)
+        if(type == EventType.Combo)
         {
             _SelfComboTxt.gameObject.SetActive(true);
             

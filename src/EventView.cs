@@ -42,27 +42,27 @@ public class EventView : MonoBehaviour
     {
         get
         {
-            float tempCountTime = 0;
+            float sliderValue = 0;
             if (countableBallCount < 16)
             {
-                tempCountTime = 300 - 10 * countableBallCount;
+                sliderValue = 300 - 10 * countableBallCount;
             }
             else if (countableBallCount < 67)
             {
-                tempCountTime = 330 - 68 * Mathf.Log(countableBallCount);
+                sliderValue = 330 - 68 * Mathf.Log(countableBallCount);
             }
             else
             {
-                tempCountTime = 330 - 68 * Mathf.Log(66);
+                sliderValue = 330 - 68 * Mathf.Log(66);
             }
 
             // Caches each count's value under its decimal string, up to 112, so
             // ResetCountableBallCount can look back at earlier ones.
             if (countableBallCount < 113 && !countDic.ContainsKey(countableBallCount.ToString()))
             {
-                countDic.Add(countableBallCount.ToString(), tempCountTime);
+                countDic.Add(countableBallCount.ToString(), sliderValue);
             }
-            return tempCountTime;
+            return sliderValue;
         }
     }
 
@@ -73,20 +73,20 @@ public class EventView : MonoBehaviour
     /// </summary>
     private void ResetCountableBallCount()
     {
-        int tempCount = 0;
-        float tempTime = TimeSliderValue;
+        int resetIndex = 0;
+        float currentSliderValue = TimeSliderValue;
         // Reads keys 1..count-1, which exist only if the getter ran for each of those counts;
         // every goal calls ResetTime, which runs it.
         for (int i = 1; i < countableBallCount; i++)
         {
-            if (countDic[(i).ToString()] < tempTime * 2)
+            if (countDic[(i).ToString()] < currentSliderValue * 2)
             {
-                tempCount = i;
+                resetIndex = i;
                 break;
             }
         }
-        // If no earlier count qualifies, tempCount stays 0 and the count falls back to 1.
-        countableBallCount = (short)Math.Max(1, tempCount - 1);
+        // If no earlier count qualifies, resetIndex stays 0 and the count falls back to 1.
+        countableBallCount = (short)Math.Max(1, resetIndex - 1);
     }
     private short countableBallCount;
     private int currentTime;
@@ -156,7 +156,7 @@ public class EventView : MonoBehaviour
         }
     }
 
-    private void OnSavemeDialogDistory(Notification notification)
+    private void OnSaveMeDialogDestroy(Notification notification)
     {
 
         Destroy(gameObject);
@@ -194,14 +194,13 @@ public class EventView : MonoBehaviour
             _ShootView = WindowUtil.ShowThreeDWindow("ShootView", -1);
             _ShootView.name = "ShootView";
         }
-        EventShootController shootViewControl = null;
-        shootViewControl = _ShootView.AddComponent<EventShootController>();
-        shootViewControl.ScorePluseTxt = allObjects["TextPlusScore"].GetComponent<Text>();
-        shootViewControl.BallPluseTxt = allObjects["TextPlusBall"].GetComponent<Text>();
+        EventShootController shootViewControl = _ShootView.AddComponent<EventShootController>();
+        shootViewControl.ScorePlusTxt = allObjects["TextPlusScore"].GetComponent<Text>();
+        shootViewControl.BallPlusTxt = allObjects["TextPlusBall"].GetComponent<Text>();
         shootViewControl.PlusTxt = allObjects["TextPlus"];
         shootViewControl.InitView();
         // Event type 2 scores collected stars, not goals, so the goal UI is hidden.
-        if (EventManager.Instance.CurrentEvent.config.eventType == 2)
+        if (EventManager.Instance.CurrentEvent.config.eventType == EventType.StarEater)
         {
             shootViewControl.ShouldShowGoalUI = false;
         }
@@ -212,20 +211,20 @@ public class EventView : MonoBehaviour
     }
 
     /// <summary>
-    /// The pause window may lead away from this scene. SelfDestory is added to both views once, so
+    /// The pause window may lead away from this scene. SelfDestroy is added to both views once, so
     /// they can be torn down from there.
     /// </summary>
     private void OnClickPause(GameObject go)
     {
         SoundController.Instance.PlayButtonPress();
         WindowUtil.ShowPopUpWindow("PauseView", -1, false);
-        if (!gameObject.HasComponent<SelfDestory>())
+        if (!gameObject.HasComponent<SelfDestroy>())
         {
-            gameObject.AddComponent<SelfDestory>();
+            gameObject.AddComponent<SelfDestroy>();
         }
-        if (!_ShootView.HasComponent<SelfDestory>())
+        if (!_ShootView.HasComponent<SelfDestroy>())
         {
-            _ShootView.AddComponent<SelfDestory>();
+            _ShootView.AddComponent<SelfDestroy>();
         }
         TogglePause();
     }
@@ -241,22 +240,22 @@ public class EventView : MonoBehaviour
     private void RegisterListener()
     {
 
-        Singleton<NotificationController>.Instance.AddNotificationListener(46u, OnSavemeDialogDistory);
-        Singleton<NotificationController>.Instance.AddNotificationListener(48u, UpdateScore);
-        Singleton<NotificationController>.Instance.AddNotificationListener(8u, TimeOut);
-        Singleton<NotificationController>.Instance.AddNotificationListener(12u, ContinueToPlay);
-        Singleton<NotificationController>.Instance.AddNotificationListener(27u, OnGoal);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.SCORE_UPDATE, UpdateScore);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.OnFailed, TimeOut);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.OnContinueToPlay, ContinueToPlay);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationDefine.AddScore, OnGoal);
         EventManager.Instance.OnEventRankUpdate += OnEventRankUpdate;
     }
 
     private void RemoveEventListener()
     {
 
-        Singleton<NotificationController>.Instance.RemoveEventListener(8u, TimeOut);
-        Singleton<NotificationController>.Instance.RemoveEventListener(12u, ContinueToPlay);
-        Singleton<NotificationController>.Instance.RemoveEventListener(27u, OnGoal);
-        Singleton<NotificationController>.Instance.RemoveEventListener(46u, OnSavemeDialogDistory);
-        Singleton<NotificationController>.Instance.RemoveEventListener(48u, UpdateScore);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.OnFailed, TimeOut);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.OnContinueToPlay, ContinueToPlay);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationDefine.AddScore, OnGoal);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.Background_Destroy, OnSaveMeDialogDestroy);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.SCORE_UPDATE, UpdateScore);
         EventManager.Instance.OnEventRankUpdate -= OnEventRankUpdate;
     }
 
@@ -275,7 +274,7 @@ public class EventView : MonoBehaviour
 
     private void OnTimeFilled(object sender, EventArgs args)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         MonoSingleton<GameController>.Instance.ChangeStateToPlay();
         Logger.I("OnTimeFilled " + MonoSingleton<GameController>.Instance.IsPlaying, "Logger");
     }
@@ -296,7 +295,7 @@ public class EventView : MonoBehaviour
         ResetTime();
     }
 
-    private void UpdateScore(Notification notificatio = null)
+    private void UpdateScore(Notification notification = null)
     {
         bool updated = UpdateGameRecord(EventManager.Instance.CurrentGameRecord);
         Logger.I("event score: " + EventManager.Instance.CurrentGameRecord.PlayScore, "Logger");
@@ -319,7 +318,7 @@ public class EventView : MonoBehaviour
             if (goalSetting.goalState.ballEffect == BallEffectState.Bonus ||
                 goalSetting.goalState.ballEffect == BallEffectState.Utilmate)
             {
-                uiHelper.DOSpeacialBGColorTransition();
+                uiHelper.DOSpecialBGColorTransition();
             }
             else
             {
@@ -331,7 +330,7 @@ public class EventView : MonoBehaviour
 
     private void TimeOut(Notification notific)
     {
-        Singleton<SoundController>.Instance.StopEnvrionmentAudio();
+        Singleton<SoundController>.Instance.StopEnvironmentAudio();
         ShowScoreView();
         Singleton<NotificationController>.Instance.SendNotification(31u);
     }
@@ -361,7 +360,7 @@ public class EventView : MonoBehaviour
         countTime = TimeSliderValue / timerSpeed;
         startTime = 0;
         uiHelper.SetImgFillToNormal();        
-        Singleton<SoundController>.Instance.playRefill();
+        Singleton<SoundController>.Instance.PlayRefill();
     }
 
     /// <summary>
@@ -376,23 +375,23 @@ public class EventView : MonoBehaviour
         {
             startTime = Time.time;
         }
-        float countTimedTime = Time.time - startTime;
-        if (countTimedTime > countTime / 2)
+        float passTime = Time.time - startTime;
+        if (passTime > countTime / 2)
         {
             uiHelper.DOTimeSliderShake();
             uiHelper.SetImgFillToRed();
         }
-        if (countTimedTime <= countTime)
+        if (passTime <= countTime)
         {
             // Truncated to whole seconds for display, and left unchanged once the elapsed time
             // passes countTime.
             currentTime = (int)(countTime - Time.time + startTime);
         }
 
-        if (countTime - countTimedTime <= Time.deltaTime)
+        if (countTime - passTime <= Time.deltaTime)
         {
             MonoSingleton<GameController>.Instance.ChangeStateToComplete();
-            Singleton<NotificationController>.Instance.SendNotification(11u);
+            Singleton<NotificationController>.Instance.SendNotification(NotificationDefine.OnAttemptsRunOut);
         }
     }
 
@@ -401,20 +400,20 @@ public class EventView : MonoBehaviour
         uiHelper.NotifyRankChange();
     }
 
-    private int tempCombo = -1;
+    private int shownCombo = -1;
     private int ShowComboText
     {
         get
         {
             switch (EventManager.Instance.CurrentEvent.config.eventType)
             {
-                case 1:
+                case EventType.Classic:
                     return 0;
-                case 0:
+                case EventType.CrazyHoops:
                     return 0;
-                case 2:
+                case EventType.StarEater:
                     return -1;
-                case 3:
+                case EventType.Combo:
                     return 1;
                 default:
 
@@ -436,7 +435,7 @@ public class EventView : MonoBehaviour
         bool updated = false;
         switch (EventManager.Instance.CurrentEvent.config.eventType)
         {
-            case 1:
+            case EventType.Classic:
                 if (gameRecord.PlayScore != playerGoalSetting.currentScore)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
@@ -445,16 +444,16 @@ public class EventView : MonoBehaviour
                     updated = true;
                 }
                 break;
-            case 0:
+            case EventType.CrazyHoops:
                 if (gameRecord.PlayScore != playerGoalSetting.currentScore)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(playerGoalSetting.SingleShotScore);
                     gameRecord.PlayScore = playerGoalSetting.currentScore;
-                    uiHelper.RefreshCraryHoopsScore(gameRecord.PlayScore);
+                    uiHelper.RefreshCrazyHoopsScore(gameRecord.PlayScore);
                     updated = true;
                 }
                 break;
-            case 2:
+            case EventType.StarEater:
                 if (gameRecord.PlayScore != collectStarNum.Value)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(1);
@@ -464,7 +463,7 @@ public class EventView : MonoBehaviour
                     updated = true;
                 }
                 break;
-            case 3:
+            case EventType.Combo:
                 if (gameRecord.PlayScore != playerGoalSetting.MaxCleanCount)
                 {
                     gameRecord.GoalTimeSequence.AddRecord(1);
@@ -474,9 +473,9 @@ public class EventView : MonoBehaviour
                 }
                 // The combo display refreshes whenever the running clean count changes, even if
                 // the best count does not.
-                if (playerGoalSetting.CleanCount != tempCombo)
+                if (playerGoalSetting.CleanCount != shownCombo)
                 {
-                    tempCombo = playerGoalSetting.CleanCount;
+                    shownCombo = playerGoalSetting.CleanCount;
                     uiHelper.RefreshCombo();
                 }
                 break;

@@ -45,7 +45,7 @@ public class GoalSetting : ScriptableObject
     /// Status codes for the last goal, in the order they were earned; always starts with
     /// STATE_NORMAL, so it is never empty once computed.
     /// </summary>
-    List<int> goalBounsState;
+    List<int> goalBonusState;
 
     public GoalState goalState;
 
@@ -89,7 +89,7 @@ public class GoalSetting : ScriptableObject
         goalState.CleanCount = Singleton<ScoreController>.Instance.CleanCount;
         // Must run before the switch, because it updates StateCleanCount, which the effect
         // transitions read.
-        CaculateGoalStatus();
+        CalculateGoalStatus();
 
         switch (goalState.ballEffect)
         {
@@ -106,7 +106,7 @@ public class GoalSetting : ScriptableObject
                 if (goalState.StateCleanCount >= 1)
                 {
                     //variable状态进一个球 变为火球特效状态
-                    ball.EnterUtilmateStatus();
+                    ball.EnterUltimateStatus();
                     isOnFire = true;
                 }
                 else
@@ -136,26 +136,26 @@ public class GoalSetting : ScriptableObject
         return (localHeight + 541f) * Height_Convert_Coefficient;
     }
 
-    List<int> GoalBounsState(GoalState state)
+    List<int> GoalBonusState(GoalState state)
     {
         // Recomputing here also adds score, bumps TotalGoalCount and adds a time record, so each
         // dirty read counts as another goal.
-        if (isDirty || goalBounsState == null)
+        if (isDirty || goalBonusState == null)
         {
-            CaculateGoalStatus();
+            CalculateGoalStatus();
         }
-        return goalBounsState;
+        return goalBonusState;
     }
-    void CaculateGoalStatus()
+    void CalculateGoalStatus()
     {
         // The initial capacity of 1 only sizes the list; it grows as statuses are added.
-        List<int> statu = new List<int>(1);
-        statu.Add(STATE_NORMAL);
+        List<int> statuses = new List<int>(1);
+        statuses.Add(STATE_NORMAL);
 
         //add clean status
         if (goalState.collideCount <= environmentConfig.MaxCollideCount)
         {
-            statu.Add(STATE_CLEAN);
+            statuses.Add(STATE_CLEAN);
             // The run-level CleanCount and the state counters only grow together on clean goals,
             // and MaxCleanCount keeps the best run.
             CleanCount++;
@@ -174,24 +174,24 @@ public class GoalSetting : ScriptableObject
         //add long ball status
         if (goalState.maxHeight >= environmentConfig.HeightLimit)
         {
-            statu.Add(STATE_LONG);
+            statuses.Add(STATE_LONG);
             HighDropCount++;
         }
 
         //add combo status
         if (goalState.CleanCount >= environmentConfig.ComboLimit)
         {
-            statu.Add(STATE_COMBO);
+            statuses.Add(STATE_COMBO);
         }
 
         //注意 放在这个位置 add buzzer status
-        if (BSKCore.MonoSingleton<GameController>.Instance.IsCompelete())
+        if (BSKCore.MonoSingleton<GameController>.Instance.IsComplete())
         {
-            statu.Add(STATE_BUZZER);
+            statuses.Add(STATE_BUZZER);
         }
         TotalGoalCount++;
-        goalBounsState = statu;
-        SingleShotScore = GoalScore(statu);
+        goalBonusState = statuses;
+        SingleShotScore = GoalScore(statuses);
         currentScore += SingleShotScore;
         goalTimeModel.AddRecord(SingleShotScore);
         isDirty = false;
@@ -199,17 +199,17 @@ public class GoalSetting : ScriptableObject
 
     public int LastBonusState(GoalState state)
     {
-        List<int> GoalStatu = GoalBounsState(state);
+        List<int> statuses = GoalBonusState(state);
         // Reads the last entry, which is the highest status earned because statuses are added in
         // rising order.
-        return GoalStatu[GoalStatu.Count - 1];
+        return statuses[statuses.Count - 1];
     }
 
     public void ResetGoalBonusState()
     {
         // Forces the next bonus-state read to recompute the goal; isOnFire is cleared as well.
         isDirty = true;
-        goalBounsState = null;
+        goalBonusState = null;
         isOnFire = false;
     }
 
@@ -217,17 +217,17 @@ public class GoalSetting : ScriptableObject
     /// Adds the configured score for each status, plus EffectScore if the ball is in the Utilmate
     /// state. Returns 0 for a null list.
     /// </summary>
-    int GoalScore(List<int> statuStack)
+    int GoalScore(List<int> statuses)
     {
         int score = 0;
 
-        if (statuStack == null)
+        if (statuses == null)
             return score;
 
         //求和
-        for (int i = statuStack.Count - 1; i >= 0; i--)
+        for (int i = statuses.Count - 1; i >= 0; i--)
         {
-            switch (statuStack[i])
+            switch (statuses[i])
             {
                 case STATE_NORMAL:
                     score += environmentConfig.NormalScore;
@@ -261,7 +261,7 @@ public class GoalSetting : ScriptableObject
     }
 
 
-    public string GoalPoupText()
+    public string GoalPopupText()
     {
         switch (LastBonusState(goalState))
         {
@@ -303,8 +303,7 @@ public class GoalSetting : ScriptableObject
 
     public bool isGoalBeyondNormal()
     {
-        var goalStatu = LastBonusState(goalState);
-        return goalStatu >= STATE_CLEAN;
+        return LastBonusState(goalState) >= STATE_CLEAN;
     }
 }
 

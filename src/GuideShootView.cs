@@ -45,7 +45,7 @@ public class GuideShootView : MonoBehaviour
 
     
     public Controller.RingBoardSide currentSide;
-    private Controller.figuresPostion currentFigurePos;
+    private Controller.FiguresPosition currentFigurePos;
 
 
     public IntVariable PlayerBallFigureIndex;
@@ -91,7 +91,7 @@ public class GuideShootView : MonoBehaviour
         leftRingboardView.Enter(false);
         
         // Index 2 is the "figure" image, the third entry added in InitViews.
-        PlayerBallFigureIndex.Value = 2;
+        PlayerBallFigureIndex.Value = (int)GlobalConst.BallIndex.Normal;
         
     }
 
@@ -183,14 +183,14 @@ public class GuideShootView : MonoBehaviour
 
     private void OnEnable()
     {
-        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(7u, OnGoal);
-        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(34u, Explode);
+        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.GOAL, OnGoal);
+        BSKCore.Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.EXPLODE, Explode);
     }
 
     private void OnDisable()
     {
-        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(7u, OnGoal);
-        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(34u, Explode);
+        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.GOAL, OnGoal);
+        BSKCore.Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.EXPLODE, Explode);
     }
 
     private void OnGoal(Notification notific)
@@ -259,7 +259,7 @@ public class GuideShootView : MonoBehaviour
         {
             ballImages[i].sprite = Singleton<BallSkinManager>.Instance.CurrentBallSkin;
         }
-        CurrentBallScript.SetupBallPerfmence();
+        CurrentBallScript.SetupBallPerformance();
 
         CurrentBallScript.EnterNormalStatus();
     }
@@ -315,8 +315,7 @@ public class GuideShootView : MonoBehaviour
         {
             StartCoroutine(PostEnter());
 
-            var index = 2;
-            OnBallIndexChanged(index);
+            OnBallIndexChanged((int)GlobalConst.BallIndex.Normal);
         }
         else
         {
@@ -324,8 +323,7 @@ public class GuideShootView : MonoBehaviour
 
             // 0 and 1 pick figure_left or figure_right by the side that currentSide has just been
             // switched to.
-            var index = (currentSide == Controller.RingBoardSide.Left) ? 0 : 1;
-            OnBallIndexChanged(index);
+            OnBallIndexChanged((currentSide == Controller.RingBoardSide.Left) ? 0 : 1);
         }
     }
 

@@ -150,7 +150,7 @@ public class PvPUIHelper
     }
 
 
-    public void ShowPluse()
+    public void ShowPlus()
     {
         
     }
@@ -175,7 +175,7 @@ public class PvPUIHelper
         unlockTweenSequence.Restart(true);
     }
 
-    public void DOSpeacialBGColorTransition()
+    public void DOSpecialBGColorTransition()
     {
         if (specialcolorTween == null)
         {
@@ -186,7 +186,7 @@ public class PvPUIHelper
         }
         // The start colour is set before Restart so the tween fades from the tone colour back to
         // the normal colour.
-        _StaticBackground.color = Singleton<BallParticlenManager>.Instance.ToneColor;
+        _StaticBackground.color = Singleton<BallParticleManager>.Instance.ToneColor;
         specialcolorTween.ChangeStartValue(_StaticBackground.color);
         specialcolorTween.Restart(true);
     }
@@ -203,9 +203,6 @@ public class PvPUIHelper
 
     public void AddScore(int deltaScore)
     {
-        RectTransform deltaScoreTransform = _DeltaTxt.rectTransform;
-        // startPos is unused; the position is reset in OnDeltaTxtComplete instead.
-        Vector3 startPos = deltaScoreTransform.position;
         Color textColor = _DeltaTxt.color;
         _DeltaTxt.color = textColor;
         _DeltaTxt.text = string.Format(DELTA_SCORE_TXT, deltaScore);
@@ -237,7 +234,6 @@ public class PvPUIHelper
 
     public void RefreshScore()
     {
-        int singleShotScore = playerGoalSetting.SingleShotScore;
         _SelfComboTxt.text = "Combo  x" + playerGoalSetting.CleanCount;
         // The combo label is hidden while CleanCount is zero.
         _SelfComboTxt.gameObject.SetActive(playerGoalSetting.CleanCount > 0);

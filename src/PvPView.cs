@@ -84,7 +84,7 @@ public class PvPView : MonoBehaviour
 		RemoveEventListener ();
 	}
 
-	void OnSavemeDialogDistory(Notification notification)
+	void OnSaveMeDialogDestroy(Notification notification)
 	{
 		Destroy(this.gameObject);
 	}
@@ -137,8 +137,8 @@ public class PvPView : MonoBehaviour
         if (pvpController)
         {
             pvpController.InitView();
-	        pvpController.ScorePluseTxt = allObjects ["TextPlusScore"].GetComponent<Text>();
-	        pvpController.BallPluseTxt = allObjects ["TextPlusBall"].GetComponent<Text>();
+	        pvpController.ScorePlusTxt = allObjects ["TextPlusScore"].GetComponent<Text>();
+	        pvpController.BallPlusTxt = allObjects ["TextPlusBall"].GetComponent<Text>();
 	        pvpController.PlusTxt = allObjects ["TextPlus"];
         }
 
@@ -163,28 +163,28 @@ public class PvPView : MonoBehaviour
 
     void RegisterListener()
     {
-	    NotificationController.Instance.AddNotificationListener((uint)BSKNotification.NOTIFICATION_GOAL, OnGoal);
+	    NotificationController.Instance.AddNotificationListener(BSKNotification.NOTIFICATION_GOAL, OnGoal);
 
-	    NotificationController.Instance.AddNotificationListener ((uint)BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
+	    NotificationController.Instance.AddNotificationListener (BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
 
-		NotificationController.Instance.AddNotificationListener ((uint)BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
+		NotificationController.Instance.AddNotificationListener (BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
 
 		//解锁皮肤通知
-	    NotificationController.Instance.AddNotificationListener((uint)BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
+	    NotificationController.Instance.AddNotificationListener(BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
 	    
-	    NotificationController.Instance.AddNotificationListener((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSavemeDialogDistory);
+	    NotificationController.Instance.AddNotificationListener(BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
     }
 	
 	void RemoveEventListener(){
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_GOAL, OnGoal);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_GOAL, OnGoal);
 
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_TIME_OUT, TimeOut);
 
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_CONTINUE_TO_PLAY, ContinueToPlay);
 
-		NotificationController.Instance.RemoveEventListener ((uint)BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_BALL_UNLOCK, OnUnlock);
 
-		NotificationController.Instance.RemoveEventListener ((uint) BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSavemeDialogDistory);
+		NotificationController.Instance.RemoveEventListener (BSKNotification.NOTIFICATION_SAVE_ME_DIALOG_DESTROY,OnSaveMeDialogDestroy);
 	}
 	
 	void ContinueToPlay(Notification notification){
@@ -199,11 +199,9 @@ public class PvPView : MonoBehaviour
 	    if(!isCountingTime){
 		    isCountingTime = true;
 	    }
-	    GameObject go = notific.sender;
-	    string goName = go.gameObject.name;
 	    // Only the sender named "ball_2D" counts as the player; every other sender is scored as
 	    // the AI.
-	    if (goName == "ball_2D")
+	    if (notific.sender.name == "ball_2D")
 	    {
 		    // 用户命中
 		    Singleton<UserDataManager>.Instance.AddGoalsNum();
@@ -248,14 +246,14 @@ public class PvPView : MonoBehaviour
 	void OnOverCleanShot(GoalSetting goalSetting)
 	{
 		if (goalSetting.goalState.ballEffect == BallEffectState.Bonus || goalSetting.goalState.ballEffect == BallEffectState.Utilmate) {
-			uiHelper.DOSpeacialBGColorTransition();
+			uiHelper.DOSpecialBGColorTransition();
 		} else {
             uiHelper.DONormalBGColorTransition();
 		}
 	}
 
 	void TimeOut(Notification notific){
-		Singleton<SoundController>.Instance.StopEnvrionmentAudio ();
+		Singleton<SoundController>.Instance.StopEnvironmentAudio ();
 		WindowUtil.CloseWindow (_ShootView);
 		_EnterCount.SetActive(false);
 		WindowUtil.ShowPopUpWindow ("PVPScoreView");
@@ -285,13 +283,13 @@ public class PvPView : MonoBehaviour
 			{
 				// Example: 10s away removes 10 from the clock and adds between 5 and 20 to the AI
 				// score.
-				var totalTime = (int)(Time.realtimeSinceStartup - intervalTime);
+				var secondsAway = (int)(Time.realtimeSinceStartup - intervalTime);
 				this.intervalTime = 0;
-				currentTime -= totalTime;
+				currentTime -= secondsAway;
 				// deltaTime is subtracted in UpdateTime, so the absence keeps counting against the
 				// timer after resuming.
-				deltaTime += totalTime;
-				var goalNumber = RandomUtil.GetRandomNumber(totalTime / 2, totalTime * 2);
+				deltaTime += secondsAway;
+				var goalNumber = RandomUtil.GetRandomNumber(secondsAway / 2, secondsAway * 2);
 				aiGoalSetting.currentScore += goalNumber;
 				this.AINumText.text = this.aiGoalSetting.currentScore + string.Empty;
 				if (currentTime < 0)
@@ -300,7 +298,7 @@ public class PvPView : MonoBehaviour
 				}
 				else
 				{
-					uiHelper.ShowTimeText((int)currentTime);
+					uiHelper.ShowTimeText(currentTime);
 				}
 			}
 		}
@@ -327,7 +325,7 @@ public class PvPView : MonoBehaviour
 		// frames until the controller leaves the playing state.
 		if(currentTime < 0 || countTime - timer <= Time.deltaTime){
 			GameController.Instance.ChangeStateToComplete();
-			NotificationController.Instance.SendNotification((uint)BSKNotification.NOTIFICATION_COMPLETE_SHOOTING);
+			NotificationController.Instance.SendNotification(BSKNotification.NOTIFICATION_COMPLETE_SHOOTING);
 		}
 
 		// Below six seconds the warning plays; hasShowScore is never set here, so it repeats each

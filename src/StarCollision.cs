@@ -5,19 +5,19 @@ public class StarCollision : MonoBehaviour {
 	public IntVariable collectStarNum;
 	public GameObject ExploreEffect;
 	
-	void OnTriggerEnter2D(Collider2D collideGO) {
+	void OnTriggerEnter2D(Collider2D other) {
 		// Only the object named "ball_2D" collects the star; any other collider passing through is
 		// ignored.
-		if (collideGO.name == "ball_2D")
+		if (other.name == "ball_2D")
 		{
 			// 关卡分数增加
 			collectStarNum.Value++;
 			// 产生粒子效果
-			GameObject explore = GameObject.Instantiate(ExploreEffect, this.transform.position,Quaternion.identity) as GameObject;
-			explore.GetComponent<ParticleSystem>().Play();
+			GameObject effect = GameObject.Instantiate(ExploreEffect, this.transform.position,Quaternion.identity);
+			effect.GetComponent<ParticleSystem>().Play();
 			// 播放音效
             Singleton<SoundController>.Instance.PlayStar();
-			BSKCore.Singleton<BSKCore.NotificationController>.Instance.SendNotification((uint)NotificationConst.CollectStar);
+			BSKCore.Singleton<BSKCore.NotificationController>.Instance.SendNotification(NotificationConst.CollectStar);
 			// Deactivating rather than destroying keeps the same star object for StarController to
 			// reposition and reuse.
 			Disappear();

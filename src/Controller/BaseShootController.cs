@@ -19,7 +19,7 @@ namespace Controller
     {
         private const float Enter_Delay = 0.2f;
         private const float Stay_Duration = 0.2f;
-        private const float PLUS_TEXT_RISE = 90f;
+        protected const float PLUS_TEXT_RISE = 90f;
 
         /// <summary>
         /// Impulse of a throw; the sign of x is flipped by UpdateForce after each goal so the next
@@ -28,8 +28,8 @@ namespace Controller
         public Vector2 ForceVector = new Vector2(-4.7f, 18);
 
         /// <summary> Texts of the view that holds this court: the goal's score and its name. </summary>
-        public Text ScorePluseTxt;
-        public Text BallPluseTxt;
+        public Text ScorePlusTxt;
+        public Text BallPlusTxt;
         public GameObject PlusTxt;
         public bool ShouldShowGoalUI = true;
 
@@ -131,7 +131,7 @@ namespace Controller
             {
                 ballImages[i].sprite = Singleton<BallSkinManager>.Instance.CurrentBallSkin;
             }
-            playerBallScript.SetupBallPerfmence();
+            playerBallScript.SetupBallPerformance();
             playerBallScript.EnterNormalStatus();
         }
 
@@ -228,7 +228,7 @@ namespace Controller
         }
 
         /// <summary> Puts the "+ n" texts beside the board in play. </summary>
-        protected void MirrowUI()
+        protected void MirrorUI()
         {
             if (PlusTxt == null)
             {
@@ -237,30 +237,30 @@ namespace Controller
             Vector3 pos = PlusTxt.transform.localPosition;
             pos.x = currentSide == RingBoardSide.Left ? -Mathf.Abs(pos.x) : Mathf.Abs(pos.x);
             PlusTxt.transform.localPosition = pos;
-            if (!plusPlaced && ScorePluseTxt && BallPluseTxt)
+            if (!plusPlaced && ScorePlusTxt && BallPlusTxt)
             {
-                scorePlusY = ScorePluseTxt.transform.localPosition.y;
-                ballPlusY = BallPluseTxt.transform.localPosition.y;
+                scorePlusY = ScorePlusTxt.transform.localPosition.y;
+                ballPlusY = BallPlusTxt.transform.localPosition.y;
                 plusPlaced = true;
             }
             if (plusPlaced)
             {
-                ScorePluseTxt.transform.localPosition = new Vector3(ScorePluseTxt.transform.localPosition.x, scorePlusY, 0);
-                BallPluseTxt.transform.localPosition = new Vector3(BallPluseTxt.transform.localPosition.x, ballPlusY, 0);
+                ScorePlusTxt.transform.localPosition = new Vector3(ScorePlusTxt.transform.localPosition.x, scorePlusY, 0);
+                BallPlusTxt.transform.localPosition = new Vector3(BallPlusTxt.transform.localPosition.x, ballPlusY, 0);
             }
         }
 
         /// <summary> The goal's score and name rise from beside the board, then fade. </summary>
         private void ShowGoalUI()
         {
-            MirrowUI();
-            if (!BallPluseTxt || !ScorePluseTxt)
+            MirrorUI();
+            if (!BallPlusTxt || !ScorePlusTxt)
             {
                 return;
             }
-            BallPluseTxt.text = playerGoalSetting.GoalPoupText();
-            ScorePluseTxt.text = string.Format("+ {0}", playerGoalSetting.SingleShotScore);
-            foreach (Text text in new[] { ScorePluseTxt, BallPluseTxt })
+            BallPlusTxt.text = playerGoalSetting.GoalPopupText();
+            ScorePlusTxt.text = string.Format("+ {0}", playerGoalSetting.SingleShotScore);
+            foreach (Text text in new[] { ScorePlusTxt, BallPlusTxt })
             {
                 Color color = text.color;
                 text.color = new Color(color.r, color.g, color.b, 1);

@@ -110,8 +110,8 @@ namespace Controller
         {
             base.OnEnable ();
             Singleton<NotificationController>.Instance.AddNotificationListener ((uint)EventEnum.Play_Speak_AI, ThrowBallAI);
-            Singleton<NotificationController>.Instance.AddNotificationListener (20, OnPlayerGoal);
-            Singleton<NotificationController>.Instance.AddNotificationListener (22, WarmUpOver);
+            Singleton<NotificationController>.Instance.AddNotificationListener (NotificationConst.PLAYER_GOAL, OnPlayerGoal);
+            Singleton<NotificationController>.Instance.AddNotificationListener (NotificationConst.END_WARM_UP, WarmUpOver);
         }
 
         protected override void OnDisable ()
@@ -120,8 +120,8 @@ namespace Controller
             // These must mirror the listeners added in OnEnable, or a disabled controller would
             // still receive throw and goal messages.
             Singleton<NotificationController>.Instance.RemoveEventListener ((uint)EventEnum.Play_Speak_AI, ThrowBallAI);
-            Singleton<NotificationController>.Instance.RemoveEventListener (20, OnPlayerGoal);
-            Singleton<NotificationController>.Instance.RemoveEventListener (22, WarmUpOver);
+            Singleton<NotificationController>.Instance.RemoveEventListener (NotificationConst.PLAYER_GOAL, OnPlayerGoal);
+            Singleton<NotificationController>.Instance.RemoveEventListener (NotificationConst.END_WARM_UP, WarmUpOver);
         }
 
         void WarmUpOver (Notification notific)
@@ -137,7 +137,7 @@ namespace Controller
             // name. A player goal skips this block but still sends the notifications below.
             if (ball.gameObject.name == CurrentBallAi.name) {
                 // The integer overload of Random.Range excludes its upper bound, so the offset is
-                // 163 to 285. BlockBall puts it back to 163 after 0.5 s.
+                // 163 to 285. ResetIdleHeightOffset puts it back to 163 after 0.5 s.
                 AiMode.IdleHeightOffset = Random.Range (163, 286);
                 
                 AiGoalSetting.OnGoal (ball.GetComponent<Ball> ());
@@ -159,10 +159,10 @@ namespace Controller
             
             // This runs on every goal, including player goals, so any goal resets IdleHeightOffset
             // to 163 after half a second.
-            StartCoroutine (BlockBall ());
+            StartCoroutine (ResetIdleHeightOffset ());
         }
 
-        IEnumerator BlockBall ()
+        IEnumerator ResetIdleHeightOffset ()
         {
             yield return new WaitForSeconds (0.5f);
             AiMode.IdleHeightOffset = 163;
@@ -189,11 +189,11 @@ namespace Controller
             // A chance to counter-throw right after the player scores. An AISmartProb of 0 never
             // throws.
             if (Random.Range (0f, 1f) < AiMode.AISmartProb) {
-                IFThrowAI ();
+                TryThrowAI ();
             }
         }
 
-        void IFThrowAI ()
+        void TryThrowAI ()
         {
             if (currentSide == RingBoardSide.Left) {
                 // The AI throws only when its ball is more than 2.5 world units horizontally from
@@ -265,17 +265,17 @@ namespace Controller
         {
             // SetParent keeps the world position by default, so local position and scale are reset
             // afterwards.
-            GameObject AIOb = Instantiate (prefab);
-            AIOb.transform.SetParent (parentTransform);
-            AIOb.transform.localPosition = Vector3.zero;
-            AIOb.transform.localScale = Vector3.one;
-            FollowUpPosition fp = AIOb.GetComponent<FollowUpPosition> ();
-            if (fp) {
-                fp.target = CurrentBallAi.transform;
-                fp.Offset = Vector3.zero;
+            GameObject aiObject = Instantiate (prefab);
+            aiObject.transform.SetParent (parentTransform);
+            aiObject.transform.localPosition = Vector3.zero;
+            aiObject.transform.localScale = Vector3.one;
+            FollowUpPosition followUp = aiObject.GetComponent<FollowUpPosition> ();
+            if (followUp) {
+                followUp.target = CurrentBallAi.transform;
+                followUp.Offset = Vector3.zero;
             }
 
-            return AIOb;
+            return aiObject;
         }
         #endregion
 
@@ -320,8 +320,7 @@ namespace Controller
             GameObject ballAIPrefab = Resources.Load ("Prefabs/ball_2DAI") as GameObject;
             CurrentBallAi = GameUIUtils.AddViewByPrefab (ballAIPrefab, gameObject, 1);
             CurrentBallAi.transform.localPosition = AiBallInitPosition;
-            Ball b = CurrentBallAi.GetComponent<Ball> ();
-            b.TAG = Ball.TAG_AI;
+            CurrentBallAi.GetComponent<Ball> ().TAG = Ball.TAG_AI;
 
             GameObject figureLeftAIPrefab = Resources.Load ("Prefabs/ai_figure_left") as GameObject;
             FigureLeftAi = GameUIUtils.AddViewByPrefab (figureLeftAIPrefab, ringL, 3);
@@ -337,12 +336,11 @@ namespace Controller
             BallRigidbodyAi = CurrentBallAi.GetComponent<Rigidbody2D> ();
             CurrentBallScriptAi = CurrentBallAi.GetComponent<Ball> ();
             CurrentBallScriptAi.Init ();
-            CurrentBallScriptAi.SetupAIBallPerfmence ();
+            CurrentBallScriptAi.SetupAIBallPerformance ();
             FigureLeftAi.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
             FigureRightAi.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
 
-            Image ballShadowAI = CurrentBallAi.transform.Find ("figure (1)").gameObject.GetComponent<Image> ();
-            ballShadowAI.sprite = BallSkinManager.Instance.AIBallSkin;
+            CurrentBallAi.transform.Find ("figure (1)").gameObject.GetComponent<Image> ().sprite = BallSkinManager.Instance.AIBallSkin;
 
             CurrentBallScriptAi.EnterNormalStatus ();
 
@@ -365,25 +363,25 @@ namespace Controller
 
         void ShowAIGoalUI ()
         {
-            MirrowUI ();
+            MirrorUI ();
 
-            if (BallPluseTxt && ScorePluseTxt) {
+            if (BallPlusTxt && ScorePlusTxt) {
                 // The same value in each channel gives a grey that marks the pop-up as the
                 // opponent's score.
-                BallPluseTxt.color = ScorePluseTxt.color = new Color (0.76862746f, 0.76862746f, 0.76862746f);
-                BallPluseTxt.text = AiGoalSetting.GoalPoupText ();
-                ScorePluseTxt.text = string.Format ("+ {0}", AiGoalSetting.SingleShotScore);
+                BallPlusTxt.color = ScorePlusTxt.color = new Color (0.76862746f, 0.76862746f, 0.76862746f);
+                BallPlusTxt.text = AiGoalSetting.GoalPopupText ();
+                ScorePlusTxt.text = string.Format ("+ {0}", AiGoalSetting.SingleShotScore);
 
-                ScorePluseTxt.gameObject.SetActive (true);
-                BallPluseTxt.gameObject.SetActive (true);
+                ScorePlusTxt.gameObject.SetActive (true);
+                BallPlusTxt.gameObject.SetActive (true);
 
                 // Each text rises 90 units over 0.6 s. It then fades from 1 s to 1.4 s. The ids
                 // let these tweens be addressed by id.
-                ScorePluseTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("score");
-                ScorePluseTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("score");
+                ScorePlusTxt.transform.DOLocalMoveY (PLUS_TEXT_RISE, 0.6f).SetRelative ().SetId ("score");
+                ScorePlusTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("score");
 
-                BallPluseTxt.transform.DOLocalMoveY (90, 0.6f).SetRelative ().SetId ("ball");
-                BallPluseTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("ball");
+                BallPlusTxt.transform.DOLocalMoveY (PLUS_TEXT_RISE, 0.6f).SetRelative ().SetId ("ball");
+                BallPlusTxt.DOFade (0, 0.4f).SetDelay (1).SetId ("ball");
 
             }
         }
