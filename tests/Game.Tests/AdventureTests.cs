@@ -76,13 +76,7 @@ public class AdventureTests
 
 		// Again, and the clock runs out after the first basket: the save-me dialog, given up, ends
 		// it; the list then opens that level's dialog again.
-		Player.Click("StartView(Clone)/ChallengeBtn");
-		Player.Run(1);
-		Player.Click("AdventureItemView(Clone)");
-		Player.Run(1);
-		Player.Click("AdventureDialog(Clone)/ContentView/BtnStart");
-		Player.Run(2);
-		Player.Tap(360, 640);
+		GameRun.PlayFirstLevel();
 		Player.Run(12);
 		Player.Click("SaveMeDialog(Clone)/BtnContinue");
 		Player.Run(1);

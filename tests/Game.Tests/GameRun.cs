@@ -110,6 +110,18 @@ public static class GameRun
 		Player.Run(2);
 	}
 
+	/// <summary> The first adventure level, started from the menu's level list and its dialog, and its first tap (a basket in the left ring). </summary>
+	public static void PlayFirstLevel()
+	{
+		Player.Click("StartView(Clone)/ChallengeBtn");
+		Player.Run(1);
+		Player.Click("AdventureItemView(Clone)");
+		Player.Run(1);
+		Player.Click("AdventureDialog(Clone)/ContentView/BtnStart");
+		Player.Run(2);
+		Player.Tap(360, 640);
+	}
+
 	/// <summary>
 	/// Back on the menu after two skins were unlocked: their unlock dialogs, each closed in turn,
 	/// by the descriptions they showed.

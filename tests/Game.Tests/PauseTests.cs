@@ -42,13 +42,7 @@ public class PauseTests
 	void Adventure()
 	{
 		GameRun.StartOnMenu();
-		Player.Click("StartView(Clone)/ChallengeBtn");
-		Player.Run(1);
-		Player.Click("AdventureItemView(Clone)");
-		Player.Run(1);
-		Player.Click("AdventureDialog(Clone)/ContentView/BtnStart");
-		Player.Run(2);
-		Player.Tap(360, 640);
+		GameRun.PlayFirstLevel();
 		Player.Run(1);
 
 		Player.Click("AdventureBgView(Clone)/ButtonPause");
